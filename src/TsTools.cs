@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TsTools : MonoBehaviour
+{
+    public static string MoneyStr(float val, bool? showDecimal = null)
+    {
+        bool okay = true;
+        // Zero gets a fixed string because the "#,#" pattern renders 0 as empty text.
+        if (val == 0)
+            return "€ 0,00";
+        else
+        {
+            if (showDecimal == okay && showDecimal != null)
+                return "€ " + string.Format("{0:n}", val);
+            else
+                return "€ " + string.Format("{0:#,#}", val);
+        }
+    }
+    public static string NumberStr(float val)
+    {
+        if (val == 0)
+            return "0,00";
+        else
+        {
+            return string.Format("{0:#,#}", val);
+        }
+    }
+    public static int XpToLevelUp(int lvl)
+    {
+        // Level 1 needs 1000, and each further level adds 200, so level 5 needs 1800.
+        return 1000 + ((lvl - 1) * 200);
+    }
+}
