@@ -450,7 +450,7 @@ public class Init : MonoBehaviour
         }
         
         // In external camera view the trailer chassis and wheels are moved to the Default layer.
-        if (vcc.mode == VehicleCameraController.CameraMode.External)
+        if (vcc.mode == VehicleCameraController.CameraModes.External)
         {
             int layer = LayerMask.NameToLayer("Default");
             if (GameObject.FindWithTag("Trailer") != null)
@@ -899,7 +899,7 @@ public class Init : MonoBehaviour
     public void StartEngine()
     {
         Debug.Log("点击启动卡车埋点");
-        YcoolSDKManager.instance.ShowRewardVideo(10);
+        GarletraSDKManager.instance.ShowRewardVideo(10);
         GameObject.Find("UI/StartEngine").SetActive(false);
         // Delays stagger the HUD entrance, with the controls last at 2.3 seconds.
         StartCoroutine(StartAnim(1, GameObject.Find("UI/DashBoard/RPM")));

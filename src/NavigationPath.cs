@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Custom;
+using static Custom;
 
 public class NavigationPath : MonoBehaviour {
 	public List<Navigate> NavigateTo;

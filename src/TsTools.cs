@@ -1,9 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TsTools : MonoBehaviour
+public static class TsTools
 {
-    public static string MoneyStr(float val, bool? showDecimal = null)
+    public static string MoneyStr(this float val, bool? showDecimal = null)
     {
         bool okay = true;
         // Zero gets a fixed string because the "#,#" pattern renders 0 as empty text.
