@@ -11,10 +11,9 @@ public class CompanyStats : MonoBehaviour {
         int boughtTrucks = 0;
         int boughtTrailers = 0;
         // Trucks and trailers are both checked through GetTruckBought by name, so these names have
-        // to match the keys the shop saves. The denominators are the lengths of these arrays. Note
-        // "Refrigerated " ends with a space, and that space is part of the key.
+        // to match the keys the shop saves. The denominators are the lengths of these arrays.
         string[] rigs = new string[] { "Renault", "Daf", "Iveco", "Volvo", "Ford", "Mercedes", "Scania" };
-        string[] trailers = new string[] { "CurtainSide", "Container", "FoodTank", "CementTank", "Refrigerated ", "Woods", "FlatBed", "CarTransporter", "OpenTop", "Gooseneck", "Tipper", "Overweight" };
+        string[] trailers = new string[] { "CurtainSide", "Container", "FoodTank", "CementTank", "Refrigerated", "Woods", "FlatBed", "CarTransporter", "OpenTop", "Gooseneck", "Tipper", "Overweight" };
 
         foreach (string s in rigs)
             if (Prefs.GetTruckBought(s))

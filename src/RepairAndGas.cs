@@ -55,9 +55,7 @@ public class RepairAndGas : MonoBehaviour {
         GameObject.Find("UI/DashBoard/TruckDamage/Radial").GetComponent<Image>().fillAmount = 1f;
         GameObject.Find("UI/RepairGas").gameObject.SetActive(false);
         if (!isRewarded) {
-            // The charge uses a factor of 400 while the shown price uses 500, so the player pays
-            // less than shown.
-            int price = (int)((1f - Prefs.TruckDamage) * (this.price * 400f));
+            int price = (int)((1f - Prefs.TruckDamage) * (this.price * 500f));
             Prefs.Money -= price;
             Prefs.MoneySpent += price;
         }
