@@ -20,11 +20,14 @@ public class GarletraSDKManager : MonoBehaviour
     {
         instance = this;
         DontDestroyOnLoad(gameObject);
+        // The video is one for the whole app, so its handlers are static and added once.
         rewardBasedVideo = RewardBasedVideoAd.Instance;
+        rewardBasedVideo.OnAdRewarded -= OnRewarded;
         rewardBasedVideo.OnAdRewarded += OnRewarded;
+        rewardBasedVideo.OnAdFailedToLoad -= OnFailed;
         rewardBasedVideo.OnAdFailedToLoad += OnFailed;
-        // A watched video is used up, so the next one is requested when it closes.
-        rewardBasedVideo.OnAdClosed += (sender, args) => RequestRewardVideo();
+        rewardBasedVideo.OnAdClosed -= OnClosed;
+        rewardBasedVideo.OnAdClosed += OnClosed;
         RequestRewardVideo();
     }
 
@@ -58,7 +61,7 @@ public class GarletraSDKManager : MonoBehaviour
         rewardBasedVideo.Show();
     }
 
-    void OnRewarded(object sender, Reward args)
+    static void OnRewarded(object sender, Reward args)
     {
         // Money is the shop's reward; every other reward is the one RewardedAdsManager.ShowAd
         // asked for, and its type is still set there.
@@ -68,9 +71,17 @@ public class GarletraSDKManager : MonoBehaviour
             GameObject.Find("Assets/Ads/RewardedVideo").GetComponent<RewardedAdsManager>().RewardUser(sender, args);
     }
 
-    void OnFailed(object sender, AdFailedToLoadEventArgs args)
+    // A watched video is used up, so the next one is requested when it closes.
+    static void OnClosed(object sender, System.EventArgs args)
     {
-        if (Current != current.Money)
-            GameObject.Find("Assets/Ads/RewardedVideo").GetComponent<RewardedAdsManager>().OnAdFailedToLoad(sender, args);
+        instance.RequestRewardVideo();
+    }
+
+    // The ads manager is only in the Main scene.
+    static void OnFailed(object sender, AdFailedToLoadEventArgs args)
+    {
+        GameObject ads = GameObject.Find("Assets/Ads/RewardedVideo");
+        if (ads && Current != current.Money)
+            ads.GetComponent<RewardedAdsManager>().OnAdFailedToLoad(sender, args);
     }
 }
