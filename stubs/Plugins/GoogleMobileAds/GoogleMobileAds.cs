@@ -42,7 +42,6 @@ namespace GoogleMobileAds.Api
         static readonly RewardBasedVideoAd instance = new RewardBasedVideoAd();
         public static RewardBasedVideoAd Instance { get { return instance; } }
 
-        public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<Reward> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;
@@ -52,18 +51,8 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request, string adUnitId)
         {
             loaded = !string.IsNullOrEmpty(adUnitId);
-            if (!loaded)
-            {
-                if (OnAdFailedToLoad != null)
-                    OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "Invalid ad unit id" });
-            }
-            else if (OnAdLoaded != null)
-                OnAdLoaded(this, EventArgs.Empty);
-        }
-
-        public bool IsLoaded()
-        {
-            return loaded;
+            if (!loaded && OnAdFailedToLoad != null)
+                OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "Invalid ad unit id" });
         }
 
         public void Show()
@@ -82,45 +71,19 @@ namespace GoogleMobileAds.Api
         }
     }
 
+    // A full-screen ad: it loads and shows at once, and grants nothing.
     public class InterstitialAd
     {
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdClosed;
-        bool loaded;
-
         public InterstitialAd(string adUnitId)
         {
         }
 
         public void LoadAd(AdRequest request)
         {
-            loaded = true;
-            if (OnAdLoaded != null)
-                OnAdLoaded(this, EventArgs.Empty);
-        }
-
-        public bool IsLoaded()
-        {
-            return loaded;
         }
 
         public void Show()
         {
-            if (!loaded)
-            {
-                if (OnAdFailedToLoad != null)
-                    OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No ad loaded" });
-                return;
-            }
-            loaded = false;
-            if (OnAdClosed != null)
-                OnAdClosed(this, EventArgs.Empty);
-        }
-
-        public void Destroy()
-        {
-            loaded = false;
         }
     }
 }
