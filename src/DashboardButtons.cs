@@ -334,7 +334,7 @@ public class DashboardButtons : MonoBehaviour
                         // The throttle starts at the current share of top speed, for example speed
                         // 80 with maxspeed 160 gives 0.5.
                         GameObject.Find("UI/Controls").GetComponent<RCC_MobileButtons>().ccInput = carController.speed / carController.maxspeed;
-                        StartCoroutine(CheckCC());
+                        StartCoroutine(checkCC = CheckCC());
                     }
                     else
                     {
@@ -519,8 +519,7 @@ public class DashboardButtons : MonoBehaviour
             carController.isCCOn = false;
             GameObject.Find("UI/Controls/CC/CC").GetComponent<Image>().color = new Color32(255, 0, 0, 200);
             StartCoroutine(_CancelCC());
-            // This passes a new enumerator rather than the running one.
-            StopCoroutine(CheckCC());
+            StopCoroutine(checkCC);
         }
     }
 
@@ -533,6 +532,8 @@ public class DashboardButtons : MonoBehaviour
         GameObject.Find("UI/Controls/CC/CC").GetComponent<Image>().color = new Color32(255, 255, 255, 200);
         carController.isCCOn = false;
     }
+
+    private IEnumerator checkCC;
 
     /// <summary>
     /// Every 3 seconds this nudges the throttle by 0.03 when speed drifts more than 3 from the
@@ -553,7 +554,7 @@ public class DashboardButtons : MonoBehaviour
         yield return longWait;
         // The check runs again by starting a fresh copy of itself, so there is no loop inside one
         // coroutine.
-        StartCoroutine(CheckCC());
+        StartCoroutine(checkCC = CheckCC());
     }
 
     /// <summary>
