@@ -221,7 +221,7 @@ namespace UnityEngine
 
     public sealed class QualitySettings : Object
     {
-        private const int Levels = 6; // Unity's default list: Very Low .. Ultra
+        private const int Levels = 7; // the game's list: SettingMenuButtons picks 0, 3 and 6
         private static int level = Levels - 1;
 
         private QualitySettings() { }

@@ -117,7 +117,8 @@ namespace UnityEngine
 
         internal Transform FindPath(string[] parts, int i, bool activeOnly)
         {
-            if (i == parts.Length)
+            // A trailing slash ("Bg/Watch/") ends the path at the object before it.
+            if (i == parts.Length || (i == parts.Length - 1 && parts[i].Length == 0))
                 return this;
             foreach (Transform c in children)
             {
