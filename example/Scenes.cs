@@ -117,6 +117,7 @@ public static partial class Scenes
         t.AddComponent<ConfigurableJoint>();
         t.AddComponent<RCC_TruckTrailer>();
         Make(t, "Wheel Colliders");
+        Paint(Make(t, "Chassis/Body"));
         Make(t, "Chassis/Shadow");
         Make(t, "Chassis/Lights/Brake").SetActive(false);
         Make(t, "Chassis/Lights/Reverse").SetActive(false);
