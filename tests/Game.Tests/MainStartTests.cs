@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using FluffyUnderware.Curvy;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class MainStartTests : GameTest
+{
+    const string Nav = "UI/DashBoard/NavPercentage";
+    const string KmLeft = "UI/DashBoard/Nav/Text/KmLeft";
+
+    static GameObject Truck { get { return Find("Truck/Renault"); } }
+
+    static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
+    }
+
+    static void Spline(GameObject go, float from, float to)
+    {
+        go.AddComponent<CurvySpline>();
+        Scenes.Make(go, "0", typeof(CurvySplineSegment)).transform.localPosition = new Vector3(0f, 0f, from);
+        Scenes.Make(go, "1", typeof(CurvySplineSegment)).transform.localPosition = new Vector3(0f, 0f, to);
+    }
+
+    static void Road(GameObject nav, string name, Custom.Cities to)
+    {
+        GameObject road = Scenes.Make(nav, "Roads/" + name, typeof(NavigationPath));
+        road.GetComponent<NavigationPath>().NavigateTo = new List<NavigationPath.Navigate> { new NavigationPath.Navigate { From = Custom.Cities.Berlin, To = new List<Custom.Cities> { to } } };
+        Spline(road, 100f, 300f);
+    }
+
+    static void Start(bool job = false, bool hitched = false)
+    {
+        Host.Build(() => Make("SDK", typeof(GarletraSDKManager)));
+        Scenes.RegisterResources();
+        GameObject nav = Host.NewAsset("Navigation");
+        Spline(Scenes.Make(nav, "City/BerlinExit"), 0f, 100f);
+        Spline(Scenes.Make(nav, "City/BremenEnter"), 400f, 300f);
+        Road(nav, "A1", Custom.Cities.Bremen);
+        Road(nav, "A2", Custom.Cities.Munich);
+        Scenes.Make(nav, "Junction");
+        Host.NewAsset("ParkSpot");
+        if (job)
+        {
+            Prefs.Job.JobID = 7;
+            Prefs.Job.Name = "CurtainSide";
+            Prefs.Job.From = "Berlin";
+            Prefs.Job.To = "Bremen";
+            Prefs.Job.Reward = 2500f;
+            Prefs.Job.Km = 300;
+            Prefs.IsTrailerContacted = hitched;
+        }
+        Scenes.Register();
+        SceneManager.LoadScene("Main");
+        Host.Frames(3);
+    }
+
+    static void Reload()
+    {
+        SceneManager.LoadScene("Main");
+        Host.Frames(3);
+    }
+
+    // Job 7: a first run gets the tutorial and free truck and trailer; saved fuel, damage and settings are applied; ads are on.
+    [Fact]
+    public void FirstRunStartsWithTutorialAndSavedSettings()
+    {
+        Prefs.Player = "Ann";
+        Prefs.Fuel = 0.4f;
+        Prefs.TruckDamage = 0.7f;
+        Prefs.Gear = "Manual";
+        Prefs.Audio = 0.5f;
+        Start();
+        Assert.Equal("Welcome Ann", Text("UI/Tutorial(Clone)/Start/Page1/Shadow/Welcome"));
+        Assert.True(Prefs.GetTruckBought("Renault"));
+        Assert.True(Prefs.GetTruckBought("CurtainSide"));
+        Assert.False(Prefs.FirstRun);
+        Assert.NotNull(Find("Truck/Renault/TrafficSpawner"));
+        Assert.Equal(0.4f, Fill("UI/DashBoard/Fuel/Radial"));
+        Assert.Equal(0.7f, Fill("UI/DashBoard/TruckDamage/Radial"));
+        Assert.False(Truck.GetComponent<RCC_CarControllerV3>().automaticGear);
+        Assert.Null(Find("UI/Controls/Gear"));
+        Assert.NotNull(Find("UI/Controls/ManualGear"));
+        Assert.Equal(0.5f, AudioListener.volume);
+        Assert.NotNull(Find("Assets/Ads/RewardedVideo"));
+        Assert.NotNull(Find("Assets/Ads/Interstitial"));
+        Assert.NotNull(Find("Assets/Ads/Banner"));
+        Reload();
+        Assert.Null(Find("UI/Tutorial(Clone)"));
+        NoErrors();
+    }
+
+    // Job 8: the start button brings the HUD and the engine in, hands the camera over and shows the warning only once.
+    [Fact]
+    public void EngineIntroBringsHudInAndWarnsOnce()
+    {
+        Start();
+        Camera cam = Camera.main;
+        Assert.Equal(20f, cam.fieldOfView, 1);
+        Assert.Equal(-450f, Find("UI/Controls").GetComponent<RectTransform>().anchoredPosition.y);
+        Click("UI/StartEngine");
+        Host.Seconds(6f);
+        Assert.Null(Find("UI/StartEngine"));
+        Assert.True(Truck.GetComponent<RCC_CarControllerV3>().engineRunning);
+        Assert.True(Find("UI/Controls").GetComponent<Animation>().isPlaying);
+        Assert.True(Find("UI/DashBoard/Fuel").GetComponent<Animation>().isPlaying);
+        Assert.Equal(60f, cam.fieldOfView);
+        Assert.True(cam.GetComponent<VehicleCameraController>().enabled);
+        Assert.NotNull(Find("UI/Warn"));
+        Assert.Null(Find("UI/Transition"));
+        Reload();
+        Click("UI/StartEngine");
+        Host.Seconds(6f);
+        Assert.True(Camera.main.GetComponent<VehicleCameraController>().enabled);
+        Assert.Null(Find("UI/Warn"));
+        NoErrors();
+    }
+
+    // Job 9: a pause saves place, heading and fuel, and the next start puts them back.
+    [Fact]
+    public void PauseSavesAndNextStartRestores()
+    {
+        Start();
+        Truck.transform.position = new Vector3(120f, 0f, -40f);
+        Truck.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        Find("UI/DashBoard/Fuel/Radial").GetComponent<Image>().fillAmount = 0.35f;
+        Host.Broadcast("OnApplicationPause");
+        Reload();
+        Near(new Vector3(120f, 0f, -40f), Truck.transform.position);
+        Assert.Equal(90f, Truck.transform.eulerAngles.y, 2);
+        Assert.Equal(0.35f, Fill("UI/DashBoard/Fuel/Radial"));
+        NoErrors();
+    }
+
+    // Job 10: a hitched job's start builds the route with its park marker, shows km left and the ring; finishing clears it.
+    [Fact]
+    public void RouteGuidanceShowsKmLeftAndFinishClearsIt()
+    {
+        Prefs.LastPosition = new Vector3(0f, 0f, -50f);
+        Start(job: true, hitched: true);
+        Assert.NotNull(Find("Truck/CurtainSide"));
+        Assert.Equal("To: Bremen, € 2,500", Text("UI/DashBoard/BottomBg/CurrentJob"));
+        Assert.NotNull(Find("NavigationPath/A1(Clone)"));
+        Assert.Null(Find("NavigationPath/A2(Clone)"));
+        Assert.NotNull(Find("Areas/DeliverAreas/Bremen/ParkSpot(Clone)"));
+        Host.Seconds(4f);
+        Assert.Equal("262 KM", Text(KmLeft));
+        Assert.Equal(0.125f, Fill(Nav), 4);
+        Camera.main.GetComponent<Init>().FinishJob();
+        Host.Frame();
+        Assert.Equal("", Text(KmLeft));
+        Assert.Null(Find(Nav));
+        Assert.Null(Find("NavigationPath"));
+        Assert.Equal("", Prefs.NavPercentage);
+        NoErrors();
+    }
+
+    // A segment met on the way is counted, completed at its end and saved as name:completed:length; a restart counts it even far away.
+    [Fact]
+    public void RouteProgressIsSavedAndReadBack()
+    {
+        Prefs.LastPosition = new Vector3(0f, 0f, -50f);
+        Start(job: true, hitched: true);
+        Host.Seconds(4f);
+        Truck.transform.position = new Vector3(0f, 0f, -150f);
+        Host.Seconds(3f);
+        Assert.Equal("187 KM", Text(KmLeft));
+        Assert.Equal(0.375f, Fill(Nav), 4);
+        Host.Broadcast("OnApplicationPause");
+        Assert.Equal("BerlinExit(Clone):True:100|A1(Clone):False:200|", Prefs.NavPercentage);
+        Reload();
+        Truck.transform.position = new Vector3(500f, 0f, 0f);
+        Host.Seconds(4f);
+        Assert.Equal("225 KM", Text(KmLeft));
+        Assert.Equal(0.25f, Fill(Nav), 4);
+        NoErrors();
+    }
+
+    // A saved route entry missing a field stops the progress: no ring and no km are shown.
+    [Fact]
+    public void SavedRouteEntryMissingAFieldStopsProgress()
+    {
+        Prefs.NavPercentage = "BerlinExit(Clone):True|";
+        Start(job: true, hitched: true);
+        Host.Seconds(5f);
+        Assert.Null(Find(Nav));
+        Assert.Equal("", Text(KmLeft));
+        Assert.IsType<IndexOutOfRangeException>(Assert.Single(Host.Exceptions));
+    }
+
+    // Quit saves the hitched trailer's heading; the next start turns it so and sets it at the truck's hitch.
+    [Fact]
+    public void QuitSavesTrailerHeadingAndStartHitchesItBack()
+    {
+        Start(job: true, hitched: true);
+        Truck.transform.position = new Vector3(10f, 0f, 0f);
+        Find("Truck/CurtainSide").transform.rotation = Quaternion.Euler(0f, 30f, 0f);
+        Host.Quit();
+        Reload();
+        Transform trailer = Find("Truck/CurtainSide").transform;
+        Assert.Equal(30f, trailer.eulerAngles.y, 2);
+        Assert.Equal(0f, Truck.transform.eulerAngles.y, 2);
+        Near(new Vector3(7f, 2.4f, -7.19615f), trailer.position);
+        Assert.Same(Truck.GetComponent<Rigidbody>(), trailer.GetComponent<ConfigurableJoint>().connectedBody);
+        NoErrors();
+    }
+}
