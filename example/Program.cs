@@ -13,15 +13,15 @@ public static class Program
         SceneManager.LoadScene("Welcome");
         Host.Frames(3);
         Console.WriteLine("Welcome: " + Text("UI/Header/Profile/Name") + ", level " + Text("UI/Header/Profile/LvlVal"));
-        GameObject enterName = GameObject.Find("UI/EnterName");
-        if (enterName)
+        if (GameObject.Find("UI/EnterName").activeSelf)
         {
             GameObject.Find("UI/EnterName/Bg/InputField").GetComponent<InputField>().text = args.Length > 0 ? args[0] : "Driver";
             Click("UI/EnterName/Bg/EnterName");
             Host.Frame();
             Console.WriteLine("Name entered: " + Text("UI/Header/Profile/Name"));
         }
-        Console.WriteLine("Quality: " + Text("UI/Quality/Bg/Text"));
+        if (GameObject.Find("UI/Quality").activeSelf)
+            Console.WriteLine("Quality: " + Text("UI/Quality/Bg/Text"));
         Click("UI/Buttons/Play");
         while (GameObject.Find("UI/LoadScreen"))
         {

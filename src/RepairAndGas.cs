@@ -61,8 +61,8 @@ public class RepairAndGas : MonoBehaviour {
         }
         // Health is set to full after the charge, since the charge is computed from the old value.
         Prefs.TruckDamage = 1f;
-        GameObject.Find("UI/DashBoard/TruckDamage/Message").gameObject.SetActive(true);
         GameObject.Find("UI/DashBoard/TruckDamage/Message/Image/Text").GetComponent<Text>().text = "Truck\r\nRepaired!";
+        GameObject.Find("UI/DashBoard/TruckDamage/Message").gameObject.SetActive(true);
         StartCoroutine(HideMessage("Repair"));
     }
     /// <summary>

@@ -138,14 +138,15 @@ namespace UnityEngine
                         Host.Message(mb, methodName, value);
         }
 
-        // "a/b/c" starts at any active object named a; "/a/b" at a root object. Only active scene objects match.
+        // "a/b/c" starts at any active object named a ("/a/b" at a root one), then goes down as Transform.Find does,
+        // through inactive children too.
         public static GameObject Find(string name)
         {
             bool rooted = name.StartsWith("/");
             string[] parts = (rooted ? name.Substring(1) : name).Split('/');
             foreach (GameObject go in Host.objects)
             {
-                Transform t = go.name == parts[0] && go.IsLive && (!rooted || go.transform.parentT is null) ? go.transform.FindPath(parts, 1, true) : null;
+                Transform t = go.name == parts[0] && go.IsLive && (!rooted || go.transform.parentT is null) ? go.transform.FindPath(parts, 1) : null;
                 if (!(t is null))
                     return t.go;
             }

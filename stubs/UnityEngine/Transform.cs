@@ -113,16 +113,16 @@ namespace UnityEngine
         }
 
         // Direct children per segment, inactive ones included.
-        public Transform Find(string n) { return FindPath(n.Split('/'), 0, false); }
+        public Transform Find(string n) { return FindPath(n.Split('/'), 0); }
 
-        internal Transform FindPath(string[] parts, int i, bool activeOnly)
+        internal Transform FindPath(string[] parts, int i)
         {
             // A trailing slash ("Bg/Watch/") ends the path at the object before it.
             if (i == parts.Length || (i == parts.Length - 1 && parts[i].Length == 0))
                 return this;
             foreach (Transform c in children)
             {
-                Transform found = c.go.name == parts[i] && (!activeOnly || c.go.self) ? c.FindPath(parts, i + 1, activeOnly) : null;
+                Transform found = c.go.name == parts[i] ? c.FindPath(parts, i + 1) : null;
                 if (!(found is null))
                     return found;
             }

@@ -115,8 +115,8 @@ public class DashboardTests : GameTest
     {
         Start();
         Click("UI/DashBoard/Headlights Button");
-        Assert.NotNull(Find(Lights + "HeadLight"));
-        Assert.NotNull(Find(Lights + "Brake"));
+        Assert.True(Shown(Lights + "HeadLight"));
+        Assert.True(Shown(Lights + "Brake"));
         Assert.Equal(Color.green, Dash.Headlights.color);
         Assert.True(Car.lowBeamHeadLightsOn);
         NoErrors();
@@ -132,18 +132,18 @@ public class DashboardTests : GameTest
         Material lens = head.Find("Head").GetComponent<MeshRenderer>().sharedMaterial;
         Click("UI/DashBoard/Headlights Button");
         Assert.Equal(new Vector3(50f, 70f, 0.3f), new Vector3(projector.farClipPlane, projector.fieldOfView, lens.color.a));
-        Assert.NotNull(Find(TrailerLights + "Brake"));
+        Assert.True(Shown(TrailerLights + "Brake"));
         Click("UI/DashBoard/Headlights Button");
         Assert.Equal(new Vector3(90f, 80f, 1f), new Vector3(projector.farClipPlane, projector.fieldOfView, lens.color.a));
         Assert.Equal(Color.cyan, Dash.Headlights.color);
         Assert.True(Car.highBeamHeadLightsOn);
-        Assert.NotNull(Find(Lights + "HeadLight"));
+        Assert.True(Shown(Lights + "HeadLight"));
         Click("UI/DashBoard/Headlights Button");
         Assert.Equal(Color.white, Dash.Headlights.color);
         Assert.False(Car.lowBeamHeadLightsOn || Car.highBeamHeadLightsOn);
-        Assert.Null(Find(Lights + "HeadLight"));
-        Assert.Null(Find(Lights + "Brake"));
-        Assert.Null(Find(TrailerLights + "Brake"));
+        Assert.False(Shown(Lights + "HeadLight"));
+        Assert.False(Shown(Lights + "Brake"));
+        Assert.False(Shown(TrailerLights + "Brake"));
         Click("UI/DashBoard/Headlights Button");
         Assert.Equal(Color.green, Dash.Headlights.color);
         NoErrors();
@@ -155,25 +155,25 @@ public class DashboardTests : GameTest
     {
         Start();
         Click("UI/Controls/LeftIndicator");
-        Assert.NotNull(Find(Lights + "IndicatorLeft"));
+        Assert.True(Shown(Lights + "IndicatorLeft"));
         Assert.Equal(Color.green, Dash.leftIndicator.color);
         Assert.Equal(On, Dash.leftIndicatorButton.color);
-        Assert.NotNull(Find("Truck/Renault/Sounds/Blinker"));
+        Assert.True(Shown("Truck/Renault/Sounds/Blinker"));
         Host.Seconds(0.6f);
-        Assert.Null(Find(Lights + "IndicatorLeft"));
+        Assert.False(Shown(Lights + "IndicatorLeft"));
         Assert.Equal(Color.white, Dash.leftIndicator.color);
         Click("UI/OtherButtons");
         Click("UI/OtherButtons/Hazard");
         Assert.Equal(Off, Dash.leftIndicatorButton.color);
         Assert.Equal(On, Dash.hazardButton.color);
         Host.Seconds(6.6f);
-        Assert.NotNull(Find(Lights + "IndicatorLeft"));
-        Assert.NotNull(Find(Lights + "IndicatorRight"));
+        Assert.True(Shown(Lights + "IndicatorLeft"));
+        Assert.True(Shown(Lights + "IndicatorRight"));
         Click("UI/OtherButtons/Hazard");
         Host.Seconds(1f);
-        Assert.Null(Find(Lights + "IndicatorLeft"));
-        Assert.Null(Find(Lights + "IndicatorRight"));
-        Assert.Null(Find("Truck/Renault/Sounds/Blinker"));
+        Assert.False(Shown(Lights + "IndicatorLeft"));
+        Assert.False(Shown(Lights + "IndicatorRight"));
+        Assert.False(Shown("Truck/Renault/Sounds/Blinker"));
         Assert.Equal(Off, Dash.hazardButton.color);
         NoErrors();
     }
@@ -185,14 +185,14 @@ public class DashboardTests : GameTest
         Start();
         Click("UI/Controls/RightIndicator");
         Host.Seconds(4.25f);
-        Assert.NotNull(Find(Lights + "IndicatorRight"));
+        Assert.True(Shown(Lights + "IndicatorRight"));
         Assert.Equal(On, Dash.rightIndicatorButton.color);
         Host.Seconds(0.5f);
-        Assert.Null(Find(Lights + "IndicatorRight"));
+        Assert.False(Shown(Lights + "IndicatorRight"));
         Assert.Equal(Off, Dash.rightIndicatorButton.color);
-        Assert.Null(Find("Truck/Renault/Sounds/Blinker"));
+        Assert.False(Shown("Truck/Renault/Sounds/Blinker"));
         Host.Seconds(1f);
-        Assert.Null(Find(Lights + "IndicatorRight"));
+        Assert.False(Shown(Lights + "IndicatorRight"));
         Assert.Equal(Color.white, Dash.rightIndicator.color);
         NoErrors();
     }
@@ -207,8 +207,8 @@ public class DashboardTests : GameTest
         Click("UI/OtherButtons");
         Click("UI/OtherButtons/Wiper");
         Host.Seconds(1.1f);
-        Assert.NotNull(Find(Wipers + "Wiper1"));
-        Assert.NotNull(Find(Wipers + "Wiper2"));
+        Assert.True(Shown(Wipers + "Wiper1"));
+        Assert.True(Shown(Wipers + "Wiper2"));
         Assert.Equal(0.7f, wiper.speed);
         Assert.Equal(0.7f, sound.pitch);
         Assert.True(sound.isPlaying);
@@ -219,8 +219,8 @@ public class DashboardTests : GameTest
         Assert.Equal(1f, sound.pitch);
         Click("UI/OtherButtons/Wiper");
         Host.Seconds(1.1f);
-        Assert.Null(Find(Wipers + "Wiper1"));
-        Assert.Null(Find(Wipers + "Wiper2"));
+        Assert.False(Shown(Wipers + "Wiper1"));
+        Assert.False(Shown(Wipers + "Wiper2"));
         Assert.Equal(0f, wiper.speed);
         Assert.False(sound.isPlaying);
         Assert.Equal(Off, Dash.wiperButton.color);
@@ -233,16 +233,16 @@ public class DashboardTests : GameTest
     {
         Start();
         Click("UI/OtherButtons");
-        Assert.NotNull(Find("UI/OtherButtons/Wiper"));
-        Assert.NotNull(Find("UI/OtherButtons/Hazard"));
+        Assert.True(Shown("UI/OtherButtons/Wiper"));
+        Assert.True(Shown("UI/OtherButtons/Hazard"));
         Click(StartStop);
         Assert.True(Car.engineRunning);
         Click(StartStop);
         Assert.False(Car.engineRunning);
         Click("UI/OtherButtons");
-        Assert.Null(Find("UI/OtherButtons/Wiper"));
-        Assert.Null(Find("UI/OtherButtons/Hazard"));
-        Assert.Null(Find(StartStop));
+        Assert.False(Shown("UI/OtherButtons/Wiper"));
+        Assert.False(Shown("UI/OtherButtons/Hazard"));
+        Assert.False(Shown(StartStop));
         NoErrors();
     }
 
@@ -255,7 +255,7 @@ public class DashboardTests : GameTest
         Click("UI/OtherButtons");
         Click(StartStop);
         Car.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = Find("Map"), relativeVelocity = new Vector3(0f, 0f, 800f) });
-        Assert.NotNull(Find("UI/DashBoard/TruckDamage/Wreck"));
+        Assert.True(Shown("UI/DashBoard/TruckDamage/Wreck"));
         Assert.False(Car.engineRunning);
         Click(StartStop);
         Assert.False(Car.engineRunning);
@@ -276,8 +276,8 @@ public class DashboardTests : GameTest
         Start();
         Click("UI/Controls/Gear");
         Assert.Equal("R", Text("UI/Controls/Gear/Text"));
-        Assert.NotNull(Find(Lights + "Reverse"));
-        Assert.NotNull(Find("Truck/Renault/Sounds/Reverse"));
+        Assert.True(Shown(Lights + "Reverse"));
+        Assert.True(Shown("Truck/Renault/Sounds/Reverse"));
         Host.Seconds(0.3f);
         Assert.Equal(-1, Car.direction);
         Assert.True(Car.semiAutomaticGear);
@@ -290,13 +290,13 @@ public class DashboardTests : GameTest
     {
         Start(job: true, hitched: true);
         Click("UI/Controls/Gear");
-        Assert.NotNull(Find(TrailerLights + "Reverse"));
+        Assert.True(Shown(TrailerLights + "Reverse"));
         Host.Seconds(0.3f);
         Click("UI/Controls/Gear");
         Assert.Equal("D", Text("UI/Controls/Gear/Text"));
-        Assert.Null(Find(Lights + "Reverse"));
-        Assert.Null(Find(TrailerLights + "Reverse"));
-        Assert.Null(Find("Truck/Renault/Sounds/Reverse"));
+        Assert.False(Shown(Lights + "Reverse"));
+        Assert.False(Shown(TrailerLights + "Reverse"));
+        Assert.False(Shown("Truck/Renault/Sounds/Reverse"));
         Host.Seconds(0.3f);
         Assert.Equal(1, Car.direction);
         Assert.Equal(0, Car.currentGear);
@@ -315,15 +315,15 @@ public class DashboardTests : GameTest
         Assert.Equal(1, Car.currentGear);
         Click("UI/Controls/ManualGear/Down");
         Host.Seconds(0.3f);
-        Assert.Null(Find(Lights + "Reverse"));
+        Assert.False(Shown(Lights + "Reverse"));
         Click("UI/Controls/ManualGear/Down");
-        Assert.NotNull(Find(Lights + "Reverse"));
+        Assert.True(Shown(Lights + "Reverse"));
         Host.Seconds(0.3f);
         Assert.Equal(-1, Car.direction);
         Click("UI/Controls/ManualGear/Down");
         Assert.False(Car.changingGear);
         Click("UI/Controls/ManualGear/Up");
-        Assert.Null(Find(Lights + "Reverse"));
+        Assert.False(Shown(Lights + "Reverse"));
         Host.Seconds(0.3f);
         Assert.Equal(1, Car.currentGear);
         Assert.Equal(1, Car.direction);
@@ -392,20 +392,20 @@ public class DashboardTests : GameTest
             hitch = Scenes.Make(trailer, "Static/ConnectCollider", typeof(BoxCollider)).GetComponent<Collider>();
         });
         Host.Frame();
-        Assert.Null(Find("NavigationPath"));
+        Assert.False(Shown("NavigationPath"));
         Find("Truck/Renault/Static").SendMessage("OnTriggerEnter", hitch);
         Click("UI/Controls/ConnectTrailer");
-        Assert.Null(Find("UI/Controls/ConnectTrailer"));
-        Assert.Null(Find("Truck/Renault/Static"));
+        Assert.False(Shown("UI/Controls/ConnectTrailer"));
+        Assert.False(Shown("Truck/Renault/Static"));
         Assert.Same(Car.GetComponent<Rigidbody>(), trailer.GetComponent<ConfigurableJoint>().connectedBody);
         Assert.Equal(new Vector3(0f, 1.2f, -2f), trailer.GetComponent<ConfigurableJoint>().connectedAnchor);
         Near(new Vector3(0f, 2.4f, -8f), trailer.transform.position);
         Assert.False(trailer.GetComponent<Rigidbody>().isKinematic);
         Assert.True(trailer.GetComponent<RCC_TruckTrailer>().isTrailerConnected);
         Assert.True(Prefs.IsTrailerContacted);
-        Assert.NotNull(Find("NavigationPath"));
+        Assert.True(Shown("NavigationPath"));
         Host.Seconds(1.1f);
-        Assert.NotNull(Find("UI/DashBoard/NavPercentage"));
+        Assert.True(Shown("UI/DashBoard/NavPercentage"));
         NoErrors();
     }
 
@@ -424,8 +424,8 @@ public class DashboardTests : GameTest
         Assert.Equal(1310f, Prefs.MoneySpent);
         Assert.Equal(1f, Fill("UI/DashBoard/Fuel/Radial"));
         Assert.Equal(1f, Prefs.Fuel);
-        Assert.Null(Find("UI/DashBoard/Fuel/FuelRunOut"));
-        Assert.Null(Find("UI/RepairGas"));
+        Assert.False(Shown("UI/DashBoard/Fuel/FuelRunOut"));
+        Assert.False(Shown("UI/RepairGas"));
         Prefs.TruckDamage = 0.4f;
         Dash.OnClick("Wreck");
         Assert.Equal("Pay € 800", Text("UI/RepairGas/Bg/Pay/Text"));
@@ -433,7 +433,7 @@ public class DashboardTests : GameTest
         Assert.Equal(8690f, Prefs.Money);
         Assert.Equal(1f, Prefs.TruckDamage);
         Assert.Equal(1f, Fill("UI/DashBoard/TruckDamage/Radial"));
-        Assert.Null(Find("UI/RepairGas"));
+        Assert.False(Shown("UI/RepairGas"));
         NoErrors();
     }
 
@@ -447,9 +447,9 @@ public class DashboardTests : GameTest
         Dash.OnClick("Quit");
         Near(new Vector3(30f, 0f, 5f), Prefs.LastPosition);
         Host.Frames(3);
-        Assert.Null(Find("UI/DashBoard"));
-        Assert.NotNull(Find("Bg/RenderCam"));
-        Assert.NotNull(Find("SDK"));
+        Assert.False(Shown("UI/DashBoard"));
+        Assert.True(Shown("Bg/RenderCam"));
+        Assert.True(Shown("SDK"));
         NoErrors();
     }
 }

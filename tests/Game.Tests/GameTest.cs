@@ -26,6 +26,13 @@ public abstract class GameTest
 
     protected static GameObject Find(string path) { return GameObject.Find(path); }
 
+    // Found and active: GameObject.Find also finds hidden objects below an active first one.
+    protected static bool Shown(string path)
+    {
+        GameObject go = Find(path);
+        return go != null && go.activeInHierarchy;
+    }
+
     protected static void Click(string path) { Find(path).GetComponent<Button>().onClick.Invoke(); }
 
     protected static string Text(string path) { return Find(path).GetComponent<Text>().text; }

@@ -78,18 +78,18 @@ public class MainStartTests : GameTest
         Assert.True(Prefs.GetTruckBought("Renault"));
         Assert.True(Prefs.GetTruckBought("CurtainSide"));
         Assert.False(Prefs.FirstRun);
-        Assert.NotNull(Find("Truck/Renault/TrafficSpawner"));
+        Assert.True(Shown("Truck/Renault/TrafficSpawner"));
         Assert.Equal(0.4f, Fill("UI/DashBoard/Fuel/Radial"));
         Assert.Equal(0.7f, Fill("UI/DashBoard/TruckDamage/Radial"));
         Assert.False(Truck.GetComponent<RCC_CarControllerV3>().automaticGear);
-        Assert.Null(Find("UI/Controls/Gear"));
-        Assert.NotNull(Find("UI/Controls/ManualGear"));
+        Assert.False(Shown("UI/Controls/Gear"));
+        Assert.True(Shown("UI/Controls/ManualGear"));
         Assert.Equal(0.5f, AudioListener.volume);
-        Assert.NotNull(Find("Assets/Ads/RewardedVideo"));
-        Assert.NotNull(Find("Assets/Ads/Interstitial"));
-        Assert.NotNull(Find("Assets/Ads/Banner"));
+        Assert.True(Shown("Assets/Ads/RewardedVideo"));
+        Assert.True(Shown("Assets/Ads/Interstitial"));
+        Assert.True(Shown("Assets/Ads/Banner"));
         Reload();
-        Assert.Null(Find("UI/Tutorial(Clone)"));
+        Assert.False(Shown("UI/Tutorial(Clone)"));
         NoErrors();
     }
 
@@ -103,19 +103,19 @@ public class MainStartTests : GameTest
         Assert.Equal(-450f, Find("UI/Controls").GetComponent<RectTransform>().anchoredPosition.y);
         Click("UI/StartEngine");
         Host.Seconds(6f);
-        Assert.Null(Find("UI/StartEngine"));
+        Assert.False(Shown("UI/StartEngine"));
         Assert.True(Truck.GetComponent<RCC_CarControllerV3>().engineRunning);
         Assert.True(Find("UI/Controls").GetComponent<Animation>().isPlaying);
         Assert.True(Find("UI/DashBoard/Fuel").GetComponent<Animation>().isPlaying);
         Assert.Equal(60f, cam.fieldOfView);
         Assert.True(cam.GetComponent<VehicleCameraController>().enabled);
-        Assert.NotNull(Find("UI/Warn"));
-        Assert.Null(Find("UI/Transition"));
+        Assert.True(Shown("UI/Warn"));
+        Assert.False(Shown("UI/Transition"));
         Reload();
         Click("UI/StartEngine");
         Host.Seconds(6f);
         Assert.True(Camera.main.GetComponent<VehicleCameraController>().enabled);
-        Assert.Null(Find("UI/Warn"));
+        Assert.False(Shown("UI/Warn"));
         NoErrors();
     }
 
@@ -141,19 +141,19 @@ public class MainStartTests : GameTest
     {
         Prefs.LastPosition = new Vector3(0f, 0f, -50f);
         Start(job: true, hitched: true);
-        Assert.NotNull(Find("Truck/CurtainSide"));
+        Assert.True(Shown("Truck/CurtainSide"));
         Assert.Equal("To: Bremen, € 2,500", Text("UI/DashBoard/BottomBg/CurrentJob"));
-        Assert.NotNull(Find("NavigationPath/A1(Clone)"));
-        Assert.Null(Find("NavigationPath/A2(Clone)"));
-        Assert.NotNull(Find("Areas/DeliverAreas/Bremen/ParkSpot(Clone)"));
+        Assert.True(Shown("NavigationPath/A1(Clone)"));
+        Assert.False(Shown("NavigationPath/A2(Clone)"));
+        Assert.True(Shown("Areas/DeliverAreas/Bremen/ParkSpot(Clone)"));
         Host.Seconds(4f);
         Assert.Equal("262 KM", Text(KmLeft));
         Assert.Equal(0.125f, Fill(Nav), 4);
         Camera.main.GetComponent<Init>().FinishJob();
         Host.Frame();
         Assert.Equal("", Text(KmLeft));
-        Assert.Null(Find(Nav));
-        Assert.Null(Find("NavigationPath"));
+        Assert.False(Shown(Nav));
+        Assert.False(Shown("NavigationPath"));
         Assert.Equal("", Prefs.NavPercentage);
         NoErrors();
     }
@@ -186,7 +186,7 @@ public class MainStartTests : GameTest
         Prefs.NavPercentage = "BerlinExit(Clone):True|";
         Start(job: true, hitched: true);
         Host.Seconds(5f);
-        Assert.Null(Find(Nav));
+        Assert.False(Shown(Nav));
         Assert.Equal("", Text(KmLeft));
         Assert.IsType<IndexOutOfRangeException>(Assert.Single(Host.Exceptions));
     }

@@ -32,12 +32,12 @@ public class WelcomeTests : GameTest
         Assert.Equal("Orange", Prefs.TruckBottomColor);
         Assert.Equal("Guest", Text("UI/Header/Profile/Name"));
         Assert.Equal("1", Text("UI/Header/Profile/LvlVal"));
-        Assert.NotNull(Find("UI/EnterName"));
-        Assert.Null(Find("UI/Quality"));
-        Assert.NotNull(Find("UI/Buttons/Play"));
-        Assert.Null(Find("UI/Buttons/Facebook"));
-        Assert.Null(Find("UI/Buttons/ShowList"));
-        Assert.Null(Find("UI/Buttons/Achievements"));
+        Assert.True(Shown("UI/EnterName"));
+        Assert.False(Shown("UI/Quality"));
+        Assert.True(Shown("UI/Buttons/Play"));
+        Assert.False(Shown("UI/Buttons/Facebook"));
+        Assert.False(Shown("UI/Buttons/ShowList"));
+        Assert.False(Shown("UI/Buttons/Achievements"));
         NoErrors();
     }
 
@@ -52,8 +52,8 @@ public class WelcomeTests : GameTest
         Click("UI/EnterName/Bg/EnterName");
         Assert.Equal(saved, Prefs.Player);
         Assert.Equal(saved, Text("UI/Header/Profile/Name"));
-        Assert.Null(Find("UI/EnterName"));
-        Assert.NotNull(Find("UI/Quality"));
+        Assert.False(Shown("UI/EnterName"));
+        Assert.True(Shown("UI/Quality"));
         NoErrors();
     }
 
@@ -68,7 +68,7 @@ public class WelcomeTests : GameTest
         string band = score <= 12 ? "Low" : score <= 15 ? "Medium" : "High";
         bool effects = band != "Low";
         Assert.Equal("Quality set to " + band.ToLowerInvariant() + " by your device score.", Text("UI/Quality/Bg/Text"));
-        Assert.NotNull(Find("UI/Quality/Bg/" + band + "/Green"));
+        Assert.True(Shown("UI/Quality/Bg/" + band + "/Green"));
         Assert.Equal(band, Prefs.Quality);
         Assert.Equal(band == "High" ? "On" : "Off", Prefs.Shadows);
         Assert.Equal(effects, Prefs.Bloom);
@@ -89,7 +89,7 @@ public class WelcomeTests : GameTest
         Load("Welcome");
         Text label = Find("UI").transform.Find("LoadScreen/Panel/Slider/Fill Area/Fill/Text").GetComponent<Text>();
         Click("UI/Buttons/Play");
-        Assert.Null(Find("/Bg"));
+        Assert.False(Shown("/Bg"));
         var shown = new List<string>();
         for (int i = 0; i < 20 && Find("UI/LoadScreen"); i++)
         {
@@ -97,8 +97,8 @@ public class WelcomeTests : GameTest
             shown.Add(label.text);
         }
         Assert.Equal(new[] { "% 11", "% 41", "% 71", "% 99" }, shown);
-        Assert.Null(Find("UI/Buttons/Play"));
-        Assert.NotNull(Find("UI/DashBoard"));
+        Assert.False(Shown("UI/Buttons/Play"));
+        Assert.True(Shown("UI/DashBoard"));
         NoErrors();
     }
 
@@ -186,9 +186,9 @@ public class WelcomeTests : GameTest
         Host.Frames(3);
         Assert.Equal("Ann", Text("UI/Header/Profile/Name"));
         Assert.Equal("4", Text("UI/Header/Profile/LvlVal"));
-        Assert.Null(Find("UI/EnterName"));
-        Assert.Null(Find("UI/Quality"));
-        Assert.NotNull(Find("Bg/Woods(Clone)"));
+        Assert.False(Shown("UI/EnterName"));
+        Assert.False(Shown("UI/Quality"));
+        Assert.True(Shown("Bg/Woods(Clone)"));
         Assert.Same(Resources.Load("Truck/Colors/Blue"), Detail(Find("Bg/Renault(Clone)/Chassis/Head")));
         Assert.Same(Resources.Load("Truck/Colors/Green"), Detail(Find("Bg/Renault(Clone)/Chassis/Body")));
         NoErrors();

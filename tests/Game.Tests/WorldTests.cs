@@ -191,8 +191,8 @@ public class WorldTests : GameTest
         Assert.Equal(1.2f, sky.Atmosphere.Brightness);
         if (strikes)
         {
-            Assert.Null(Find("Assets/Sky Dome/Lightning/1"));
-            Assert.Null(Find("Assets/Sky Dome/Lightning/2"));
+            Assert.False(Shown("Assets/Sky Dome/Lightning/1"));
+            Assert.False(Shown("Assets/Sky Dome/Lightning/2"));
             AudioSource thunder = l.GetComponent<AudioSource>();
             Assert.True(thunder.isPlaying);
             Assert.Contains(thunder.clip, l.strikeSound);
@@ -362,7 +362,7 @@ public class WorldTests : GameTest
         Assert.Equal(1f, Prefs.TruckDamage);
         Assert.Equal(10000f, Prefs.Money);
         Assert.Equal(1f, Fill("UI/DashBoard/TruckDamage/Radial"));
-        Assert.Null(Find("UI/RepairGas"));
+        Assert.False(Shown("UI/RepairGas"));
         NoErrors();
     }
 
