@@ -553,7 +553,7 @@ public class JobsTests : GameTest
         NoErrors();
     }
 
-    // The current job panel shows path, reward, km left from the progress, cargo damage, the cancel penalty and the route.
+    // The current job panel shows path, reward, km left from the progress, cargo damage, the cancel penalty, the route and the tractor on it.
     [Fact]
     public void CurrentJobPanelShowsTheJobAndProgress()
     {
@@ -573,6 +573,9 @@ public class JobsTests : GameTest
         Assert.True(Shown(Navs + "Berlin-Munich"));
         Assert.False(Shown(Navs + "Berlin-Prague"));
         Assert.True(Shown(Pins + "Munich/To"));
+        Host.Frame();
+        Assert.True(Shown("Assets/MenuNavigation/Tractor"));
+        Assert.Equal(40f, Find("Assets/MenuNavigation/Tractor").transform.position.z, 1);
         NoErrors();
     }
 

@@ -103,15 +103,22 @@ namespace FluffyUnderware.Curvy.Controllers
     {
         public CurvySpline Spline;
         public OrientationAxisEnum OrientationAxis = OrientationAxisEnum.Up;
-        public float InitialPosition;
+        float initialPosition;
 
-        // Puts the object at InitialPosition on the spline, facing along it (the other way for Backward).
-        void Update()
+        // Setting it puts the object at that position on the spline, facing along it (the other way for Backward),
+        // whether or not the object is shown.
+        public float InitialPosition
+        {
+            get { return initialPosition; }
+            set { initialPosition = value; Place(); }
+        }
+
+        void Place()
         {
             if (!Spline)
                 return;
             Vector3 dir;
-            transform.position = Spline.Locate(InitialPosition, out dir);
+            transform.position = Spline.Locate(initialPosition, out dir);
             if (dir != Vector3.zero)
                 transform.rotation = Quaternion.LookRotation(OrientationAxis == OrientationAxisEnum.Backward ? -dir : dir);
         }
