@@ -350,7 +350,7 @@ public class JobsTests : GameTest
         return list;
     }
 
-    static JobList Main()
+    static JobList StartMain()
     {
         Scenes.RegisterResources();
         GameObject nav = Host.NewAsset("Navigation");
@@ -481,7 +481,7 @@ public class JobsTests : GameTest
     public void TakingAJobSpawnsTheTrailerAndShowsTheJob()
     {
         Prefs.CurrentCity = "Berlin";
-        JobList list = Main();
+        JobList list = StartMain();
         list.SetList();
         string card = Card + "1";
         string to = Text(card + "/Header/Text").Substring(3);
@@ -536,7 +536,7 @@ public class JobsTests : GameTest
     {
         ActiveJob(false);
         Prefs.CurrentCity = "Berlin";
-        JobList list = Main();
+        JobList list = StartMain();
         Assert.NotNull(GameObject.FindWithTag("Trailer"));
         list.CancelJob();
         Host.Frame();
@@ -558,7 +558,7 @@ public class JobsTests : GameTest
     public void CurrentJobPanelShowsTheJobAndProgress()
     {
         ActiveJob(true);
-        JobList list = Main();
+        JobList list = StartMain();
         Camera.main.GetComponent<Init>()._navYuzde = 40f;
         list.SetCurrentJobMenu();
         Assert.False(Shown(Nav + "/Panel/NoJob"));
@@ -585,7 +585,7 @@ public class JobsTests : GameTest
     {
         ActiveJob(true);
         Prefs.Xp = 500;
-        Main();
+        StartMain();
         Find("Truck/Renault").tag = "Player";
         Collider body = Make("Truck/Renault/PlayerTraffic", typeof(BoxCollider)).GetComponent<Collider>();
         Find("Areas/DeliverAreas/Munich").SendMessage("OnTriggerEnter", body);
@@ -630,7 +630,7 @@ public class JobsTests : GameTest
         Prefs.Job.Reward = 600f;
         Prefs.TrailerDamage = 1f;
         Prefs.Xp = 950;
-        Main();
+        StartMain();
         GameObject spot = Find("Areas/DeliverAreas/Munich/ParkSpot(Clone)");
         Transform body = Make("Truck/CurtainSide/Body", typeof(BoxCollider)).transform;
         Collider c = body.GetComponent<Collider>();
