@@ -186,6 +186,7 @@ namespace UnityEngine
         internal static void RequestDestroy(Object obj, float delay)
         {
             destroyQueue.Add(new KeyValuePair<Object, double>(obj, Time.timeD + delay));
+            obj.dying |= delay <= 0f;
         }
 
         // OnDisable then OnDestroy for every component of the tree, then detached and marked destroyed.

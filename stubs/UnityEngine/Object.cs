@@ -11,6 +11,8 @@ namespace UnityEngine
     {
         string objectName = "";
         internal bool destroyed;
+        // Destroy was asked for with no delay: the object still exists until the end of the frame.
+        internal bool dying;
 
         // A component's name is its object's name.
         public string name
@@ -75,10 +77,16 @@ namespace UnityEngine
             var found = new List<Object>();
             if (type.IsAssignableFrom(typeof(GameObject)))
                 found.AddRange(Host.objects.FindAll(go => go.IsLive));
-            found.AddRange(Host.components.FindAll(c => !c.destroyed && type.IsInstanceOfType(c) && c.go.IsLive));
+            found.AddRange(Host.components.FindAll(c => !c.destroyed && !c.dying && type.IsInstanceOfType(c) && c.go.IsLive && !Dying(c.go.transform)));
             Array result = Array.CreateInstance(type, found.Count);
             Array.Copy(found.ToArray(), result, found.Count);
             return (Object[])result;
+        }
+
+        // Objects whose destruction is pending are not found, so a replacement made in the same frame is.
+        static bool Dying(Transform t)
+        {
+            return !(t is null) && (t.go.dying || Dying(t.parentT));
         }
 
         public static Object Instantiate(Object original) { return Clone(original, null, false, Vector3.zero, Quaternion.identity); }
