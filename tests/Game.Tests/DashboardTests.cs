@@ -22,37 +22,6 @@ public class DashboardTests : GameTest
         Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
     }
 
-    static void Spline(GameObject go)
-    {
-        go.AddComponent<CurvySpline>();
-        Scenes.Make(go, "0", typeof(CurvySplineSegment));
-        Scenes.Make(go, "1", typeof(CurvySplineSegment)).transform.localPosition = new Vector3(0f, 0f, 100f);
-    }
-
-    static void Start(bool job = false, bool hitched = false)
-    {
-        Host.Build(() => Make("SDK", typeof(GarletraSDKManager)));
-        Scenes.RegisterResources();
-        GameObject nav = Host.NewAsset("Navigation");
-        Spline(Scenes.Make(nav, "City/BerlinExit"));
-        Spline(Scenes.Make(nav, "City/BremenEnter"));
-        Scenes.Make(nav, "Roads");
-        Scenes.Make(nav, "Junction");
-        Host.NewAsset("ParkSpot");
-        if (job)
-        {
-            Prefs.Job.JobID = 3;
-            Prefs.Job.Name = "CurtainSide";
-            Prefs.Job.From = "Berlin";
-            Prefs.Job.To = "Bremen";
-            Prefs.Job.Km = 100;
-            Prefs.IsTrailerContacted = hitched;
-        }
-        Scenes.Register();
-        SceneManager.LoadScene("Main");
-        Host.Frames(3);
-    }
-
     static void ServiceUi()
     {
         Host.Build(() =>
@@ -80,7 +49,7 @@ public class DashboardTests : GameTest
     [Fact]
     public void CameraButtonChangesView()
     {
-        Start();
+        LoadMain();
         Click("UI/StartEngine");
         Host.Seconds(6f);
         Assert.Equal("1/3", Text(CamLabel));
@@ -97,7 +66,7 @@ public class DashboardTests : GameTest
     public void CameraCycleWrapsLabelAndSavedMode()
     {
         Prefs.Camera = 0;
-        Start();
+        LoadMain();
         Assert.Equal("3/3", Text(CamLabel));
         Click("UI/DashBoard/Change Camera Button");
         Assert.Equal("1/3", Text(CamLabel));
@@ -113,7 +82,7 @@ public class DashboardTests : GameTest
     [Fact]
     public void HeadlightButtonTurnsLowBeamOn()
     {
-        Start();
+        LoadMain();
         Click("UI/DashBoard/Headlights Button");
         Assert.True(Shown(Lights + "HeadLight"));
         Assert.True(Shown(Lights + "Brake"));
@@ -126,7 +95,7 @@ public class DashboardTests : GameTest
     [Fact]
     public void HeadlightCycleWithHitchedTrailer()
     {
-        Start(job: true, hitched: true);
+        LoadMain(job: true, hitched: true);
         Transform head = Car.transform.Find("Chassis/Lights/HeadLight");
         Projector projector = head.Find("Projector").GetComponent<Projector>();
         Material lens = head.Find("Head").GetComponent<MeshRenderer>().sharedMaterial;
@@ -153,7 +122,7 @@ public class DashboardTests : GameTest
     [Fact]
     public void IndicatorAndHazardBlink()
     {
-        Start();
+        LoadMain();
         Click("UI/Controls/LeftIndicator");
         Assert.True(Shown(Lights + "IndicatorLeft"));
         Assert.Equal(Color.green, Dash.leftIndicator.color);
@@ -182,7 +151,7 @@ public class DashboardTests : GameTest
     [Fact]
     public void IndicatorStopsAfterTenTicks()
     {
-        Start();
+        LoadMain();
         Click("UI/Controls/RightIndicator");
         Host.Seconds(4.25f);
         Assert.True(Shown(Lights + "IndicatorRight"));
@@ -201,7 +170,7 @@ public class DashboardTests : GameTest
     [Fact]
     public void WiperButtonCyclesSlowFastOff()
     {
-        Start();
+        LoadMain();
         AudioSource sound = Find("Assets/Weather").GetComponent<AudioSource>();
         Animator wiper = Car.transform.Find("Chassis/Head/Interior/Wiper/Wiper1").GetComponent<Animator>();
         Click("UI/OtherButtons");
@@ -231,7 +200,7 @@ public class DashboardTests : GameTest
     [Fact]
     public void OtherButtonsShowEngineSwitch()
     {
-        Start();
+        LoadMain();
         Click("UI/OtherButtons");
         Assert.True(Shown("UI/OtherButtons/Wiper"));
         Assert.True(Shown("UI/OtherButtons/Hazard"));
@@ -250,7 +219,7 @@ public class DashboardTests : GameTest
     [Fact]
     public void EngineSwitchRefusedWhenWrecked()
     {
-        Start();
+        LoadMain();
         ServiceUi();
         Click("UI/OtherButtons");
         Click(StartStop);
@@ -273,7 +242,7 @@ public class DashboardTests : GameTest
     [Fact]
     public void GearButtonSelectsReverse()
     {
-        Start();
+        LoadMain();
         Click("UI/Controls/Gear");
         Assert.Equal("R", Text("UI/Controls/Gear/Text"));
         Assert.True(Shown(Lights + "Reverse"));
@@ -288,7 +257,7 @@ public class DashboardTests : GameTest
     [Fact]
     public void GearToggleBackToDriveClearsReverse()
     {
-        Start(job: true, hitched: true);
+        LoadMain(job: true, hitched: true);
         Click("UI/Controls/Gear");
         Assert.True(Shown(TrailerLights + "Reverse"));
         Host.Seconds(0.3f);
@@ -308,7 +277,7 @@ public class DashboardTests : GameTest
     public void ManualGearsShiftIntoAndOutOfReverse()
     {
         Prefs.Gear = "Manual";
-        Start();
+        LoadMain();
         Click("UI/Controls/ManualGear/Up");
         Click("UI/Controls/ManualGear/Up");
         Host.Seconds(0.3f);
@@ -334,7 +303,7 @@ public class DashboardTests : GameTest
     [Fact]
     public void CruiseControlKeepsThrottle()
     {
-        Start();
+        LoadMain();
         Host.Build(() => Make("UI/Controls/CC/CC", typeof(Image)));
         RCC_MobileButtons controls = Find("UI/Controls").GetComponent<RCC_MobileButtons>();
         Speed(25f);
@@ -355,7 +324,7 @@ public class DashboardTests : GameTest
     [Fact]
     public void CruiseControlOnlyAboveSixty()
     {
-        Start();
+        LoadMain();
         Host.Build(() => Make("UI/Controls/CC/CC", typeof(Image)));
         Speed(50f / 3.6f);
         Dash.OnClick("CC");
@@ -381,7 +350,7 @@ public class DashboardTests : GameTest
     [Fact]
     public void HitchTrailerJoinsAndShowsRoute()
     {
-        Start(job: true);
+        LoadMain(job: true);
         GameObject trailer = Find("Truck/CurtainSide");
         Collider hitch = null;
         Host.Build(() =>
@@ -413,7 +382,7 @@ public class DashboardTests : GameTest
     [Fact]
     public void RoadsideServiceChargesOrIsFreeWithVideo()
     {
-        Start();
+        LoadMain();
         ServiceUi();
         Prefs.Fuel = 0.25f;
         Dash.OnClick("FuelRunOut");
@@ -441,7 +410,7 @@ public class DashboardTests : GameTest
     [Fact]
     public void QuitSavesAndLoadsWelcome()
     {
-        Start();
+        LoadMain();
         Host.Build(() => Make("UI/SettingsPanel", typeof(OnSettingsEnable)).GetComponent<OnSettingsEnable>().enabled = false);
         Find("Truck/Renault").transform.position = new Vector3(30f, 0f, 5f);
         Dash.OnClick("Quit");

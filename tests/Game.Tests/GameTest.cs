@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using FluffyUnderware.Curvy;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -48,6 +50,47 @@ public abstract class GameTest
         Scenes.Register();
         SceneManager.LoadScene(scene);
         Host.Frames(3);
+    }
+
+    protected static void Spline(GameObject go, float from, float to)
+    {
+        go.AddComponent<CurvySpline>();
+        Scenes.Make(go, "0", typeof(CurvySplineSegment)).transform.localPosition = new Vector3(0f, 0f, from);
+        Scenes.Make(go, "1", typeof(CurvySplineSegment)).transform.localPosition = new Vector3(0f, 0f, to);
+    }
+
+    static void Road(GameObject nav, string name, Custom.Cities to)
+    {
+        GameObject road = Scenes.Make(nav, "Roads/" + name, typeof(NavigationPath));
+        road.GetComponent<NavigationPath>().NavigateTo = new List<NavigationPath.Navigate> { new NavigationPath.Navigate { From = Custom.Cities.Berlin, To = new List<Custom.Cities> { to } } };
+        Spline(road, 100f, 300f);
+    }
+
+    /// <summary>
+    /// The Main scene as the Welcome scene leaves it (the ad manager kept), with a route from Berlin
+    /// and, for a job, the CurtainSide trailer's job to Bremen.
+    /// </summary>
+    protected static void LoadMain(bool job = false, bool hitched = false)
+    {
+        Host.Build(() => Make("SDK", typeof(GarletraSDKManager)));
+        GameObject nav = Host.NewAsset("Navigation");
+        Spline(Scenes.Make(nav, "City/BerlinExit"), 0f, 100f);
+        Spline(Scenes.Make(nav, "City/BremenEnter"), 400f, 300f);
+        Road(nav, "A1", Custom.Cities.Bremen);
+        Road(nav, "A2", Custom.Cities.Munich);
+        Scenes.Make(nav, "Junction");
+        Host.NewAsset("ParkSpot");
+        if (job)
+        {
+            Prefs.Job.JobID = 7;
+            Prefs.Job.Name = "CurtainSide";
+            Prefs.Job.From = "Berlin";
+            Prefs.Job.To = "Bremen";
+            Prefs.Job.Reward = 2500f;
+            Prefs.Job.Km = 300;
+            Prefs.IsTrailerContacted = hitched;
+        }
+        Load("Main");
     }
 
     protected static void NoErrors()

@@ -18,46 +18,6 @@ public class MainStartTests : GameTest
         Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
     }
 
-    static void Spline(GameObject go, float from, float to)
-    {
-        go.AddComponent<CurvySpline>();
-        Scenes.Make(go, "0", typeof(CurvySplineSegment)).transform.localPosition = new Vector3(0f, 0f, from);
-        Scenes.Make(go, "1", typeof(CurvySplineSegment)).transform.localPosition = new Vector3(0f, 0f, to);
-    }
-
-    static void Road(GameObject nav, string name, Custom.Cities to)
-    {
-        GameObject road = Scenes.Make(nav, "Roads/" + name, typeof(NavigationPath));
-        road.GetComponent<NavigationPath>().NavigateTo = new List<NavigationPath.Navigate> { new NavigationPath.Navigate { From = Custom.Cities.Berlin, To = new List<Custom.Cities> { to } } };
-        Spline(road, 100f, 300f);
-    }
-
-    static void Start(bool job = false, bool hitched = false)
-    {
-        Host.Build(() => Make("SDK", typeof(GarletraSDKManager)));
-        Scenes.RegisterResources();
-        GameObject nav = Host.NewAsset("Navigation");
-        Spline(Scenes.Make(nav, "City/BerlinExit"), 0f, 100f);
-        Spline(Scenes.Make(nav, "City/BremenEnter"), 400f, 300f);
-        Road(nav, "A1", Custom.Cities.Bremen);
-        Road(nav, "A2", Custom.Cities.Munich);
-        Scenes.Make(nav, "Junction");
-        Host.NewAsset("ParkSpot");
-        if (job)
-        {
-            Prefs.Job.JobID = 7;
-            Prefs.Job.Name = "CurtainSide";
-            Prefs.Job.From = "Berlin";
-            Prefs.Job.To = "Bremen";
-            Prefs.Job.Reward = 2500f;
-            Prefs.Job.Km = 300;
-            Prefs.IsTrailerContacted = hitched;
-        }
-        Scenes.Register();
-        SceneManager.LoadScene("Main");
-        Host.Frames(3);
-    }
-
     static void Reload()
     {
         SceneManager.LoadScene("Main");
@@ -73,7 +33,7 @@ public class MainStartTests : GameTest
         Prefs.TruckDamage = 0.7f;
         Prefs.Gear = "Manual";
         Prefs.Audio = 0.5f;
-        Start();
+        LoadMain();
         Assert.Equal("Welcome Ann", Text("UI/Tutorial(Clone)/Start/Page1/Shadow/Welcome"));
         Assert.True(Prefs.GetTruckBought("Renault"));
         Assert.True(Prefs.GetTruckBought("CurtainSide"));
@@ -97,7 +57,7 @@ public class MainStartTests : GameTest
     [Fact]
     public void EngineIntroBringsHudInAndWarnsOnce()
     {
-        Start();
+        LoadMain();
         Camera cam = Camera.main;
         Assert.Equal(20f, cam.fieldOfView, 1);
         Assert.Equal(-450f, Find("UI/Controls").GetComponent<RectTransform>().anchoredPosition.y);
@@ -123,7 +83,7 @@ public class MainStartTests : GameTest
     [Fact]
     public void PauseSavesAndNextStartRestores()
     {
-        Start();
+        LoadMain();
         Truck.transform.position = new Vector3(120f, 0f, -40f);
         Truck.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
         Find("UI/DashBoard/Fuel/Radial").GetComponent<Image>().fillAmount = 0.35f;
@@ -140,7 +100,7 @@ public class MainStartTests : GameTest
     public void RouteGuidanceShowsKmLeftAndFinishClearsIt()
     {
         Prefs.LastPosition = new Vector3(0f, 0f, -50f);
-        Start(job: true, hitched: true);
+        LoadMain(job: true, hitched: true);
         Assert.True(Shown("Truck/CurtainSide"));
         Assert.Equal("To: Bremen, € 2,500", Text("UI/DashBoard/BottomBg/CurrentJob"));
         Assert.True(Shown("NavigationPath/A1(Clone)"));
@@ -163,7 +123,7 @@ public class MainStartTests : GameTest
     public void RouteProgressIsSavedAndReadBack()
     {
         Prefs.LastPosition = new Vector3(0f, 0f, -50f);
-        Start(job: true, hitched: true);
+        LoadMain(job: true, hitched: true);
         Host.Seconds(4f);
         Truck.transform.position = new Vector3(0f, 0f, -150f);
         Host.Seconds(3f);
@@ -184,7 +144,7 @@ public class MainStartTests : GameTest
     public void SavedRouteEntryMissingAFieldStopsProgress()
     {
         Prefs.NavPercentage = "BerlinExit(Clone):True|";
-        Start(job: true, hitched: true);
+        LoadMain(job: true, hitched: true);
         Host.Seconds(5f);
         Assert.False(Shown(Nav));
         Assert.Equal("", Text(KmLeft));
@@ -195,7 +155,7 @@ public class MainStartTests : GameTest
     [Fact]
     public void QuitSavesTrailerHeadingAndStartHitchesItBack()
     {
-        Start(job: true, hitched: true);
+        LoadMain(job: true, hitched: true);
         Truck.transform.position = new Vector3(10f, 0f, 0f);
         Find("Truck/CurtainSide").transform.rotation = Quaternion.Euler(0f, 30f, 0f);
         Host.Quit();
