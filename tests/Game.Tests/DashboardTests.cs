@@ -17,11 +17,6 @@ public class DashboardTests : GameTest
     static DashboardButtons Dash { get { return Find("UI/DashBoard").GetComponent<DashboardButtons>(); } }
     static RCC_CarControllerV3 Car { get { return Find("Truck/Renault").GetComponent<RCC_CarControllerV3>(); } }
 
-    static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
-    }
-
     static void ServiceUi()
     {
         Host.Build(() =>

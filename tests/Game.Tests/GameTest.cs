@@ -35,6 +35,11 @@ public abstract class GameTest
         return go != null && go.activeInHierarchy;
     }
 
+    protected static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
+    }
+
     protected static void Click(string path) { Find(path).GetComponent<Button>().onClick.Invoke(); }
 
     protected static string Text(string path) { return Find(path).GetComponent<Text>().text; }

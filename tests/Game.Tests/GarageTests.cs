@@ -12,13 +12,13 @@ public class GarageTests : GameTest
     static void Seen(params string[] paths)
     {
         foreach (string p in paths)
-            Assert.True(Find(p).activeInHierarchy, p);
+            Assert.True(Shown(p), p);
     }
 
     static void Gone(params string[] paths)
     {
         foreach (string p in paths)
-            Assert.False(Find(p) && Find(p).activeInHierarchy, p);
+            Assert.False(Shown(p), p);
     }
 
     static TruckList.Truck Rig(string name, float price, int level) { return new TruckList.Truck { Name = name, Price = price, Hp = 420, Level = level, Image = new Sprite() }; }

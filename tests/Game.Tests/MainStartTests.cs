@@ -13,11 +13,6 @@ public class MainStartTests : GameTest
 
     static GameObject Truck { get { return Find("Truck/Renault"); } }
 
-    static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
-    }
-
     static void Reload()
     {
         SceneManager.LoadScene("Main");

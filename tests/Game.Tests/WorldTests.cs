@@ -26,11 +26,6 @@ public class WorldTests : GameTest
         }
     }
 
-    static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
-    }
-
     static Touch Moved(float x, float y, float dx, float dy)
     {
         return new Touch { phase = TouchPhase.Moved, position = new Vector2(x, y), deltaPosition = new Vector2(dx, dy) };
