@@ -314,11 +314,6 @@ namespace UnityEngine
             d += d < 0f ? 360f : 0f;
             return d > 180f ? d - 360f : d;
         }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
-        }
     }
 
     // Deterministic: a fixed seed, reseeded by Host.Reset, so every run repeats.
@@ -385,18 +380,6 @@ namespace UnityEngine
         {
             int layer;
             return layerName != null && layers.TryGetValue(layerName, out layer) ? layer : -1;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            foreach (KeyValuePair<string, int> p in layers)
-            {
-                if (p.Value == layer)
-                {
-                    return p.Key;
-                }
-            }
-            return "";
         }
     }
 }

@@ -239,15 +239,7 @@ namespace UnityEngine
                 return true;
             if (t.IsArray || t.IsInterface || t.IsAbstract || typeof(Delegate).IsAssignableFrom(t) || t.Assembly == typeof(object).Assembly)
                 return false;
-            return t.Assembly == typeof(Object).Assembly ? t.IsValueType || IsEvent(t) : t.IsDefined(typeof(SerializableAttribute), false);
-        }
-
-        static bool IsEvent(Type t)
-        {
-            for (; t != null; t = t.BaseType)
-                if (t.FullName == "UnityEngine.Events.UnityEventBase")
-                    return true;
-            return false;
+            return t.Assembly == typeof(Object).Assembly ? t.IsValueType || typeof(Events.UnityEventBase).IsAssignableFrom(t) : t.IsDefined(typeof(SerializableAttribute), false);
         }
 
         // Object references inside the cloned tree go to the clones; arrays, lists, events and [Serializable] classes are new.
@@ -275,7 +267,7 @@ namespace UnityEngine
                 return copy;
             }
             bool engine = t.Assembly == typeof(Object).Assembly;
-            if (depth >= 10 || (engine ? !IsEvent(t) : !SerializableElement(t)))
+            if (depth >= 10 || (engine ? !(v is Events.UnityEventBase) : !SerializableElement(t)))
                 return v;
             bool hasCtor = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
             object n = hasCtor ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);

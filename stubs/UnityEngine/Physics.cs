@@ -7,7 +7,6 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        private bool sleeping;
 
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
@@ -37,18 +36,16 @@ namespace UnityEngine
                 w = w.normalized * maxAngularVelocity;
             }
             angularVelocity = w;
-            sleeping = false;
         }
 
-        public void Sleep() { sleeping = true; }
-        public void WakeUp() { sleeping = false; }
-        public bool IsSleeping() { return sleeping; }
+        // No simulation runs, so there is nothing to put to sleep or wake.
+        public void Sleep() { }
+        public void WakeUp() { }
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
 
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }

@@ -72,7 +72,6 @@ namespace UnityEngine
         public Shader shader { get; set; }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
         public void SetColor(string name, Color value) { colors[Shader.PropertyToID(name)] = value; }
         public Color GetColor(string name) { Color c; colors.TryGetValue(Shader.PropertyToID(name), out c); return c; }
@@ -149,7 +148,6 @@ namespace UnityEngine
         internal string replacementTag;
 
         public int cullingMask { get; set; } = -1;
-        public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public float fieldOfView { get; set; } = 60f;
 

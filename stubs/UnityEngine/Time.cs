@@ -10,7 +10,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get { return (float)timeD; } }
-        public static float unscaledTime { get { return (float)unscaledD; } }
         public static float realtimeSinceStartup { get { return (float)unscaledD; } }
         public static int frameCount { get; private set; }
 

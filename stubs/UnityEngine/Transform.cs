@@ -141,7 +141,6 @@ namespace UnityEngine
             return Divide(Quaternion.Inverse(lr) * (v - lp), ls);
         }
 
-        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
         public void Translate(Vector3 translation) { position += rotation * translation; }
         public void Rotate(float xAngle, float yAngle, float zAngle) { lr = lr * Quaternion.Euler(xAngle, yAngle, zAngle); }
         public void LookAt(Transform target) { LookAt(target.position); }

@@ -15,20 +15,11 @@ namespace UnityEngine.Events
         internal List<Delegate> calls = new List<Delegate>();
 
         public void RemoveAllListeners() { calls.Clear(); }
-
-        // A copy with the same listeners (used by Object.Instantiate).
-        internal virtual UnityEventBase Clone()
-        {
-            UnityEventBase copy = (UnityEventBase)MemberwiseClone();
-            copy.calls = new List<Delegate>(calls);
-            return copy;
-        }
     }
 
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
 
         public void Invoke()
         {
@@ -42,7 +33,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
 
         public void Invoke(T0 arg0)
         {
@@ -77,7 +67,6 @@ namespace UnityEngine.EventSystems
 
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public int pointerId { get; set; }
         public InputButton button { get; set; }
     }
 }
