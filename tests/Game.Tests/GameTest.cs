@@ -57,11 +57,12 @@ public abstract class GameTest
         Host.Frames(3);
     }
 
-    protected static void Spline(GameObject go, float from, float to)
+    // A spline along z through control points at the given depths.
+    protected static void Spline(GameObject go, params float[] zs)
     {
         go.AddComponent<CurvySpline>();
-        Scenes.Make(go, "0", typeof(CurvySplineSegment)).transform.localPosition = new Vector3(0f, 0f, from);
-        Scenes.Make(go, "1", typeof(CurvySplineSegment)).transform.localPosition = new Vector3(0f, 0f, to);
+        for (int i = 0; i < zs.Length; i++)
+            Scenes.Make(go, i.ToString(), typeof(CurvySplineSegment)).transform.localPosition = new Vector3(0f, 0f, zs[i]);
     }
 
     static void Road(GameObject nav, string name, Custom.Cities to)

@@ -329,13 +329,6 @@ public class JobsTests : GameTest
         return list;
     }
 
-    static void Spline(GameObject go, params float[] zs)
-    {
-        go.AddComponent<CurvySpline>();
-        for (int i = 0; i < zs.Length; i++)
-            Scenes.Make(go, "P" + i, typeof(CurvySplineSegment)).transform.localPosition = new Vector3(0f, 0f, zs[i]);
-    }
-
     static JobList Board(params TruckList.Truck[] trailers)
     {
         JobList list = null;

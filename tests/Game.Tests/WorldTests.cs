@@ -39,6 +39,24 @@ public class WorldTests : GameTest
         Make("Main Camera", typeof(Camera), typeof(VehicleCameraController)).tag = "MainCamera";
     }
 
+    // The job map with its camera, and the truck preview camera orbiting a truck at the given place.
+    static OrbitMap MapAndPreview(out MouseOrbit orbit, Vector3 truck)
+    {
+        OrbitMap map = null;
+        MouseOrbit preview = null;
+        Host.Build(() =>
+        {
+            map = Make<OrbitMap>("UI/SettingsPanel/Navigation/Map");
+            map.NavCam = Make("NavCam").transform;
+            Make("NavCam/MenuNavCam", typeof(Camera));
+            preview = Make<MouseOrbit>("Preview/Camera");
+            preview.target = Make("Preview/Truck").transform;
+            preview.target.position = truck;
+        });
+        orbit = preview;
+        return map;
+    }
+
     static WeatherTs Weather(Material road)
     {
         WeatherTs w = null;
@@ -247,17 +265,8 @@ public class WorldTests : GameTest
     [Fact]
     public void Job40_MapPansAndZoomsPreviewOrbits()
     {
-        OrbitMap map = null;
-        MouseOrbit orbit = null;
-        Host.Build(() =>
-        {
-            map = Make<OrbitMap>("UI/SettingsPanel/Navigation/Map");
-            map.NavCam = Make("NavCam").transform;
-            Make("NavCam/MenuNavCam", typeof(Camera));
-            orbit = Make<MouseOrbit>("Preview/Camera");
-            orbit.target = Make("Preview/Truck").transform;
-            orbit.target.position = new Vector3(10f, 0f, 0f);
-        });
+        MouseOrbit orbit;
+        OrbitMap map = MapAndPreview(out orbit, new Vector3(10f, 0f, 0f));
         Camera navCam = Find("NavCam/MenuNavCam").GetComponent<Camera>();
         Near(new Vector3(1039f, -1065f, 0f), map.NavCam.localPosition);
         Assert.Equal(70f, navCam.fieldOfView);
@@ -279,16 +288,8 @@ public class WorldTests : GameTest
     [Fact]
     public void OrbitMap_LimitsAndRelease()
     {
-        OrbitMap map = null;
-        MouseOrbit orbit = null;
-        Host.Build(() =>
-        {
-            map = Make<OrbitMap>("Map");
-            map.NavCam = Make("NavCam").transform;
-            Make("NavCam/MenuNavCam", typeof(Camera));
-            orbit = Make<MouseOrbit>("Preview/Camera");
-            orbit.target = Make("Preview/Truck").transform;
-        });
+        MouseOrbit orbit;
+        OrbitMap map = MapAndPreview(out orbit, Vector3.zero);
         map.OnPointerDown(null);
         Host.SetTouches(Moved(0f, 0f, 300f, -100f));
         Host.Frame();
