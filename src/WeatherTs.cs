@@ -157,7 +157,7 @@ public class WeatherTs : MonoBehaviour
                     GetComponent<AudioSource>().Play();
                 }
             }
-            if (isWiperSet && wiperSpeed == 0)
+            if ((isWiperSet || isWiperSet1) && wiperSpeed == 0)
             {
                 isWiperSet = false;
                 isWiperSet1 = false;

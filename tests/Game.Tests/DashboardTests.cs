@@ -188,6 +188,13 @@ public class DashboardTests : GameTest
         Assert.Equal(0f, wiper.speed);
         Assert.False(sound.isPlaying);
         Assert.Equal(Off, Dash.wiperButton.color);
+        Click("UI/OtherButtons/Wiper");
+        Click("UI/OtherButtons/Wiper");
+        Host.Seconds(1.1f);
+        Click("UI/OtherButtons/Wiper");
+        Host.Seconds(1.1f);
+        Assert.False(Shown(Wipers + "Wiper1"));
+        Assert.False(sound.isPlaying);
         NoErrors();
     }
 
