@@ -424,6 +424,7 @@ public class JobList : MonoBehaviour {
 		if (tractor == null)
 		{
 			tractor = GameObject.Find("Assets").transform.Find("MenuNavigation/Tractor").transform;
+			sc = tractor.GetComponent<SplineController>();
 		}
 
 		tractor.gameObject.SetActive(false);

@@ -194,6 +194,7 @@ public class GarageTests : GameTest
             Make<Image>(Pins + city + "/Image");
         }
         Each(N, "Panel/Profile/Panel/Experience,Panel/Header/Name,Panel/CurrentJob/Perc/Fill Area/Fill/Km,Jobs/Header/Block/Text", typeof(Text));
+        Each(N + "Panel/CurrentJob/", "Path,Reward/Value,Km/Value,CargoDamage/Value,KMP/Value,Warn/Sure/Text", typeof(Text));
         Make<Image>(N + "Panel/Profile/Panel/Logo/Ring");
         Make<Slider>(N + "Panel/CurrentJob/Perc");
         Make<Button>(N + "Panel/NoJob/Button").onClick.AddListener(jobs.SetList);
@@ -521,6 +522,9 @@ public class GarageTests : GameTest
         Prefs.Money = 2500f;
         Prefs.Xp = 350;
         Prefs.Level = 3;
+        Prefs.Job.JobID = 1;
+        Prefs.Job.From = "Berlin";
+        Prefs.Job.To = "Munich";
         Click("UI/Pause");
         foreach (string t in "Controls/Controllers/Tilt,Controls/Gear/Manual,Settings/Resolution/50,Settings/Graphics/Low,Settings/Shadows/On,Settings/ImageEffects/On,Settings/Bloom/Off".Split(','))
             Assert.True(Find(P + t).GetComponent<Toggle>().isOn);
@@ -530,6 +534,7 @@ public class GarageTests : GameTest
         Assert.True(Find(P + "Settings/Graphics/Low").GetComponent<SettingMenuButtons>().triggerChange);
         Assert.Equal(0f, Time.timeScale + Time.fixedDeltaTime);
         Assert.Equal("€ 2,500", Text(N + "Panel/Profile/Panel/Balance"));
+        Assert.Equal("Berlin to Munich", Text(N + "Panel/CurrentJob/Path"));
         Assert.Equal("3", Text(N + "Panel/Profile/Panel/Experience"));
         Assert.Equal(0.25f, Fill(N + "Panel/Profile/Panel/Logo/Ring"));
         AudioSource music = Find("UI/Pause").GetComponent<AudioSource>();
