@@ -49,6 +49,13 @@ public class JobList : MonoBehaviour {
 	}
 	public void RefreshList()
 	{
+		// Old cards are destroyed at the end of the frame, so for that frame they still sit beside
+		// the new ones.
+		foreach (Transform t in transform.Find("Jobs/ScrollView/Viewport/Content"))
+		{
+
+			Destroy(t.gameObject);
+		}
 		if (Prefs.CurrentCity == string.Empty) return;
 		int i = 1;
 		int h = -175;
@@ -195,23 +202,17 @@ public class JobList : MonoBehaviour {
 		// the last build.
 		if (!canRefresh && city==Prefs.CurrentCity) return;
 		canRefresh = false;
-		// Old cards are destroyed at the end of the frame, so for that frame they still sit beside
-		// the new ones.
-		foreach (Transform t in transform.Find("Jobs/ScrollView/Viewport/Content"))
-		{
-
-			Destroy(t.gameObject);
-		}
 		 this.trailers = transform.parent.Find("Garage/Garage").GetComponent<TruckList>().Trailers;
+		city = Prefs.CurrentCity;
 		if (Prefs.CurrentCity != string.Empty)
 		{
 			transform.Find("Jobs").transform.Find("GoToCity").gameObject.SetActive(false);
-			city = Prefs.CurrentCity;
 			RefreshList();
 		}
 		else
 		{
 			transform.Find("Jobs").transform.Find("GoToCity").gameObject.SetActive(true);
+			RefreshList();
 		}
 
 	}

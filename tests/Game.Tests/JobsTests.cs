@@ -433,6 +433,7 @@ public class JobsTests : GameTest
         Assert.True(Shown(Jobs + "Header/Block"));
         Host.Seconds(1.1f);
         Assert.Equal("2", Text(Jobs + "Header/Block/Text"));
+        Assert.Equal(2, Find(content).transform.childCount);
         Host.Seconds(2f);
         Assert.False(Shown(Jobs + "Header/Block"));
         Prefs.CurrentCity = "";
@@ -440,6 +441,11 @@ public class JobsTests : GameTest
         Host.Frame();
         Assert.True(Shown(Jobs + "GoToCity"));
         Assert.Equal(0, Find(content).transform.childCount);
+        Prefs.CurrentCity = "Berlin";
+        list.SetList();
+        Host.Frame();
+        Assert.False(Shown(Jobs + "GoToCity"));
+        Assert.Equal(2, Find(content).transform.childCount);
         NoErrors();
     }
 
