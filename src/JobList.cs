@@ -207,13 +207,12 @@ public class JobList : MonoBehaviour {
 		if (Prefs.CurrentCity != string.Empty)
 		{
 			transform.Find("Jobs").transform.Find("GoToCity").gameObject.SetActive(false);
-			RefreshList();
 		}
 		else
 		{
 			transform.Find("Jobs").transform.Find("GoToCity").gameObject.SetActive(true);
-			RefreshList();
 		}
+		RefreshList();
 
 	}
 
