@@ -534,6 +534,7 @@ public class DashboardButtons : MonoBehaviour
     }
 
     private IEnumerator checkCC;
+    private IEnumerator blinkLoop;
 
     /// <summary>
     /// Every 3 seconds this nudges the throttle by 0.03 when speed drifts more than 3 from the
@@ -610,7 +611,7 @@ public class DashboardButtons : MonoBehaviour
             // The blink loop is started only once. Switching direction keeps it running, and the
             // loop reads the new signal on its next tick.
             if (!blinking)
-                StartCoroutine(LightBlinking(0.5f));
+                StartCoroutine(blinkLoop = LightBlinking(0.5f));
         }
 
         if (blinking)
@@ -620,8 +621,8 @@ public class DashboardButtons : MonoBehaviour
         }
         else
         {
-            // This stops every coroutine on the component, including the cruise-control check.
-            StopAllCoroutines();
+            // This stops only the blink loop, so the cruise-control check keeps running.
+            StopCoroutine(blinkLoop);
             carController.transform.Find("Sounds/Blinker").gameObject.SetActive(false);
         }
     }
@@ -648,7 +649,7 @@ public class DashboardButtons : MonoBehaviour
             signalTime = signalTime + 1;
             if (signal != "hazard" && signalTime >= 10)
             {
-                // Pressing the same direction again clears signal and stops the coroutines.
+                // Pressing the same direction again clears signal and stops this loop.
                 // Setting blinking to false also ends this loop.
                 SignalClick(signal);
                 blinking = false;

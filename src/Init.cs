@@ -179,8 +179,8 @@ public class Init : MonoBehaviour
         StartCoroutine(UpdateReflectionIntensity());
         RenderCubeMap();
 
-        // Everything in this block sits in one empty catch; any failure skips the remaining steps,
-        // including the engine intro and the ads.
+        // Everything in this block sits in one catch; any failure is logged and skips the remaining
+        // steps, including the engine intro and the ads. A map section without grass is passed over.
         try
         {
             string grassSetting = Prefs.Grass;
@@ -189,7 +189,7 @@ public class Init : MonoBehaviour
                 if (i.name != "Cities" && i.name != "LoadMap")
                 {
                     i.gameObject.SetActive(false);
-                    if (grassSetting == "Off")
+                    if (grassSetting == "Off" && i.Find("Grass"))
                         i.Find("Grass").gameObject.SetActive(false);
                 }
             }
@@ -251,7 +251,7 @@ public class Init : MonoBehaviour
             Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
 
         }
-        catch { }
+        catch (Exception e) { Debug.LogException(e); }
 
     }
 

@@ -93,9 +93,9 @@ public class Ligtning : MonoBehaviour {
             lastStrike = 0;
             nextStrike = UnityEngine.Random.Range(15, 25);
         }
-        // Thunder plays on the first tick after reset, about two seconds after the flash, quieter
-        // from the interior camera.
-        if (lastStrike == 1 && !audio1.isPlaying) {
+        // Thunder plays on the first tick after reset, about two seconds after the flash, only in
+        // the heavy rain that lets a strike happen, and quieter from the interior camera.
+        if (lastStrike == 1 && rainIntensity > 0.5 && !audio1.isPlaying) {
             if (UnityEngine.Random.value > 0.5) {
                 audio1.clip = strikeSound[0];
             } else {

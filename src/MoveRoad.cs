@@ -62,7 +62,7 @@ public class MoveRoad : MonoBehaviour
                 selectedTraffic.Translate(Vector3.forward * 15 * Time.deltaTime);
             }
             else
-            { int t = UnityEngine.Random.Range(0, 1000); if (t == 7) { isTrafficRunning = true; selectedTraffic = trafficSpawned[UnityEngine.Random.Range(0, trafficSpawned.Length)].transform; selectedTraffic.gameObject.SetActive(true); } }
+            { int t = UnityEngine.Random.Range(0, 1000); if (t == 7 && trafficSpawned.Length > 0) { isTrafficRunning = true; selectedTraffic = trafficSpawned[UnityEngine.Random.Range(0, trafficSpawned.Length)].transform; selectedTraffic.gameObject.SetActive(true); } }
             yield return w;
         }
     }

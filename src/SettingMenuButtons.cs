@@ -103,10 +103,10 @@ public class SettingMenuButtons : MonoBehaviour
 				if (GetComponent<Toggle>().isOn)
 				{
 					Prefs.Grass = "On";
-					// Every child of "Map" except "Cities" and "LoadMap" must have a child named
-					// "Grass". Otherwise Find returns null and the loop throws.
+					// Every child of "Map" except "Cities" and "LoadMap" is a map section; one without a
+					// child named "Grass" is passed over.
 					foreach (Transform grasses in GameObject.Find("Map").transform)
-						if (grasses.name != "Cities" && grasses.name != "LoadMap")
+						if (grasses.name != "Cities" && grasses.name != "LoadMap" && grasses.Find("Grass"))
 							grasses.Find("Grass").gameObject.SetActive(true);
 				}
 
@@ -116,7 +116,7 @@ public class SettingMenuButtons : MonoBehaviour
 				{
 					Prefs.Grass = "Off";
 					foreach (Transform grasses in GameObject.Find("Map").transform)
-						if (grasses.name != "Cities" && grasses.name != "LoadMap")
+						if (grasses.name != "Cities" && grasses.name != "LoadMap" && grasses.Find("Grass"))
 							grasses.Find("Grass").gameObject.SetActive(false);
 				}
 
@@ -181,6 +181,9 @@ public class SettingMenuButtons : MonoBehaviour
 		switch (quality)
 		{
 			case "QualityLow":
+				// As on High, with no RCC_CarControllerV3 in the scene nothing changes.
+				if (!FindObjectOfType<RCC_CarControllerV3>())
+					return;
 				// Indices 0, 3 and 6 refer to entries in the project's quality level list.
 				// Reordering that list changes what each button selects.
 				QualitySettings.SetQualityLevel(0);
@@ -232,6 +235,8 @@ public class SettingMenuButtons : MonoBehaviour
 				Prefs.Quality = "Low";
 				break;
 			case "QualityMedium":
+				if (!FindObjectOfType<RCC_CarControllerV3>())
+					return;
 				QualitySettings.SetQualityLevel(3);
 				FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Body").GetComponent<MeshRenderer>().sharedMaterial.shader = Shader.Find("Standard (Specular setup)");
 				FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Head").GetComponent<MeshRenderer>().sharedMaterial.shader = Shader.Find("Standard (Specular setup)");

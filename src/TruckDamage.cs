@@ -167,7 +167,7 @@ public class TruckDamage: MonoBehaviour
     }
 
     void Wreck() {
-        GameObject.Find("UI/DashBoard/TruckDamage/Message").gameObject.SetActive(false);
+        damage.transform.parent.Find("Message").gameObject.SetActive(false);
         damage.transform.parent.Find("Wreck").gameObject.SetActive(true);
         // The engine is stopped only if it is running, so KillOrStartEngine is never asked to stop
         // an engine that is already off.

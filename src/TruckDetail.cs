@@ -128,7 +128,9 @@ public class TruckDetail : MonoBehaviour {
 
             // Shows the parts already saved. This runs before the prices are reset so that
             // InstiateItem's selection state matches the saved items, and those items add nothing
-            // to total.
+            // to total. A slot with no saved part starts with nothing selected, not with the part
+            // picked on the last truck shown.
+            this.selectedMiddle = this.selectedBottom = this.selectedTop = 0;
             if (Prefs.TruckMiddleItem != 0)
                 this.InstiateItem(Prefs.TruckMiddleItem, "Middle");
 

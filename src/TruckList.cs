@@ -171,6 +171,7 @@ public class TruckList : MonoBehaviour {
 		// Listeners are cleared on every open, since the Detail panel is shared by all trucks and
 		// would otherwise stack handlers.
 		gameObject.transform.Find ("Detail/Panel/BuyButton").GetComponent<Button>().onClick.RemoveAllListeners();
+		gameObject.transform.Find ("Detail/Panel/DriveButton").GetComponent<Button>().onClick.RemoveAllListeners();
 		// Both action buttons are hidden while the truck is above the player's level.
 		if (Prefs.Level < t.Level) {
 			gameObject.transform.Find ("Detail/Panel/Lvl").gameObject.SetActive (true);

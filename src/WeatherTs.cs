@@ -136,6 +136,7 @@ public class WeatherTs : MonoBehaviour
                 wipers.transform.Find("Wiper1").gameObject.SetActive(true);
                 wipers.transform.Find("Wiper2").gameObject.SetActive(true);
                 isWiperSet = true;
+                isWiperSet1 = false;
                 anmtr1.speed = 0.7f;
                 anmtr2.speed = 0.7f;
                 GetComponent<AudioSource>().pitch = 0.7f;
@@ -149,6 +150,7 @@ public class WeatherTs : MonoBehaviour
                 wipers.transform.Find("Wiper1").gameObject.SetActive(true);
                 wipers.transform.Find("Wiper2").gameObject.SetActive(true);
                 isWiperSet1 = true;
+                isWiperSet = false;
                 anmtr1.speed = 1f;
                 anmtr2.speed = 1f;
                 GetComponent<AudioSource>().pitch = 1f;

@@ -195,6 +195,15 @@ public class DashboardTests : GameTest
         Host.Seconds(1.1f);
         Assert.False(Shown(Wipers + "Wiper1"));
         Assert.False(sound.isPlaying);
+        Click("UI/OtherButtons/Wiper");
+        Host.Seconds(1.1f);
+        Click("UI/OtherButtons/Wiper");
+        Host.Seconds(1.1f);
+        Click("UI/OtherButtons/Wiper");
+        Click("UI/OtherButtons/Wiper");
+        Host.Seconds(1.1f);
+        Assert.Equal(0.7f, wiper.speed);
+        Assert.Equal(0.7f, sound.pitch);
         NoErrors();
     }
 
@@ -301,7 +310,7 @@ public class DashboardTests : GameTest
         NoErrors();
     }
 
-    // Job 17: cruise control set at 90 takes 90/130 throttle, then eases it off when the truck runs faster.
+    // Job 17: cruise control set at 90 takes 90/130 throttle, then eases it off when the truck runs faster, also after an indicator was turned off.
     [Fact]
     public void CruiseControlKeepsThrottle()
     {
@@ -319,6 +328,11 @@ public class DashboardTests : GameTest
         Speed(20f);
         Host.Seconds(3f);
         Assert.Equal(0.5538f, controls.ccInput, 3);
+        Dash.OnClick("LeftIndicator");
+        Dash.OnClick("LeftIndicator");
+        Speed(26.25f);
+        Host.Seconds(3f);
+        Assert.Equal(0.5238f, controls.ccInput, 3);
         NoErrors();
     }
 

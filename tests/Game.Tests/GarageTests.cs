@@ -216,7 +216,7 @@ public class GarageTests : GameTest
         target.SendMessage(enter ? "OnTriggerEnter" : "OnTriggerExit", body.GetComponent<BoxCollider>());
     }
 
-    // Job 30: the garage lists prices, owned and level marks; a truck and a trailer are bought after confirming; the new truck is driven.
+    // Job 30: the garage lists prices, owned and level marks; a truck and a trailer are bought after confirming; the new truck is driven, once.
     [Fact]
     public void GarageBuysAndDrivesTruck()
     {
@@ -241,7 +241,13 @@ public class GarageTests : GameTest
         Assert.True(Prefs.GetTruckBought("Container"));
         Seen(C + "Daf/Price/Owned", TC + "Container/Price/Owned");
         Assert.Equal("€ 500", Text(N + "Panel/Profile/Panel/Balance"));
+        Click(C + "Renault");
+        Click(C + "Daf");
         Click(DP + "DriveButton");
+        int dafs = 0;
+        foreach (Transform t in Find("Truck").transform)
+            dafs += t.name == "Daf" ? 1 : 0;
+        Assert.Equal(1, dafs);
         Host.Frame();
         Assert.Equal("Daf", Prefs.CurrentTruck);
         Seen("Truck/Daf");
@@ -368,6 +374,20 @@ public class GarageTests : GameTest
         Gone(D, "Assets/TruckDetail");
         Seen("Truck/Daf/Chassis/Head/Upgrade/Top/1(Clone)");
         Assert.Same(Resources.Load("Truck/Colors/White"), Find("Truck/Daf/Chassis/Head").GetComponent<MeshRenderer>().sharedMaterial.GetTexture("_DetailAlbedoMap"));
+        // On the Renault, which has no top part, a change saves no top part and marks none bought.
+        TruckList list = Find(G).GetComponent<TruckList>();
+        Host.Build(() => Make("Assets/NavCamera", typeof(Camera), typeof(NavigationCamera)));
+        list.SetList();
+        list.ShowDetail("Renault");
+        Click(DP + "DriveButton");
+        Host.Frame();
+        Click(P + "Garage/Customise");
+        detail.InstiateMiddle(1);
+        Click(D + "/Sure/Bg/Yes");
+        Assert.Equal(5800f, Prefs.Money);
+        Assert.Equal(1, Prefs.TruckMiddleItem);
+        Assert.Equal(0, Prefs.TruckTopItem);
+        Assert.False(Prefs.GetBoughtTopItem("Renault", 1));
         NoErrors();
     }
 
@@ -450,12 +470,12 @@ public class GarageTests : GameTest
         NoErrors();
     }
 
-    // Job 33: each setting is saved in Prefs and applied to the game.
+    // Job 33: each setting is saved in Prefs and applied to the game; a map section without grass is passed over; with no truck, quality stays.
     [Fact]
     public void SettingsAreSavedAndApplied()
     {
         Load("Main");
-        Host.Build(Settings);
+        Host.Build(() => { Settings(); Make("Map/Fields"); });
         Material body = Find("Truck/Renault/Chassis/Body").GetComponent<MeshRenderer>().sharedMaterial;
         Press(P + "Settings/Graphics/Low");
         Assert.Equal("Low", Prefs.Quality);
@@ -479,9 +499,7 @@ public class GarageTests : GameTest
         Assert.Equal(LightShadows.None, Find("Assets/Sky Dome/Light").GetComponent<Light>().shadows);
         Press(P + "Settings/Grass/Off");
         Assert.Equal("Off", Prefs.Grass);
-        foreach (Transform region in Find("Map").transform)
-            if (region.name != "Cities" && region.name != "LoadMap")
-                Assert.False(region.Find("Grass").gameObject.activeSelf);
+        Assert.False(Find("Map/Country/Grass").activeSelf);
         Press(P + "Settings/ImageEffects/On");
         Press(P + "Settings/Bloom/On");
         PostProcessingProfile profile = Camera.main.GetComponent<PostProcessingBehaviour>().profile;
@@ -503,6 +521,10 @@ public class GarageTests : GameTest
         float hour = sky.Cycle.Hour;
         Click(P + "Settings/Time/Button");
         Assert.Equal(hour + 1f, sky.Cycle.Hour, 3);
+        UnityEngine.Object.Destroy(Find("Truck/Renault"));
+        Press(P + "Settings/Graphics/Low");
+        Assert.Equal("High", Prefs.Quality);
+        Assert.Equal(6, QualitySettings.GetQualityLevel());
         NoErrors();
     }
 

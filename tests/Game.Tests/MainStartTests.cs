@@ -43,8 +43,15 @@ public class MainStartTests : GameTest
         Assert.True(Shown("Assets/Ads/RewardedVideo"));
         Assert.True(Shown("Assets/Ads/Interstitial"));
         Assert.True(Shown("Assets/Ads/Banner"));
-        Reload();
+        // The next start, with grass off and a map section that has no grass, still finishes.
+        Prefs.Grass = "Off";
+        SceneManager.LoadScene("Main");
+        Host.Frame();
+        Host.Build(() => Make("Map/Fields"));
+        Host.Frames(2);
         Assert.False(Shown("UI/Tutorial(Clone)"));
+        Assert.False(Find("Map/Country/Grass").activeSelf);
+        Assert.True(Shown("Assets/Ads/RewardedVideo"));
         NoErrors();
     }
 

@@ -128,6 +128,14 @@ public class WelcomeTests : GameTest
             Host.Frame();
         Assert.InRange(n, 315, 330);
         Assert.Equal(-60f + 0.25f, car.transform.localPosition.z, 2);
+        // A backdrop with no traffic keeps scrolling past its traffic rolls.
+        MoveRoad bare = null;
+        Host.Build(() => bare = Make<MoveRoad>("Bare"));
+        bare.roads = new[] { Make("Bare/Road").transform };
+        Host.Frames(20000);
+        z = bare.roads[0].localPosition.z;
+        Host.Frame();
+        Assert.NotEqual(z, bare.roads[0].localPosition.z);
         NoErrors();
     }
 

@@ -173,7 +173,7 @@ public class WorldTests : GameTest
         NoErrors();
     }
 
-    // Lightning strikes on its count only in heavy rain, flashes the sky, clears, and thunders after.
+    // Lightning strikes on its count only in heavy rain, flashes the sky, clears, and thunders after a strike only.
     [Theory]
     [InlineData(0.8f, true)]
     [InlineData(0.3f, false)]
@@ -202,12 +202,12 @@ public class WorldTests : GameTest
         Host.Seconds(3f);
         Assert.False(l.striking || l.GetComponent<Light>().enabled);
         Assert.Equal(1.2f, sky.Atmosphere.Brightness);
+        AudioSource thunder = l.GetComponent<AudioSource>();
+        Assert.Equal(strikes, thunder.isPlaying);
         if (strikes)
         {
             Assert.False(Shown("Assets/Sky Dome/Lightning/1"));
             Assert.False(Shown("Assets/Sky Dome/Lightning/2"));
-            AudioSource thunder = l.GetComponent<AudioSource>();
-            Assert.True(thunder.isPlaying);
             Assert.Contains(thunder.clip, l.strikeSound);
             Assert.Equal(1f, thunder.volume);
         }
