@@ -413,7 +413,7 @@ public class DashboardButtons : MonoBehaviour
                 // and repair and is reused on every press.
                 GameObject.Find("UI/RepairGas/Bg/Pay").GetComponent<Button>().onClick.RemoveAllListeners();
                 GameObject.Find("UI/RepairGas/Bg/Watch/Text").GetComponent<Text>().text = "Watch Video";
-                GameObject.Find("UI/RepairGas/Bg/Watch/").GetComponent<Button>().interactable = true;
+                GameObject.Find("UI/RepairGas/Bg/Watch").GetComponent<Button>().interactable = true;
                 // Fuel cost grows with the empty share of the tank: Fuel 0.25 gives (1 - 0.25) *
                 // 1080 = 810, plus a 500 fee for a total of 1310. The cast truncates toward zero.
                 int cost = (int) ((1 - Prefs.Fuel) * 1080d);
@@ -436,7 +436,7 @@ public class DashboardButtons : MonoBehaviour
                 GameObject.Find("UI").transform.Find("RepairGas").gameObject.SetActive(true);
                 GameObject.Find("UI/RepairGas/Bg/Pay").GetComponent<Button>().onClick.RemoveAllListeners();
                 GameObject.Find("UI/RepairGas/Bg/Watch/Text").GetComponent<Text>().text = "Watch Video";
-                GameObject.Find("UI/RepairGas/Bg/Watch/").GetComponent<Button>().interactable = true;
+                GameObject.Find("UI/RepairGas/Bg/Watch").GetComponent<Button>().interactable = true;
                 // Repair cost is based on 1 - TruckDamage, so a value of 1 costs nothing. For
                 // example, 0.4 gives 300, plus a 500 fee for 800.
                 int cost2 = (int) ((1 - Prefs.TruckDamage) * 500d);
@@ -538,8 +538,8 @@ public class DashboardButtons : MonoBehaviour
 
     /// <summary>
     /// Every 3 seconds this nudges the throttle by 0.03 when speed drifts more than 3 from the
-    /// target. When speed is more than 10 above the target, or more than 3 below it, the throttle
-    /// is reset to the current share of top speed instead.
+    /// target. When speed is more than 10 above or below the target, the throttle is reset to the
+    /// current share of top speed instead.
     /// </summary>
     private IEnumerator CheckCC()
     {
@@ -549,7 +549,7 @@ public class DashboardButtons : MonoBehaviour
         if (carController.speed < ccSpeed - 3)
             GameObject.Find("UI/Controls").GetComponent<RCC_MobileButtons>().ccInput = GameObject.Find("UI/Controls").GetComponent<RCC_MobileButtons>().ccInput + 0.03f;
 
-        if (carController.speed > ccSpeed + 10 || carController.speed < ccSpeed - 3)
+        if (carController.speed > ccSpeed + 10 || carController.speed < ccSpeed - 10)
             GameObject.Find("UI/Controls").GetComponent<RCC_MobileButtons>().ccInput = carController.speed / carController.maxspeed;
 
         yield return longWait;

@@ -10,7 +10,7 @@ using UnityStandardAssets.Utility;
 public class DeliverArea : MonoBehaviour {
 
 	private void OnTriggerEnter(Collider collider) {
-        if (collider.transform.parent.tag == "Player" && collider.transform.GetComponentInParent<RCC_CarControllerV3>() != null) {
+        if (collider.transform.parent != null && collider.transform.parent.tag == "Player" && collider.transform.GetComponentInParent<RCC_CarControllerV3>() != null) {
             GameObject.Find("Truck").transform.Find("Arrow").gameObject.SetActive(false);
             // The autopark offer appears only on an active job (JobID not 0), at the destination
             // zone, with the trailer attached.
@@ -30,7 +30,7 @@ public class DeliverArea : MonoBehaviour {
 
     }
     private void OnTriggerExit(Collider collider) {
-        if (collider.transform.parent.tag == "Player" && collider.transform.GetComponentInParent<RCC_CarControllerV3>() != null) {
+        if (collider.transform.parent != null && collider.transform.parent.tag == "Player" && collider.transform.GetComponentInParent<RCC_CarControllerV3>() != null) {
             // Leaving the pickup zone without the trailer points the arrow at the trailer,
             // following the truck's Chassis/Head.
             if (Prefs.Job.JobID != 0 && !Prefs.IsTrailerContacted && Prefs.Job.From == name) {

@@ -497,7 +497,7 @@ public class Init : MonoBehaviour
             NavigationPath.transform.rotation = Quaternion.Euler(180f, 0, 0);
             NavigationPath.transform.position = new Vector3(0f, -2f, 0f);
             if (!setActive)
-                GameObject.Find("NavigationPath").SetActive(false); // 第一次进不进入
+                NavigationPath.SetActive(false); // 第一次进不进入
 
 
             GameObject nav = Resources.Load("Navigation") as GameObject; // 导航设置对象

@@ -35,7 +35,7 @@ public class MouseOrbit : MonoBehaviour {
 	void LateUpdate () {
 		if (isEditor) {
 			if (target) {
-				if (Input.GetMouseButton (0)) {
+				if (Input.GetMouseButton (0) || Input.GetAxis ("Mouse ScrollWheel") != 0) {
 					// In the editor, yaw speed scales with distance, so orbiting far away turns
 					// faster.
 					x += Input.GetAxis("Mouse X") * xSpeed * distance * 0.02f;

@@ -21,9 +21,10 @@ public class OpenJobList : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Any collider leaving hides the prompt and re-arms it.
+	/// The player's truck leaving hides the prompt and re-arms it.
 	/// </summary>
 	void OnTriggerExit(Collider other) {
+		if(other.tag != "PlayerTraffic") return;
 		hasEntered = false;
 		GameObject.Find("UI").transform.Find("ShowJobList").gameObject.SetActive(false);
 	}

@@ -18,13 +18,13 @@ public class ParkSpot : MonoBehaviour {
     }
 
     private void OnTriggerEnter(Collider c) {
-        if (c.transform.parent.tag == "Trailer") {
+        if (c.transform.parent != null && c.transform.parent.tag == "Trailer") {
             entered = true;
         }
     }
 
     private void OnTriggerExit(Collider c) {
-        if (c.transform.parent.tag == "Trailer") {
+        if (c.transform.parent != null && c.transform.parent.tag == "Trailer") {
             entered = false;
             jf.ShowParkUi("buton");
             lastMenu = string.Empty;
@@ -33,7 +33,7 @@ public class ParkSpot : MonoBehaviour {
 
     private void OnTriggerStay(Collider c) {
         if (entered) {
-            if (c.transform.parent.tag != "Trailer") return;
+            if (c.transform.parent == null || c.transform.parent.tag != "Trailer") return;
             // Absolute yaw difference in degrees, 0 to 180.
             float ang = Mathf.DeltaAngle(transform.rotation.eulerAngles.y, c.transform.rotation.eulerAngles.y);
             if (ang < 0)

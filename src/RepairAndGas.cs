@@ -18,7 +18,7 @@ public class RepairAndGas : MonoBehaviour {
             hasEntered = true;
             GameObject.Find("UI").transform.Find("RepairGas").gameObject.SetActive(true);
             GameObject.Find("UI/RepairGas/Bg/Watch/Text").GetComponent<Text>().text = "Watch Video";
-            GameObject.Find("UI/RepairGas/Bg/Watch/").GetComponent<Button>().interactable = true;
+            GameObject.Find("UI/RepairGas/Bg/Watch").GetComponent<Button>().interactable = true;
             if (Type == "Repair") {
                 GameObject.Find("UI/RepairGas/Bg/Pay").GetComponent<Button>().onClick.RemoveAllListeners();
                 GameObject.Find("UI/RepairGas/Bg/Pay").GetComponent<Button>().onClick.AddListener(()=> { Repair(false); });
@@ -47,6 +47,7 @@ public class RepairAndGas : MonoBehaviour {
         }
     }
     private void OnTriggerExit(Collider other) {
+        if (other.tag != "PlayerTraffic") return;
         hasEntered = false;
         GameObject.Find("UI").transform.Find("RepairGas").gameObject.SetActive(false);
     }

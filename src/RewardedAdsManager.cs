@@ -153,7 +153,7 @@ public class RewardedAdsManager : MonoBehaviour
 			else if(type == "Repair" || type == "Gas"  ||  type == "GasService" || type == "RepairService")
 			{
 				GameObject.Find("UI/RepairGas/Bg/Watch/Text").GetComponent<Text>().text = "Video Error";
-				GameObject.Find("UI/RepairGas/Bg/Watch/").GetComponent<Button>().interactable = false;
+				GameObject.Find("UI/RepairGas/Bg/Watch").GetComponent<Button>().interactable = false;
 			}
 			else if(type == "GetJob")
 			{

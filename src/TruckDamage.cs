@@ -37,9 +37,10 @@ public class TruckDamage: MonoBehaviour
     }
 
     void OnCollisionEnter(Collision collision) {
-        if (getDamage) {
+        if (getDamage && collision.gameObject.layer != layer) {
             // Collisions are ignored for three seconds after one counts, so a single crash that
             // produces several contact events costs health and achievement progress only once.
+            // Road contacts do not count, so they start no cooldown.
             getDamage = false;
             StartCoroutine(LastDamage());
             if (collision.gameObject.layer != layer)
@@ -163,7 +164,7 @@ public class TruckDamage: MonoBehaviour
 
     IEnumerator _ShowFuelMessage() {
             yield return new WaitForSeconds(10);
-            GameObject.Find("UI/DashBoard/TruckDamage/Message").gameObject.SetActive(false);
+            damage.transform.parent.Find("Message").gameObject.SetActive(false);
     }
 
     void Wreck() {

@@ -6,7 +6,7 @@ public static class TsTools
     public static string MoneyStr(this float val, bool? showDecimal = null)
     {
         bool okay = true;
-        // Zero gets a fixed string because the "#,#" pattern renders 0 as empty text.
+        // Zero gets a fixed string; other amounts below one show as 0 through the "#,0" pattern.
         if (val == 0)
             return "€ 0,00";
         else
@@ -14,7 +14,7 @@ public static class TsTools
             if (showDecimal == okay && showDecimal != null)
                 return "€ " + string.Format("{0:n}", val);
             else
-                return "€ " + string.Format("{0:#,#}", val);
+                return "€ " + string.Format("{0:#,0}", val);
         }
     }
     public static string NumberStr(float val)
@@ -23,7 +23,7 @@ public static class TsTools
             return "0,00";
         else
         {
-            return string.Format("{0:#,#}", val);
+            return string.Format("{0:#,0}", val);
         }
     }
     public static int XpToLevelUp(int lvl)

@@ -333,8 +333,7 @@ public class WelcomeInit : MonoBehaviour
         transform.GetComponent<DeviceRating>().DetectScore();
 
         float totalScore = transform.GetComponent<DeviceRating>().totalScore;
-        // A score of exactly 12 matches this first branch. A score above 15 and below 16 matches
-        // no branch and leaves quality unchanged.
+        // A score of exactly 12 matches this first branch; any score above 15 is high.
         if (totalScore <= 12)
         {
           Prefs.Bloom = false;
@@ -360,7 +359,7 @@ public class WelcomeInit : MonoBehaviour
           GameObject.Find("UI").transform.Find("Quality/Bg/Medium/Green").gameObject.SetActive(true);
           GameObject.Find("UI").transform.Find("Quality/Bg/Text").GetComponent<Text>().text = "Quality set to medium by your device score.";
         }
-        else if (totalScore >= 16)
+        else if (totalScore > 15)
         {
           Prefs.Bloom = true;
           Prefs.ColorGrading = true;
@@ -405,7 +404,7 @@ public class WelcomeInit : MonoBehaviour
       {
         PlayerPrefs.SetInt("qlty", 1);
       }
-      else if (totalScore >= 16)
+      else if (totalScore > 15)
       {
         PlayerPrefs.SetInt("qlty", 2);
       }
