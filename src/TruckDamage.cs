@@ -37,14 +37,14 @@ public class TruckDamage: MonoBehaviour
     }
 
     void OnCollisionEnter(Collision collision) {
-        if (getDamage && collision.gameObject.layer != layer) {
-            // Collisions are ignored for three seconds after one counts, so a single crash that
-            // produces several contact events costs health and achievement progress only once.
-            // Road contacts do not count, so they start no cooldown.
-            getDamage = false;
-            StartCoroutine(LastDamage());
+        if (getDamage) {
             if (collision.gameObject.layer != layer)
             {
+                // Collisions are ignored for three seconds after one counts, so a single crash that
+                // produces several contact events costs health and achievement progress only once.
+                // Road contacts do not count, so they start no cooldown.
+                getDamage = false;
+                StartCoroutine(LastDamage());
                 if (!isTrailer)
                 {
                     // Every 800 units of impact speed removes the whole bar, so a 40 m/s hit takes
