@@ -178,12 +178,13 @@ public class SettingMenuButtons : MonoBehaviour
 	/// </summary>
 	public static void SetQuality(string quality)
 	{
+		// With no RCC_CarControllerV3 in the scene, no level changes anything, not even the
+		// quality level or the saved preference.
+		if (!FindObjectOfType<RCC_CarControllerV3>())
+			return;
 		switch (quality)
 		{
 			case "QualityLow":
-				// As on High, with no RCC_CarControllerV3 in the scene nothing changes.
-				if (!FindObjectOfType<RCC_CarControllerV3>())
-					return;
 				// Indices 0, 3 and 6 refer to entries in the project's quality level list.
 				// Reordering that list changes what each button selects.
 				QualitySettings.SetQualityLevel(0);
@@ -235,8 +236,6 @@ public class SettingMenuButtons : MonoBehaviour
 				Prefs.Quality = "Low";
 				break;
 			case "QualityMedium":
-				if (!FindObjectOfType<RCC_CarControllerV3>())
-					return;
 				QualitySettings.SetQualityLevel(3);
 				FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Body").GetComponent<MeshRenderer>().sharedMaterial.shader = Shader.Find("Standard (Specular setup)");
 				FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Head").GetComponent<MeshRenderer>().sharedMaterial.shader = Shader.Find("Standard (Specular setup)");
@@ -271,10 +270,6 @@ public class SettingMenuButtons : MonoBehaviour
 				Prefs.Quality = "Medium";
 				break;
 			case "QualityHigh":
-				// With no RCC_CarControllerV3 in the scene, High changes nothing, not even the
-				// quality level or the saved preference.
-				if (!FindObjectOfType<RCC_CarControllerV3>())
-					return;
 				QualitySettings.SetQualityLevel(6);
 				FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Body").GetComponent<MeshRenderer>().sharedMaterial.shader = Shader.Find("Standard (Specular setup)");
 				FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Head").GetComponent<MeshRenderer>().sharedMaterial.shader = Shader.Find("Standard (Specular setup)");
