@@ -24,7 +24,7 @@ public class BannerAd : MonoBehaviour
 	/// This is cached so it can be yielded repeatedly without a new allocation.
 	/// </summary>
 	private WaitForSeconds shortWait = new WaitForSeconds(1f);
-	private bool isCorotineActive = true;
+	private bool isCoroutineActive = true;
 
 	void Start ()
 	{

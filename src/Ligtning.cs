@@ -11,7 +11,7 @@ using System;
 /// </summary>
 public class Ligtning : MonoBehaviour {
     public AudioClip[] strikeSound;
-    AudioSource audio1;
+    AudioSource thunderAudio;
     public bool striking;
     public float rainIntensity;
     public float lastStrike = 6;
@@ -19,7 +19,7 @@ public class Ligtning : MonoBehaviour {
     Light myLight;
     TOD_Sky sky;
     GameObject Lightning, Lightning2;
-    VehicleCameraController cc;
+    VehicleCameraController cameraController;
     float brightness;
 
     WaitForSeconds shortWait = new WaitForSeconds(1);
@@ -30,8 +30,8 @@ public class Ligtning : MonoBehaviour {
         Lightning = GameObject.Find("Assets/Sky Dome/Lightning/1");
         Lightning2 = GameObject.Find("Assets/Sky Dome/Lightning/2");
         sky = FindObjectOfType<TOD_Sky>();
-        audio1 = gameObject.AddComponent<AudioSource>();
-        cc = Camera.main.GetComponent<VehicleCameraController>();
+        thunderAudio = gameObject.AddComponent<AudioSource>();
+        cameraController = Camera.main.GetComponent<VehicleCameraController>();
     }
 
     void Update() {
@@ -95,18 +95,18 @@ public class Ligtning : MonoBehaviour {
         }
         // Thunder plays on the first tick after reset, about two seconds after the flash, only in
         // the heavy rain that lets a strike happen, and quieter from the interior camera.
-        if (lastStrike == 1 && rainIntensity > 0.5 && !audio1.isPlaying) {
+        if (lastStrike == 1 && rainIntensity > 0.5 && !thunderAudio.isPlaying) {
             if (UnityEngine.Random.value > 0.5) {
-                audio1.clip = strikeSound[0];
+                thunderAudio.clip = strikeSound[0];
             } else {
-                audio1.clip = strikeSound[1];
+                thunderAudio.clip = strikeSound[1];
             }
-            if (cc.mode == VehicleCameraController.CameraModes.VehicleInterior) {
-                audio1.volume = 0.2f;
+            if (cameraController.mode == VehicleCameraController.CameraModes.VehicleInterior) {
+                thunderAudio.volume = 0.2f;
             } else {
-                audio1.volume = 1f;
+                thunderAudio.volume = 1f;
             }
-            audio1.Play();
+            thunderAudio.Play();
         }
         StartCoroutine(CountStrike());
     }

@@ -6,17 +6,17 @@ using UnityEngine;
 /// </summary>
 public class LoadMap : MonoBehaviour {
 
-	bool isins;
-	bool isunl;
+	bool isInside;
+	bool isUnloaded;
 
 	void OnTriggerEnter (Collider other) {
-	// The isins/isunl flags make repeated enters or exits from several colliders act only once.
+	// The isInside/isUnloaded flags make repeated enters or exits from several colliders act only once.
 	if(other.tag == "Player") {
-		if(!isins) {
+		if(!isInside) {
 			bool isCity = false;
 			string city = transform.name.Replace("Load", string.Empty);
-			foreach(Custom.Cities cities in System.Enum.GetValues(typeof(Custom.Cities))) {
-				if(city == cities.ToString()) {
+			foreach(Custom.Cities cityValue in System.Enum.GetValues(typeof(Custom.Cities))) {
+				if(city == cityValue.ToString()) {
 					isCity = true;
 				}
 			}
@@ -37,26 +37,26 @@ public class LoadMap : MonoBehaviour {
 				GameObject.Find("Assets/Ads/Interstitial").GetComponent<InterstitialAdManager>().MapLoaded();
 			}
 		}
-		isins = true;
-		isunl = false;
+		isInside = true;
+		isUnloaded = false;
 	}
 	}
 
 	void OnTriggerExit (Collider other) {
 	if(other.tag == "Player") {
-		if(!isunl) {
+		if(!isUnloaded) {
 				bool isCity = false;
 			string city = transform.name.Replace("Load", string.Empty);
-			foreach(Custom.Cities cities in System.Enum.GetValues(typeof(Custom.Cities))) {
-				if(city == cities.ToString()) {
+			foreach(Custom.Cities cityValue in System.Enum.GetValues(typeof(Custom.Cities))) {
+				if(city == cityValue.ToString()) {
 					isCity = true;
 				}
 			}	
 			GameObject.Find("Map").transform.Find(
 				          (isCity ? "Cities/" : string.Empty) + city).gameObject.SetActive(false);
 		}
-		isunl = true;
-		isins = false;
+		isUnloaded = true;
+		isInside = false;
 		}
 	}
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class MenuNavigationCamera : MonoBehaviour
 {
 	private bool revertFogState;
-	private Color acolor;
+	private Color revertAmbientLight;
 	public Color bcolor;
 
 	/// <summary>
@@ -13,7 +13,7 @@ public class MenuNavigationCamera : MonoBehaviour
 	private void OnPreRender()
 	{
 		this.revertFogState = RenderSettings.fog;
-		this.acolor = RenderSettings.ambientLight;
+		this.revertAmbientLight = RenderSettings.ambientLight;
 		RenderSettings.fog = false;
 		RenderSettings.ambientLight = this.bcolor;
 		RenderSettings.ambientSkyColor = this.bcolor;
@@ -22,7 +22,7 @@ public class MenuNavigationCamera : MonoBehaviour
 	private void OnPostRender()
 	{
 		RenderSettings.fog = this.revertFogState;
-		RenderSettings.ambientLight = this.acolor;
-		RenderSettings.ambientSkyColor = this.acolor;
+		RenderSettings.ambientLight = this.revertAmbientLight;
+		RenderSettings.ambientSkyColor = this.revertAmbientLight;
 	}
 }

@@ -7,13 +7,13 @@ using UnityEngine.UI;
 public class ParkSpot : MonoBehaviour {
     bool entered;
     string lastMenu = string.Empty;
-    JobFunctions jf;
+    JobFunctions jobFunctions;
     float perc;
     Slider slider;
     // Use this for initialization
     void Start () {
         slider = GameObject.Find("UI").transform.Find("Autopark/Bg/Slider").GetComponent<Slider>();
-        jf = GameObject.Find("UI").transform.Find("JobDone").GetComponent<JobFunctions>();
+        jobFunctions = GameObject.Find("UI").transform.Find("JobDone").GetComponent<JobFunctions>();
         slider.value = 0.1f;
     }
 
@@ -26,7 +26,7 @@ public class ParkSpot : MonoBehaviour {
     private void OnTriggerExit(Collider c) {
         if (c.transform.parent != null && c.transform.parent.tag == "Trailer") {
             entered = false;
-            jf.ShowParkUi("buton");
+            jobFunctions.ShowParkUi("buton");
             lastMenu = string.Empty;
         }
     }
@@ -49,7 +49,7 @@ public class ParkSpot : MonoBehaviour {
                 if (perc >= 95) {
                     slider.value = 1;
                     entered = false;
-                    jf.AutoPark(false);
+                    jobFunctions.AutoPark(false);
                     return;
                 }
             } else {
@@ -57,7 +57,7 @@ public class ParkSpot : MonoBehaviour {
             }
             // The menu is changed only when its state changes, not on every physics step.
             if (menu != lastMenu) {
-                jf.ShowParkUi(menu);
+                jobFunctions.ShowParkUi(menu);
                 lastMenu = menu;
             }
         }
