@@ -11,8 +11,8 @@ public class TruckDamage: MonoBehaviour
     private bool isRescueShowing = false;
     private int layer;
     private bool messageShown = false;
-    private bool checkAcc = true;
-    private int accTimes;
+    private bool countCrashes = true;
+    private int crashCount;
     private bool auth;
     private bool isAndroid;
     private void Start()
@@ -26,11 +26,11 @@ public class TruckDamage: MonoBehaviour
         // stored count is neither read nor written again.
         if (PlayerPrefs.GetInt("ahgjh33d4xgjgr4f") == 1 && PlayerPrefs.GetInt("ahgjh33d4xgjgr4f211") == 1 && PlayerPrefs.GetInt("ahgjh33d4xgjgr4f21134xs") == 1)
         {
-            checkAcc = false;
+            countCrashes = false;
         }
         else
         {
-            accTimes = PlayerPrefs.GetInt("asdasakazaasdasdk3tim", 0);
+            crashCount = PlayerPrefs.GetInt("asdasakazaasdasdk3tim", 0);
         }
         auth = Social.localUser.authenticated;
         isAndroid = Application.platform == RuntimePlatform.Android;
@@ -75,12 +75,12 @@ public class TruckDamage: MonoBehaviour
                     {
                         ShowEngineMessage();
                     }
-                    if (checkAcc)
+                    if (countCrashes)
                     {
-                        accTimes++;
+                        crashCount++;
                         // The flag is set only in the success callback, so a failed report is
                         // retried on every later counted crash past the threshold.
-                        if (accTimes >= 10 && PlayerPrefs.GetInt("ahgjh33d4xgjgr4f") == 0)
+                        if (crashCount >= 10 && PlayerPrefs.GetInt("ahgjh33d4xgjgr4f") == 0)
                         {
                             Social.ReportProgress(isAndroid ? "ANDROID_ACHIEVEMENT_ID_CARELESS_DRIVER" : "carelessdriver", 100.0f, (bool success) => {
                                 if (success)
@@ -89,7 +89,7 @@ public class TruckDamage: MonoBehaviour
                                 }
                             });
                         }
-                        if (accTimes >= 50 && PlayerPrefs.GetInt("ahgjh33d4xgjgr4f211") == 0)
+                        if (crashCount >= 50 && PlayerPrefs.GetInt("ahgjh33d4xgjgr4f211") == 0)
                         {
                             Social.ReportProgress(isAndroid ? "ANDROID_ACHIEVEMENT_ID_RECKLESS_DRIVER" : "recklessdriver", 100.0f, (bool success) => {
                                 if (success)
@@ -98,7 +98,7 @@ public class TruckDamage: MonoBehaviour
                                 }
                             });
                         }
-                        if (accTimes >= 100 && PlayerPrefs.GetInt("ahgjh33d4xgjgr4f21134xs") == 0)
+                        if (crashCount >= 100 && PlayerPrefs.GetInt("ahgjh33d4xgjgr4f21134xs") == 0)
                         {
                             Social.ReportProgress(isAndroid ? "ANDROID_ACHIEVEMENT_ID_CLUMSY_DRIVER" : "clumsydriver", 100.0f, (bool success) => {
                                 if (success)
@@ -111,10 +111,9 @@ public class TruckDamage: MonoBehaviour
                 }
                 else
                 {
-                    Vector3 cd = collision.relativeVelocity;
                     // Trailer hits below 3 units of relative speed do no cargo damage; above that,
                     // every 1000 units take 1 off TrailerDamage, e.g. 10 m/s takes off 0.01.
-                    if (cd.magnitude > 3f)
+                    if (collision.relativeVelocity.magnitude > 3f)
                     {
                         Prefs.TrailerDamage -= collision.relativeVelocity.magnitude / 1000f;
                         StartCoroutine(ShowCargoDamage());
@@ -127,42 +126,42 @@ public class TruckDamage: MonoBehaviour
 
     private void OnDisable()
     {
-        if (checkAcc)
+        if (countCrashes)
         {
             // The crash count is saved on disable, quit and pause so progress toward the
             // thresholds survives between sessions.
-            PlayerPrefs.SetInt("asdasakazaasdasdk3tim", accTimes);
+            PlayerPrefs.SetInt("asdasakazaasdasdk3tim", crashCount);
         }
     }
 
     private void OnApplicationQuit()
     {
-        if (checkAcc)
+        if (countCrashes)
         {
-            PlayerPrefs.SetInt("asdasakazaasdasdk3tim", accTimes);
+            PlayerPrefs.SetInt("asdasakazaasdasdk3tim", crashCount);
         }
     }
 
     private void OnApplicationPause()
     {
-        if (checkAcc)
+        if (countCrashes)
         {
-            PlayerPrefs.SetInt("asdasakazaasdasdk3tim", accTimes);
+            PlayerPrefs.SetInt("asdasakazaasdasdk3tim", crashCount);
         }
     }
 
     void ShowEngineMessage()
     {
         if (damage.transform.parent.Find("Wreck").gameObject.activeSelf) return;
-        Transform message = damage.transform.parent.Find("Message").transform;
+        Transform message = damage.transform.parent.Find("Message");
         message.Find("Image/Text").GetComponent<Text>().text = "Engine needs to be repaired!";
         message.gameObject.SetActive(true);
         // This hides the engine message after ten seconds.
-        StartCoroutine(_ShowFuelMessage());
+        StartCoroutine(HideEngineMessage());
         messageShown = true;
     }
 
-    IEnumerator _ShowFuelMessage() {
+    IEnumerator HideEngineMessage() {
             yield return new WaitForSeconds(10);
             damage.transform.parent.Find("Message").gameObject.SetActive(false);
     }
