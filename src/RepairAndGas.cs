@@ -24,12 +24,12 @@ public class RepairAndGas : MonoBehaviour {
                 GameObject.Find("UI/RepairGas/Bg/Pay").GetComponent<Button>().onClick.AddListener(()=> { Repair(false); });
 
                 GameObject.Find("UI/RepairGas/Bg/Watch").GetComponent<Button>().onClick.RemoveAllListeners();
-                GameObject.Find("UI/RepairGas/Bg/Watch").GetComponent<Button>().onClick.AddListener(() => {RewardedAdsManager ra = GameObject.Find("Assets/Ads/RewardedVideo").GetComponent<RewardedAdsManager>(); ra.type = "Repair"; ra.ShowAd(); });
+                GameObject.Find("UI/RepairGas/Bg/Watch").GetComponent<Button>().onClick.AddListener(() => {RewardedAdsManager ads = GameObject.Find("Assets/Ads/RewardedVideo").GetComponent<RewardedAdsManager>(); ads.type = "Repair"; ads.ShowAd(); });
                 // TruckDamage is health from 0 to 1, so the cost scales with what is missing:
                 // health 0.6 and price 1 show 200.
-                int price = (int)((1f - Prefs.TruckDamage) * (this.price * 500f));
-                GameObject.Find("UI/RepairGas/Bg/Pay/Text").GetComponent<Text>().text = "Pay " +TsTools.MoneyStr(price);
-                GameObject.Find("UI/RepairGas/Bg/Text").GetComponent<Text>().text = "你想修理卡车吗?它将花费" + TsTools.MoneyStr(price) + " 或者您可以观看广告视频来免费修理！";
+                int cost = (int)((1f - Prefs.TruckDamage) * (this.price * 500f));
+                GameObject.Find("UI/RepairGas/Bg/Pay/Text").GetComponent<Text>().text = "Pay " +TsTools.MoneyStr(cost);
+                GameObject.Find("UI/RepairGas/Bg/Text").GetComponent<Text>().text = "你想修理卡车吗?它将花费" + TsTools.MoneyStr(cost) + " 或者您可以观看广告视频来免费修理！";
             } else {
                 // Fuel is read from the dashboard gauge before pricing, so the price uses the
                 // current level.
@@ -38,11 +38,11 @@ public class RepairAndGas : MonoBehaviour {
                 GameObject.Find("UI/RepairGas/Bg/Pay").GetComponent<Button>().onClick.AddListener(()=> { Gas(false); });
 
                 GameObject.Find("UI/RepairGas/Bg/Watch").GetComponent<Button>().onClick.RemoveAllListeners();
-                GameObject.Find("UI/RepairGas/Bg/Watch").GetComponent<Button>().onClick.AddListener(() => {RewardedAdsManager ra = GameObject.Find("Assets/Ads/RewardedVideo").GetComponent<RewardedAdsManager>(); ra.type = "Gas"; ra.ShowAd(); });
-                int price = (int)((1f - Prefs.Fuel) * (this.price * 800f));
-                GameObject.Find("UI/RepairGas/Bg/Pay/Text").GetComponent<Text>().text = "Pay " + TsTools.MoneyStr(price);
-                // price/this.price gives units of fuel; with price 2 and a half tank, 800/2 = 400.
-                GameObject.Find("UI/RepairGas/Bg/Text").GetComponent<Text>().text = "你想给你的卡车加油吗?所需燃料:" + (int)(price/this.price)+ "总费用 : "+TsTools.MoneyStr(price)+ "或者您可以观看广告视频来免费加油！";
+                GameObject.Find("UI/RepairGas/Bg/Watch").GetComponent<Button>().onClick.AddListener(() => {RewardedAdsManager ads = GameObject.Find("Assets/Ads/RewardedVideo").GetComponent<RewardedAdsManager>(); ads.type = "Gas"; ads.ShowAd(); });
+                int cost = (int)((1f - Prefs.Fuel) * (this.price * 800f));
+                GameObject.Find("UI/RepairGas/Bg/Pay/Text").GetComponent<Text>().text = "Pay " + TsTools.MoneyStr(cost);
+                // cost/this.price gives units of fuel; with price 2 and a half tank, 800/2 = 400.
+                GameObject.Find("UI/RepairGas/Bg/Text").GetComponent<Text>().text = "你想给你的卡车加油吗?所需燃料:" + (int)(cost/this.price)+ "总费用 : "+TsTools.MoneyStr(cost)+ "或者您可以观看广告视频来免费加油！";
             }
         }
     }
@@ -54,16 +54,16 @@ public class RepairAndGas : MonoBehaviour {
 
     public void Repair(bool isRewarded) {
         GameObject.Find("UI/DashBoard/TruckDamage/Radial").GetComponent<Image>().fillAmount = 1f;
-        GameObject.Find("UI/RepairGas").gameObject.SetActive(false);
+        GameObject.Find("UI/RepairGas").SetActive(false);
         if (!isRewarded) {
-            int price = (int)((1f - Prefs.TruckDamage) * (this.price * 500f));
-            Prefs.Money -= price;
-            Prefs.MoneySpent += price;
+            int cost = (int)((1f - Prefs.TruckDamage) * (this.price * 500f));
+            Prefs.Money -= cost;
+            Prefs.MoneySpent += cost;
         }
         // Health is set to full after the charge, since the charge is computed from the old value.
         Prefs.TruckDamage = 1f;
         GameObject.Find("UI/DashBoard/TruckDamage/Message/Image/Text").GetComponent<Text>().text = "Truck\r\nRepaired!";
-        GameObject.Find("UI/DashBoard/TruckDamage/Message").gameObject.SetActive(true);
+        GameObject.Find("UI/DashBoard/TruckDamage/Message").SetActive(true);
         StartCoroutine(HideMessage("Repair"));
     }
     /// <summary>
@@ -71,27 +71,27 @@ public class RepairAndGas : MonoBehaviour {
     /// </summary>
     public void Gas(bool isRewarded) {
         GameObject.Find("UI/DashBoard/Fuel/Radial").GetComponent<Image>().fillAmount = 1f;
-        GameObject.Find("UI/RepairGas").gameObject.SetActive(false);
+        GameObject.Find("UI/RepairGas").SetActive(false);
         if (!isRewarded) {
-            int price = (int)((1f - Prefs.Fuel) * (this.price * 800f));
-            Prefs.Money -= price;
-            Prefs.MoneySpent += price;
+            int cost = (int)((1f - Prefs.Fuel) * (this.price * 800f));
+            Prefs.Money -= cost;
+            Prefs.MoneySpent += cost;
         }
         Prefs.Fuel = 1f;
-        GameObject.Find("UI/DashBoard/Fuel/Message").gameObject.SetActive(true);
+        GameObject.Find("UI/DashBoard/Fuel/Message").SetActive(true);
         GameObject.Find("UI/DashBoard/Fuel/Message/Image/Text").GetComponent<Text>().text = "Truck\r\nRefilled!";
         StartCoroutine(HideMessage("Fuel"));
     }
 
     /// <summary>
-    /// Hides the dashboard message after 3 seconds; any Type but "Repair" hides the fuel message.
+    /// Hides the dashboard message after 3 seconds; any message but "Repair" hides the fuel message.
     /// </summary>
-    IEnumerator HideMessage(string Type) {
+    IEnumerator HideMessage(string message) {
         yield return new WaitForSeconds(3);
-        if (Type == "Repair") {
-            GameObject.Find("UI/DashBoard/TruckDamage/Message").gameObject.SetActive(false);
+        if (message == "Repair") {
+            GameObject.Find("UI/DashBoard/TruckDamage/Message").SetActive(false);
         } else {
-            GameObject.Find("UI/DashBoard/Fuel/Message").gameObject.SetActive(false);
+            GameObject.Find("UI/DashBoard/Fuel/Message").SetActive(false);
         }
     }
 }
