@@ -37,44 +37,39 @@ public class OnSettingsEnable : MonoBehaviour {
         pause.GetComponent<MenuEnable>().Enabled();
         
 
-        int target = Prefs.Controller;
-        switch (target) {
+        switch (Prefs.Controller) {
             case 0: controls.transform.Find ("Controllers/Button").GetComponent<Toggle> ().isOn = true; break;
             case 1: controls.transform.Find ("Controllers/Tilt").GetComponent<Toggle> ().isOn = true; break;
             // Any controller value other than 0 or 1 selects Steering.
             default: controls.transform.Find ("Controllers/Steering").GetComponent<Toggle> ().isOn = true; break;
         }
 
-        string target2 = Prefs.Gear;
-
-        if (target2 == "Auto")
+        if (Prefs.Gear == "Auto")
             controls.transform.Find ("Gear/Auto").GetComponent<Toggle> ().isOn = true;
         else
             controls.transform.Find ("Gear/Manual").GetComponent<Toggle> ().isOn = true;
 
         controls.transform.Find ("Sensitivity/Slider").GetComponent<Slider> ().value = Prefs.Sensitivity;
 
-        float target3 = Prefs.Resolution;
+        float resolution = Prefs.Resolution;
         // Resolution is compared as an exact float. 1 maps to "100" and 1.5 maps to "75", and any
         // other value falls through to "50".
-        if (target3 == 1)
+        if (resolution == 1)
             settings.transform.Find ("Resolution/100").GetComponent<Toggle> ().isOn = true;
-        else if (target3 == 1.5f)
+        else if (resolution == 1.5f)
             settings.transform.Find ("Resolution/75").GetComponent<Toggle> ().isOn = true;
         else
             settings.transform.Find ("Resolution/50").GetComponent<Toggle> ().isOn = true;
 
-        string target4 = Prefs.Quality;
-        if (target4 == "High")
+        string quality = Prefs.Quality;
+        if (quality == "High")
             settings.transform.Find ("Graphics/High").GetComponent<Toggle> ().isOn = true;
-        else if (target4 == "Medium")
+        else if (quality == "Medium")
             settings.transform.Find ("Graphics/Medium").GetComponent<Toggle> ().isOn = true;
         else
             settings.transform.Find ("Graphics/Low").GetComponent<Toggle> ().isOn = true;
 
-        string target5 = Prefs.Shadows;
-
-        if (target5 == "On")
+        if (Prefs.Shadows == "On")
             settings.transform.Find ("Shadows/On").GetComponent<Toggle> ().isOn = true;
         else
             settings.transform.Find ("Shadows/Off").GetComponent<Toggle> ().isOn = true;
@@ -82,9 +77,7 @@ public class OnSettingsEnable : MonoBehaviour {
 
         settings.transform.Find ("Sound/Slider").GetComponent<Slider> ().value = Prefs.Audio;
 
-        string target6 = Prefs.Grass;
-
-        if (target6 == "On")
+        if (Prefs.Grass == "On")
             settings.transform.Find ("Grass/On").GetComponent<Toggle> ().isOn = true;
         else
             settings.transform.Find ("Grass/Off").GetComponent<Toggle> ().isOn = true;
@@ -106,7 +99,7 @@ public class OnSettingsEnable : MonoBehaviour {
 
         // Ring fill is Xp as a fraction of XpToLevelUp, so 30 of 120 gives 0.25. If XpToLevelUp is
         // 0, the result is infinity or NaN.
-        nav.transform.Find ("Panel/Profile/Panel/Logo/Ring").GetComponent<Image> ().fillAmount = (float) Prefs.Xp / (float) Prefs.XpToLevelUp;
+        nav.transform.Find ("Panel/Profile/Panel/Logo/Ring").GetComponent<Image> ().fillAmount = (float) Prefs.Xp / Prefs.XpToLevelUp;
 
         SetTrigger (true, settings);
         SetTrigger (true, nav);
@@ -118,7 +111,7 @@ public class OnSettingsEnable : MonoBehaviour {
             garage.transform.Find ("Garage").GetComponent<TruckList> ().SetList ();
 
         if (GameObject.Find ("UI/Transition"))
-            GameObject.Find ("UI/Transition").gameObject.SetActive (false);
+            GameObject.Find ("UI/Transition").SetActive (false);
 
 
 
@@ -143,8 +136,8 @@ public class OnSettingsEnable : MonoBehaviour {
     /// under the item are not affected.
     /// </summary>
     void SetTrigger (bool trigger, GameObject item) {
-        foreach (Transform t0 in item.transform)
-            foreach (Transform t in t0.transform) {
+        foreach (Transform child in item.transform)
+            foreach (Transform t in child) {
                 if (t.GetComponent<SettingMenuButtons> ())
                     t.GetComponent<SettingMenuButtons> ().triggerChange = trigger;
             }
