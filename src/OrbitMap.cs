@@ -73,26 +73,26 @@ public class OrbitMap : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
 				else if (Input.touchCount == 2)
 				{
 					touch = Input.GetTouch(0);
-					bool First = false;
-					bool Second = false;
+					bool firstMoved = false;
+					bool secondMoved = false;
 					if (touch.phase == TouchPhase.Moved)
 					{
 						doTouch = true;
-						First = true;
+						firstMoved = true;
 					}
 					Touch touch1 = Input.GetTouch(1);
 					if (touch1.phase == TouchPhase.Moved)
 					{
-						if (!First)
+						if (!firstMoved)
 						{
 							// If only the second finger moved, its delta drives the pan instead.
 							touch = touch1;
 							doTouch = true;
 						}
-						Second = true;
+						secondMoved = true;
 					}
 					// Panning is suppressed when both fingers moved, so a pinch only zooms.
-					if (First && Second)
+					if (firstMoved && secondMoved)
 					{
 						doTouch = false;
 						
@@ -109,7 +109,7 @@ public class OrbitMap : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
 						
 						// Fingers spreading makes zoomFactor negative, so distance falls and the
 						// field of view narrows, zooming in.
-						distance -= -(zoomFactor * 0.6f);
+						distance += zoomFactor * 0.6f;
 						
 
 					}

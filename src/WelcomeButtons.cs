@@ -26,13 +26,13 @@ public class WelcomeButtons : MonoBehaviour
             case "Facebook":
                 break;
             case "EnterName":
-                string a = GameObject.Find("UI/EnterName/Bg/InputField/Text").GetComponent<Text>().text;
+                string playerName = GameObject.Find("UI/EnterName/Bg/InputField/Text").GetComponent<Text>().text;
                 // An empty input field becomes "Guest", and that name is saved and shown in the
                 // header.
-                if (a == string.Empty)
-                    a = "Guest";
-                Prefs.Player = a;
-                GameObject.Find("UI/Header/Profile/Name").GetComponent<Text>().text = a;
+                if (playerName == string.Empty)
+                    playerName = "Guest";
+                Prefs.Player = playerName;
+                GameObject.Find("UI/Header/Profile/Name").GetComponent<Text>().text = playerName;
                 GameObject.Find("UI").transform.Find("EnterName").gameObject.SetActive(false);
                 GameObject.Find("Bg/RenderCam").GetComponent<WelcomeInit>().SetQuality();
                 break;
@@ -58,9 +58,9 @@ public class WelcomeButtons : MonoBehaviour
             GameObject.Find("UI/LoadScreen/Panel/Slider").GetComponent<Slider>().value = async.progress + 0.15f;
             // For example, progress 0.9 gives 90 + 11 = 101, which is capped to 99 so the label
             // never shows 100 before the scene switches.
-            int a = (int)(async.progress * 100) + 11;
-            if (a >= 100) a = 99;
-            GameObject.Find("UI/LoadScreen/Panel/Slider/Fill Area/Fill/Text").GetComponent<Text>().text = "% " + a;
+            int percent = (int)(async.progress * 100) + 11;
+            if (percent >= 100) percent = 99;
+            GameObject.Find("UI/LoadScreen/Panel/Slider/Fill Area/Fill/Text").GetComponent<Text>().text = "% " + percent;
         }
     }
     public void Start()
@@ -71,30 +71,30 @@ public class WelcomeButtons : MonoBehaviour
     {
         // Includes this object itself. Matching is by name only, so every Facebook, ShowList or
         // Achievements object under it is hidden.
-        var allGameObejct = gameObject.transform.GetComponentsInChildren<RectTransform>();//包含自身
-        for (int i = 0; i < allGameObejct.Length; i++)
+        var allRectTransforms = gameObject.transform.GetComponentsInChildren<RectTransform>();//包含自身
+        for (int i = 0; i < allRectTransforms.Length; i++)
         {
-            if (allGameObejct[i].GetComponent<Text>() != null)
+            if (allRectTransforms[i].GetComponent<Text>() != null)
             {
 
-                Debug.Log("打印提示 " + i + " " + allGameObejct[i].gameObject.name + " " + allGameObejct[i].GetComponent<Text>().text);
+                Debug.Log("打印提示 " + i + " " + allRectTransforms[i].gameObject.name + " " + allRectTransforms[i].GetComponent<Text>().text);
             }
             else
             {
-                Debug.Log("打印提示 " + i + " " + allGameObejct[i].gameObject.name);
+                Debug.Log("打印提示 " + i + " " + allRectTransforms[i].gameObject.name);
 
-                if (allGameObejct[i].gameObject.name == "Facebook")
+                if (allRectTransforms[i].gameObject.name == "Facebook")
                 {
-                    allGameObejct[i].gameObject.SetActive(false);
+                    allRectTransforms[i].gameObject.SetActive(false);
                 }
-                if (allGameObejct[i].gameObject.name == "ShowList")
+                if (allRectTransforms[i].gameObject.name == "ShowList")
                 {
-                    allGameObejct[i].gameObject.SetActive(false);
+                    allRectTransforms[i].gameObject.SetActive(false);
                 }
 
-                if (allGameObejct[i].gameObject.name == "Achievements")
+                if (allRectTransforms[i].gameObject.name == "Achievements")
                 {
-                    allGameObejct[i].gameObject.SetActive(false);
+                    allRectTransforms[i].gameObject.SetActive(false);
                 }
             }
         }
