@@ -13,8 +13,7 @@ public class InitMultiplayer : MonoBehaviour, RealTimeMultiplayerListener
 
     public void Giris()
     {
-        PlayGamesClientConfiguration i = new PlayGamesClientConfiguration.Builder().Build();
-        PlayGamesPlatform.InitializeInstance(i);
+        PlayGamesPlatform.InitializeInstance(new PlayGamesClientConfiguration.Builder().Build());
         PlayGamesPlatform.Activate();
         Social.localUser.Authenticate(success =>
         {

@@ -16,7 +16,7 @@ public class MenuEnable : MonoBehaviour {
         Camera.main.GetComponent<VehicleCameraController>().mouseOrbit.orbit = false;
         // Every AudioSource in the scene is muted before the menu music source is added. This way
         // the new source is not muted itself.
-        foreach (AudioSource a in FindObjectsOfType(typeof(AudioSource)) as AudioSource[]) {
+        foreach (AudioSource a in FindObjectsOfType<AudioSource>()) {
             a.mute = true;
         } AudioSource newAudioSource = gameObject.AddComponent<AudioSource>();
 
@@ -35,7 +35,7 @@ public class MenuEnable : MonoBehaviour {
         }
         Camera.main.GetComponent<VehicleCameraController>().mouseOrbit.orbit = true;
 
-        foreach (AudioSource a in FindObjectsOfType(typeof(AudioSource)) as AudioSource[]) {
+        foreach (AudioSource a in FindObjectsOfType<AudioSource>()) {
             a.mute = false;
         }
 

@@ -37,10 +37,10 @@ public class OpenJobList : MonoBehaviour {
 		GameObject.Find("UI/Pause").GetComponent<Button>().onClick.Invoke();
 		GameObject.Find("UI/SettingsPanel/Navigation").GetComponent<JobList>().refreshedTime = 0;
 		GameObject.Find("UI/SettingsPanel/Header").GetComponent<MenuChange>().OnMenuChanged("Navigation");
-		GameObject.Find("UI/SettingsPanel/Settings").gameObject.SetActive(false);
-		GameObject.Find("UI/SettingsPanel/Controls").gameObject.SetActive(false);
-		GameObject.Find("UI/SettingsPanel/Garage").gameObject.SetActive(false);
-		GameObject.Find("UI/SettingsPanel/Navigation").gameObject.SetActive(true);
+		GameObject.Find("UI/SettingsPanel/Settings").SetActive(false);
+		GameObject.Find("UI/SettingsPanel/Controls").SetActive(false);
+		GameObject.Find("UI/SettingsPanel/Garage").SetActive(false);
+		GameObject.Find("UI/SettingsPanel/Navigation").SetActive(true);
 		GameObject.Find("UI/SettingsPanel/Navigation/Panel/NoJob/Button").GetComponent<Button>().onClick.Invoke();
 		GameObject.Find("UI/SettingsPanel/Navigation/Jobs/ScrollView/Viewport/Content/Job1").GetComponent<Button>().onClick.Invoke();
 		GameObject.Find("UI/SettingsPanel/Navigation/Jobs/ScrollView/Viewport/Content/Job1").GetComponent<Image>().enabled = true;

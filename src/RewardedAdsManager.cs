@@ -184,9 +184,9 @@ public class RewardedAdsManager : MonoBehaviour
         // The toast must be built and shown on the Android UI thread, not on the Unity thread.
         context.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
-            AndroidJavaObject jo = Toast.CallStatic<AndroidJavaObject>("makeText", context, info,
+            AndroidJavaObject toast = Toast.CallStatic<AndroidJavaObject>("makeText", context, info,
                 Toast.GetStatic<int>("LENGTH_LONG"));
-            jo.Call("show");
+            toast.Call("show");
         }));
     }
 

@@ -5,13 +5,12 @@ public static class TsTools
 {
     public static string MoneyStr(this float val, bool? showDecimal = null)
     {
-        bool okay = true;
         // Zero gets a fixed string; other amounts below one show as 0 through the "#,0" pattern.
         if (val == 0)
             return "€ 0,00";
         else
         {
-            if (showDecimal == okay && showDecimal != null)
+            if (showDecimal == true)
                 return "€ " + string.Format("{0:n}", val);
             else
                 return "€ " + string.Format("{0:#,0}", val);
