@@ -40,7 +40,7 @@ public class DashboardTests : GameTest
 
     static Color CC { get { return Find("UI/Controls/CC/CC").GetComponent<Image>().color; } }
 
-    // Job 11: after the intro the camera button moves to the next view, labels it and saves it.
+    // After the intro the camera button moves to the next view, labels it and saves it.
     [Fact]
     public void CameraButtonChangesView()
     {
@@ -73,7 +73,7 @@ public class DashboardTests : GameTest
         NoErrors();
     }
 
-    // Job 12: the headlight button turns the low beam, its lamps and the green mark on.
+    // The headlight button turns the low beam, its lamps and the green mark on.
     [Fact]
     public void HeadlightButtonTurnsLowBeamOn()
     {
@@ -113,7 +113,7 @@ public class DashboardTests : GameTest
         NoErrors();
     }
 
-    // Job 13: the left indicator blinks; the hazard lights blink both sides until pressed again.
+    // The left indicator blinks; the hazard lights blink both sides until pressed again.
     [Fact]
     public void IndicatorAndHazardBlink()
     {
@@ -161,7 +161,7 @@ public class DashboardTests : GameTest
         NoErrors();
     }
 
-    // Job 14: the wiper button goes slow, fast and off, and the weather drives the wipers and their sound.
+    // The wiper button goes slow, fast and off, and the weather drives the wipers and their sound.
     [Fact]
     public void WiperButtonCyclesSlowFastOff()
     {
@@ -207,7 +207,7 @@ public class DashboardTests : GameTest
         NoErrors();
     }
 
-    // Job 15: the extra buttons show and hide; their engine switch starts and stops the engine.
+    // The extra buttons show and hide; their engine switch starts and stops the engine.
     [Fact]
     public void OtherButtonsShowEngineSwitch()
     {
@@ -249,7 +249,7 @@ public class DashboardTests : GameTest
         NoErrors();
     }
 
-    // Job 16: the gear button puts the truck in reverse with its label, lamp and sound.
+    // The gear button puts the truck in reverse with its label, lamp and sound.
     [Fact]
     public void GearButtonSelectsReverse()
     {
@@ -310,7 +310,7 @@ public class DashboardTests : GameTest
         NoErrors();
     }
 
-    // Job 17: cruise control set at 90 takes 90/130 throttle, then eases it off when the truck runs faster, also after an indicator was turned off.
+    // Cruise control set at 90 takes 90/130 throttle, then eases it off when the truck runs faster, also after an indicator was turned off.
     [Fact]
     public void CruiseControlKeepsThrottle()
     {
@@ -362,7 +362,7 @@ public class DashboardTests : GameTest
         NoErrors();
     }
 
-    // Job 18: touching the trailer shows the hitch button; hitching joins it at the hitch, shows the route and saves it.
+    // Touching the trailer shows the hitch button; hitching joins it at the hitch, shows the route and saves it.
     [Fact]
     public void HitchTrailerJoinsAndShowsRoute()
     {
@@ -394,7 +394,7 @@ public class DashboardTests : GameTest
         NoErrors();
     }
 
-    // Job 19: out of fuel, the service shows and takes fuel cost + 500; a wreck repaired by a watched video costs nothing.
+    // Out of fuel, the service shows and takes fuel cost + 500; a wreck repaired by a watched video costs nothing.
     [Fact]
     public void RoadsideServiceChargesOrIsFreeWithVideo()
     {
@@ -422,7 +422,7 @@ public class DashboardTests : GameTest
         NoErrors();
     }
 
-    // Job 20: quit saves the game and loads the Welcome scene.
+    // Quit saves the game and loads the Welcome scene.
     [Fact]
     public void QuitSavesAndLoadsWelcome()
     {

@@ -216,7 +216,7 @@ public class GarageTests : GameTest
         target.SendMessage(enter ? "OnTriggerEnter" : "OnTriggerExit", body.GetComponent<BoxCollider>());
     }
 
-    // Job 30: the garage lists prices, owned and level marks; a truck and a trailer are bought after confirming; the new truck is driven, once.
+    // The garage lists prices, owned and level marks; a truck and a trailer are bought after confirming; the new truck is driven, once.
     [Fact]
     public void GarageBuysAndDrivesTruck()
     {
@@ -348,7 +348,7 @@ public class GarageTests : GameTest
         NoErrors();
     }
 
-    // Job 31: customising shows a running total; applying saves paint and part, pays the total and fits the game truck.
+    // Customising shows a running total; applying saves paint and part, pays the total and fits the game truck.
     [Fact]
     public void CustomiseTruckAppliesAndPays()
     {
@@ -432,7 +432,7 @@ public class GarageTests : GameTest
         NoErrors();
     }
 
-    // Job 32: company stats count owned trucks and trailers (Refrigerated too) and show the totals each time they are shown.
+    // Company stats count owned trucks and trailers (Refrigerated too) and show the totals each time they are shown.
     [Fact]
     public void CompanyStatsShowOwnedRigsAndTotals()
     {
@@ -470,7 +470,7 @@ public class GarageTests : GameTest
         NoErrors();
     }
 
-    // Job 33: each setting is saved in Prefs and applied to the game; a map section without grass is passed over; with no truck, quality stays.
+    // Each setting is saved in Prefs and applied to the game; a map section without grass is passed over; with no truck, quality stays.
     [Fact]
     public void SettingsAreSavedAndApplied()
     {
@@ -528,7 +528,7 @@ public class GarageTests : GameTest
         NoErrors();
     }
 
-    // Job 34: the pause menu is filled from Prefs without applying it, freezes time, mutes sound, plays menu music; resuming ramps time back.
+    // The pause menu is filled from Prefs without applying it, freezes time, mutes sound, plays menu music; resuming ramps time back.
     [Fact]
     public void PauseMenuFillsFromPrefsAndResumes()
     {
@@ -578,7 +578,7 @@ public class GarageTests : GameTest
         NoErrors();
     }
 
-    // Job 35: the header highlights Navigation when it wakes, then only the pressed tab with its selected sprite.
+    // The header highlights Navigation when it wakes, then only the pressed tab with its selected sprite.
     [Fact]
     public void MenuTabHighlightsOnlyThePressedTab()
     {
@@ -604,7 +604,7 @@ public class GarageTests : GameTest
         NoErrors();
     }
 
-    // Job 36: a depot shows the job prompt to the player's truck; Yes opens the job board on Job1 of the current city.
+    // A depot shows the job prompt to the player's truck; Yes opens the job board on Job1 of the current city.
     [Fact]
     public void DepotPromptOpensJobBoardOnFirstJob()
     {
@@ -639,7 +639,7 @@ public class GarageTests : GameTest
         NoErrors();
     }
 
-    // Job 37: a map trigger shows its region, and a city's job board only without a job, hides it on exit; an ad every second load.
+    // A map trigger shows its region, and a city's job board only without a job, hides it on exit; an ad every second load.
     [Fact]
     public void MapTriggerStreamsRegionAndCountsAdLoads()
     {
@@ -674,7 +674,7 @@ public class GarageTests : GameTest
         NoErrors();
     }
 
-    // Job 38: entering a city's trigger sets the current city, leaving it clears it; other colliders change nothing.
+    // Entering a city's trigger sets the current city, leaving it clears it; other colliders change nothing.
     [Fact]
     public void CityTriggerSetsAndClearsCurrentCity()
     {

@@ -19,7 +19,7 @@ public class MainStartTests : GameTest
         Host.Frames(3);
     }
 
-    // Job 7: a first run gets the tutorial and free truck and trailer; saved fuel, damage and settings are applied; ads are on.
+    // A first run gets the tutorial and free truck and trailer; saved fuel, damage and settings are applied; ads are on.
     [Fact]
     public void FirstRunStartsWithTutorialAndSavedSettings()
     {
@@ -55,7 +55,7 @@ public class MainStartTests : GameTest
         NoErrors();
     }
 
-    // Job 8: the start button brings the HUD and the engine in, hands the camera over and shows the warning only once.
+    // The start button brings the HUD and the engine in, hands the camera over and shows the warning only once.
     [Fact]
     public void EngineIntroBringsHudInAndWarnsOnce()
     {
@@ -81,7 +81,7 @@ public class MainStartTests : GameTest
         NoErrors();
     }
 
-    // Job 9: a pause saves place, heading and fuel, and the next start puts them back.
+    // A pause saves place, heading and fuel, and the next start puts them back.
     [Fact]
     public void PauseSavesAndNextStartRestores()
     {
@@ -97,7 +97,7 @@ public class MainStartTests : GameTest
         NoErrors();
     }
 
-    // Job 10: a hitched job's start builds the route with its park marker, shows km left and the ring; finishing clears it.
+    // A hitched job's start builds the route with its park marker, shows km left and the ring; finishing clears it.
     [Fact]
     public void RouteGuidanceShowsKmLeftAndFinishClearsIt()
     {

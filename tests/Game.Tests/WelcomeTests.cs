@@ -14,7 +14,7 @@ public class WelcomeTests : GameTest
 
     static void Type(string name) { Find("UI/EnterName/Bg/InputField").GetComponent<InputField>().text = name; }
 
-    // Job 1: first launch shows the default truck with its trailer hitched, the guest header and prompt, and hides the extra buttons.
+    // First launch shows the default truck with its trailer hitched, the guest header and prompt, and hides the extra buttons.
     [Fact]
     public void FirstLaunchShowsTruckTrailerAndNamePrompt()
     {
@@ -41,7 +41,7 @@ public class WelcomeTests : GameTest
         NoErrors();
     }
 
-    // Job 2: the typed name (empty: Guest) is saved and shown, the prompt closes and quality detection runs.
+    // The typed name (empty: Guest) is saved and shown, the prompt closes and quality detection runs.
     [Theory]
     [InlineData("Ann", "Ann")]
     [InlineData("", "Guest")]
@@ -57,7 +57,7 @@ public class WelcomeTests : GameTest
         NoErrors();
     }
 
-    // Job 3: a named player's start rates the device and sets quality, shadows, bloom and grading from the score's band.
+    // A named player's start rates the device and sets quality, shadows, bloom and grading from the score's band.
     [Fact]
     public void QualityDetectionFollowsDeviceScore()
     {
@@ -82,7 +82,7 @@ public class WelcomeTests : GameTest
         NoErrors();
     }
 
-    // Job 4: Play shows the load screen with its capped progress text and the Main scene replaces Welcome.
+    // Play shows the load screen with its capped progress text and the Main scene replaces Welcome.
     [Fact]
     public void PlayShowsProgressAndLoadsMain()
     {
@@ -102,7 +102,7 @@ public class WelcomeTests : GameTest
         NoErrors();
     }
 
-    // Job 5: road, mountains and trees jump back to their start once behind, and a stripped traffic car crosses now and then.
+    // Road, mountains and trees jump back to their start once behind, and a stripped traffic car crosses now and then.
     [Fact]
     public void BackdropLoopsAndTrafficPasses()
     {
@@ -139,7 +139,7 @@ public class WelcomeTests : GameTest
         NoErrors();
     }
 
-    // Job 6: sign-in, room creation and the room list report in the debug text.
+    // Sign-in, room creation and the room list report in the debug text.
     [Fact]
     public void MultiplayerReportsInDebugText()
     {

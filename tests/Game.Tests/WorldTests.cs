@@ -106,9 +106,9 @@ public class WorldTests : GameTest
         return t.Find(path).gameObject.activeSelf;
     }
 
-    // Job 39: rain comes at its minute with sky, fog and road changes, and goes after its duration.
+    // Rain comes at its minute with sky, fog and road changes, and goes after its duration.
     [Fact]
-    public void Job39_RainStartsAndStops()
+    public void RainStartsAndStops()
     {
         RenderSettings.fogEndDistance = 1000f;
         Material road = new Material(Shader.Find("Standard"));
@@ -214,7 +214,7 @@ public class WorldTests : GameTest
         NoErrors();
     }
 
-    // Job 39: a tunnel stops the rain while the player is inside, other traffic does not.
+    // A tunnel stops the rain while the player is inside, other traffic does not.
     [Fact]
     public void Tunnel_StopsRainForThePlayerOnly()
     {
@@ -261,9 +261,9 @@ public class WorldTests : GameTest
         NoErrors();
     }
 
-    // Job 40: a drag pans the job map and turns the truck preview; a pinch zooms the map.
+    // A drag pans the job map and turns the truck preview; a pinch zooms the map.
     [Fact]
-    public void Job40_MapPansAndZoomsPreviewOrbits()
+    public void MapPansAndZoomsPreviewOrbits()
     {
         MouseOrbit orbit;
         OrbitMap map = MapAndPreview(out orbit, new Vector3(10f, 0f, 0f));
@@ -308,9 +308,9 @@ public class WorldTests : GameTest
         NoErrors();
     }
 
-    // Job 41: the navigation camera follows the truck from above; the mirror renders 20 times a second while on.
+    // The navigation camera follows the truck from above; the mirror renders 20 times a second while on.
     [Fact]
-    public void Job41_NavigationFollowsMirrorRendersOnTimer()
+    public void NavigationFollowsMirrorRendersOnTimer()
     {
         Transform truck = null;
         Camera nav = null;
@@ -337,9 +337,9 @@ public class WorldTests : GameTest
         NoErrors();
     }
 
-    // Job 42: a rewarded video asked for "Repair" repairs the truck for free.
+    // A rewarded video asked for "Repair" repairs the truck for free.
     [Fact]
-    public void Job42_RewardedVideoRepairsForFree()
+    public void RewardedVideoRepairsForFree()
     {
         Prefs.TruckDamage = 0.6f;
         Host.Build(() =>
@@ -362,9 +362,9 @@ public class WorldTests : GameTest
         NoErrors();
     }
 
-    // Job 43: the shop opens with the ad offer text and only the video pack; watching it gives 1000.
+    // The shop opens with the ad offer text and only the video pack; watching it gives 1000.
     [Fact]
-    public void Job43_ShopVideoPackGivesThousand()
+    public void ShopVideoPackGivesThousand()
     {
         Purchaser shop = ShopScene();
         Transform bg = shop.transform.Find("Bg");
@@ -402,9 +402,9 @@ public class WorldTests : GameTest
         NoErrors();
     }
 
-    // Job 44: one material per shader name, named after it; an unknown shader throws; Dispose frees them.
+    // One material per shader name, named after it; an unknown shader throws; Dispose frees them.
     [Fact]
-    public void Job44_MaterialFactoryOnePerShader()
+    public void MaterialFactoryOnePerShader()
     {
         MaterialFactory factory = new MaterialFactory();
         Material bloom = factory.Get("Hidden/Post FX/Bloom");
@@ -422,9 +422,9 @@ public class WorldTests : GameTest
         Assert.True(again);
     }
 
-    // Job 45: ground on layer 10 with a splat shows its splat materials while touched, grass after.
+    // Ground on layer 10 with a splat shows its splat materials while touched, grass after.
     [Fact]
-    public void Job45_SplatSwapsAndBack()
+    public void SplatSwapsAndBack()
     {
         Material grass = new Material(Shader.Find("Standard")), mud = new Material(Shader.Find("Standard"));
         CheckSplat wheel = Make<CheckSplat>("Truck/Wheel");
@@ -463,9 +463,9 @@ public class WorldTests : GameTest
         NoErrors();
     }
 
-    // Job 46: the up arrow spins the wheel forward and its own material gets the clamped _MotionAmount.
+    // The up arrow spins the wheel forward and its own material gets the clamped _MotionAmount.
     [Fact]
-    public void Job46_WheelMotionAmount()
+    public void WheelMotionAmount()
     {
         ExampleWheelController wheel = null;
         Material shared = new Material(Shader.Find("Standard"));
@@ -494,9 +494,9 @@ public class WorldTests : GameTest
         NoErrors();
     }
 
-    // Job 47: the menu map camera renders without fog in its own ambient colour, then puts both back.
+    // The menu map camera renders without fog in its own ambient colour, then puts both back.
     [Fact]
-    public void Job47_MenuMapCameraSwapsFogAndAmbient()
+    public void MenuMapCameraSwapsFogAndAmbient()
     {
         Color day = new Color(0.5f, 0.4f, 0.3f, 1f), map = new Color(1f, 1f, 1f, 1f);
         RenderSettings.fog = true;
