@@ -97,7 +97,7 @@ public class Init : MonoBehaviour
         }
 
         string truckname = Prefs.CurrentTruck;
-        truck = (GameObject)Instantiate(Resources.Load(string.Format("Truck/{0}", truckname) as String), GameObject.Find("Truck").transform);
+        truck = (GameObject)Instantiate(Resources.Load(string.Format("Truck/{0}", truckname)), GameObject.Find("Truck").transform);
         truck.name = truckname;
 
         SetUpgrade();
@@ -248,7 +248,7 @@ public class Init : MonoBehaviour
             #endregion
 
             // Keeps the screen awake during play.
-            Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         }
         catch (Exception e) { Debug.LogException(e); }
@@ -286,11 +286,11 @@ public class Init : MonoBehaviour
         if (Prefs.TruckMiddleItem != 0)
         {
             int item = Prefs.TruckMiddleItem;
-            foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Middle").transform)
+            foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Middle"))
             {
                 Destroy(child.gameObject);
             }
-            GameObject instanceUpgrade = Instantiate(Resources.Load(string.Format("Truck/Upgrade/Middle/{0}", item)), truck.transform.Find("Chassis/Upgrade/Middle").transform) as GameObject;
+            GameObject instanceUpgrade = Instantiate(Resources.Load(string.Format("Truck/Upgrade/Middle/{0}", item)), truck.transform.Find("Chassis/Upgrade/Middle")) as GameObject;
             // Placement comes from the first entry matching this truck and item; with no match the
             // item keeps its prefab transform.
             foreach (Custom.UpgradePos i in Custom.MiddleItemsPos)
@@ -302,15 +302,15 @@ public class Init : MonoBehaviour
                     break;
                 }
         }
-        else { foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Middle").transform) { Destroy(child.gameObject); } }
+        else { foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Middle")) { Destroy(child.gameObject); } }
         if (Prefs.TruckBottomItem != 0)
         {
             int item = Prefs.TruckBottomItem;
-            foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Bottom").transform)
+            foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Bottom"))
             {
                 Destroy(child.gameObject);
             }
-            GameObject instanceUpgrade = Instantiate(Resources.Load(string.Format("Truck/Upgrade/Bottom/{0}", item)), truck.transform.Find("Chassis/Upgrade/Bottom").transform) as GameObject;
+            GameObject instanceUpgrade = Instantiate(Resources.Load(string.Format("Truck/Upgrade/Bottom/{0}", item)), truck.transform.Find("Chassis/Upgrade/Bottom")) as GameObject;
             foreach (Custom.UpgradePos i in Custom.BottomItemsPos)
                 if (i.truck == truckname && item == i.item)
                 {
@@ -320,15 +320,15 @@ public class Init : MonoBehaviour
                     break;
                 }
         }
-        else { foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Bottom").transform) { Destroy(child.gameObject); } }
+        else { foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Bottom")) { Destroy(child.gameObject); } }
         if (Prefs.TruckTopItem != 0)
         {
             int item = Prefs.TruckTopItem;
-            foreach (Transform child in truck.transform.Find("Chassis/Head/Upgrade/Top").transform)
+            foreach (Transform child in truck.transform.Find("Chassis/Head/Upgrade/Top"))
             {
                 Destroy(child.gameObject);
             }
-            GameObject instanceUpgrade = Instantiate(Resources.Load(string.Format("Truck/Upgrade/Top/{0}", item)), truck.transform.Find("Chassis/Head/Upgrade/Top").transform) as GameObject;
+            GameObject instanceUpgrade = Instantiate(Resources.Load(string.Format("Truck/Upgrade/Top/{0}", item)), truck.transform.Find("Chassis/Head/Upgrade/Top")) as GameObject;
             foreach (Custom.UpgradePos i in Custom.TopItemsPos)
                 if (i.truck == truckname && item == i.item)
                 {
@@ -338,7 +338,7 @@ public class Init : MonoBehaviour
                     break;
                 }
         }
-        else { foreach (Transform child in truck.transform.Find("Chassis/Head/Upgrade/Top").transform) { Destroy(child.gameObject); } }
+        else { foreach (Transform child in truck.transform.Find("Chassis/Head/Upgrade/Top")) { Destroy(child.gameObject); } }
         #endregion
 
     }
@@ -358,7 +358,7 @@ public class Init : MonoBehaviour
         TrailerInstance.transform.Find("Chassis/Body").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find(shaderName);
         if (TrailerInstance.transform.Find("Chassis/Body").childCount > 0)
         {
-            foreach (Transform i in TrailerInstance.transform.Find("Chassis/Body").transform)
+            foreach (Transform i in TrailerInstance.transform.Find("Chassis/Body"))
             {
                 if (i.GetComponent<MeshRenderer>())
                     i.GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find(shaderName);
@@ -427,10 +427,10 @@ public class Init : MonoBehaviour
 
 
             TrailerInstance.GetComponent<ConfigurableJoint>().connectedBody = truck.GetComponent<Rigidbody>();
-            TrailerInstance.GetComponent<ConfigurableJoint>().connectedAnchor = new Vector3(0f, truck.transform.Find("Static/ConnectPoint").transform.localPosition.y, truck.transform.Find("Static/ConnectPoint").transform.localPosition.z);
+            TrailerInstance.GetComponent<ConfigurableJoint>().connectedAnchor = new Vector3(0f, truck.transform.Find("Static/ConnectPoint").localPosition.y, truck.transform.Find("Static/ConnectPoint").localPosition.z);
             truck.transform.rotation = truckrot;
 
-            var connectPosition = truck.transform.Find("Static/ConnectPoint").transform.position;
+            var connectPosition = truck.transform.Find("Static/ConnectPoint").position;
             var connectLocalAnchor = TrailerInstance.transform.Find("Static/ConnectPoint").localPosition;
 
             // Places the trailer so its connect point sits on the truck's: the trailer anchor
@@ -443,7 +443,7 @@ public class Init : MonoBehaviour
             TrailerInstance.GetComponent<Rigidbody>().isKinematic = false; //以上, 拖车最新的位置跟随处理
 
             // The anchor is assigned again after the trailer has moved and become non-kinematic.
-            TrailerInstance.GetComponent<ConfigurableJoint>().connectedAnchor = new Vector3(0f, truck.transform.Find("Static/ConnectPoint").transform.localPosition.y, truck.transform.Find("Static/ConnectPoint").transform.localPosition.z);
+            TrailerInstance.GetComponent<ConfigurableJoint>().connectedAnchor = new Vector3(0f, truck.transform.Find("Static/ConnectPoint").localPosition.y, truck.transform.Find("Static/ConnectPoint").localPosition.z);
 
             vcc.mouseOrbit.SetTrailer(); // activates camera rotation with trailer
 
@@ -509,7 +509,7 @@ public class Init : MonoBehaviour
 
             // A road or junction is added when one of its entries leads from the job's origin city
             // to its destination.
-            foreach (Transform o in nav.transform.Find("Roads").transform)
+            foreach (Transform o in nav.transform.Find("Roads"))
             {
                 global::NavigationPath s = o.GetComponent<global::NavigationPath>();
                 foreach (global::NavigationPath.Navigate i in s.NavigateTo)
@@ -526,7 +526,7 @@ public class Init : MonoBehaviour
                     }
                 }
             }
-            foreach (Transform o in nav.transform.Find("Junction").transform)
+            foreach (Transform o in nav.transform.Find("Junction"))
             {
                 global::NavigationPath s = o.GetComponent<global::NavigationPath>();
                 foreach (global::NavigationPath.Navigate i in s.NavigateTo)
@@ -662,9 +662,9 @@ public class Init : MonoBehaviour
 
                     Vector3 _toWhere = default(Vector3);
                     if (_straight)
-                        _toWhere = i.GetChild(0).transform.position;
+                        _toWhere = i.GetChild(0).position;
                     else
-                        _toWhere = i.GetChild(i.childCount - 1).transform.position;
+                        _toWhere = i.GetChild(i.childCount - 1).position;
 
                     // A segment not yet tracked is only measured once the truck is within 120
                     // units of its arrow end, so nearby parallel roads do not add progress early.
@@ -691,7 +691,7 @@ public class Init : MonoBehaviour
                         // full length without recomputing.
                         if (_exist && percent >= 0.99f)
                             exist.Completed = true;
-                        _navPercFinishedLength += (float)percent * spline.Length;
+                        _navPercFinishedLength += percent * spline.Length;
                     }
                 }
             }
@@ -756,7 +756,7 @@ public class Init : MonoBehaviour
     IEnumerator SetNavArrows(Transform t)
     {
         yield return new WaitForSeconds(0.4f);
-        foreach (Transform child in t.transform)
+        foreach (Transform child in t)
         {
             child.localEulerAngles = new Vector3(0, 0, child.localEulerAngles.z - 180);
         }
@@ -930,7 +930,7 @@ public class Init : MonoBehaviour
         float speed = 0.26f;
         float magnitude = 0;
 
-        Transform cameraTransform = truck.transform.Find("Chassis/Head").transform;
+        Transform cameraTransform = truck.transform.Find("Chassis/Head");
 
         Quaternion first = cameraTransform.localRotation;
 
@@ -1056,7 +1056,7 @@ public class Init : MonoBehaviour
         if (isColorGradingOn || isBloomOn)
         {
             // behaviour is only assigned when the component is added here.
-            if (!gameObject.GetComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>()) behaviour = gameObject.AddComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>() as UnityEngine.PostProcessing.PostProcessingBehaviour;
+            if (!gameObject.GetComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>()) behaviour = gameObject.AddComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>();
             behaviour.profile = Resources.Load("PostProfile") as UnityEngine.PostProcessing.PostProcessingProfile;
             // cgm is a copy of the settings and must be assigned back for a change to take effect.
             cgm = behaviour.profile.colorGrading.settings;
