@@ -39,8 +39,8 @@ public class Init : MonoBehaviour
     [HideInInspector]
     public bool isBloomOn;
 
-    float clor = 1;
-    float t = 10;
+    float transitionAlpha = 1;
+    float followSpeed = 10;
     void Awake()
     {
 
@@ -815,15 +815,15 @@ public class Init : MonoBehaviour
         if (!isLoaded && isMapSet)
         {
 
-            clor = Mathf.Lerp(clor, 0, Time.deltaTime);
-            Transition.GetComponent<Image>().color = new Color(0, 0, 0, clor);
-            if (clor < 0.05f)
+            transitionAlpha = Mathf.Lerp(transitionAlpha, 0, Time.deltaTime);
+            Transition.GetComponent<Image>().color = new Color(0, 0, 0, transitionAlpha);
+            if (transitionAlpha < 0.05f)
             {
                 Destroy(Transition);
                 isLoaded = true;
             }
 
-            if (clor > 0.7f) return;
+            if (transitionAlpha > 0.7f) return;
         }
 
         if (startAnimate)
@@ -842,11 +842,11 @@ public class Init : MonoBehaviour
                 {
 
                     transform.localRotation = Quaternion.Slerp(transform.localRotation, Quaternion.Euler(15f, truck.transform.eulerAngles.y, 0f), Time.deltaTime * 4f);
-                    // t rises slowly toward 50, so the follow move speeds up over time.
-                    t = Mathf.Lerp(t, 50, Time.deltaTime / 100);
+                    // followSpeed rises slowly toward 50, so the follow move speeds up over time.
+                    followSpeed = Mathf.Lerp(followSpeed, 50, Time.deltaTime / 100);
                     // With a trailer the camera backs off to the orbit distance, otherwise 10
                     // units behind.
-                    transform.position = Vector3.Slerp(transform.position, truck.transform.position + (transform.rotation * new Vector3(0, 1.2f, isTrailer ? -(vcc.mouseOrbit.distance + vcc.mouseOrbit._distance) : -10)), Time.deltaTime * t);
+                    transform.position = Vector3.Slerp(transform.position, truck.transform.position + (transform.rotation * new Vector3(0, 1.2f, isTrailer ? -(vcc.mouseOrbit.distance + vcc.mouseOrbit._distance) : -10)), Time.deltaTime * followSpeed);
                     GetComponent<Camera>().fieldOfView = Mathf.Lerp(GetComponent<Camera>().fieldOfView, 60f, Time.deltaTime * 1.8f);
                     // Once the field of view is within 0.1 of 60 it snaps to 60 and control passes
                     // to the vehicle camera.
@@ -1116,8 +1116,8 @@ public class Init : MonoBehaviour
             yield return shortWait;
         }
     }
-    private float lerp;
-    bool isEnabled = true;
+    private float lastLerpValue;
+    bool isSunLightOn = true;
     [HideInInspector]
     public bool isInterior = true;
     void _UpdateReflectionIntensity()
@@ -1136,7 +1136,7 @@ public class Init : MonoBehaviour
             // reached.
             if (!nightSet || !daySet)
             {
-                if (lerp != sky.LerpValue)
+                if (lastLerpValue != sky.LerpValue)
                 {
                     // Exposure is 1.5 minus 1.5 times the sky value: 0.5 gives 0.75, 1 gives 0.
                     exposure = 1.5f - (((sky.LerpValue * 0.5f) + (sky.LerpValue)));
@@ -1155,16 +1155,16 @@ public class Init : MonoBehaviour
                 }
             }
         }
-        lerp = sky.LerpValue;
+        lastLerpValue = sky.LerpValue;
 
         // The sun light and bloom are toggled only on a change between day and night, tracked by
-        // isEnabled.
+        // isSunLightOn.
         if (sky.IsNight)
         {
-            if (isEnabled)
+            if (isSunLightOn)
             {
                 sky.Components.LightSource.enabled = false;
-                isEnabled = false;
+                isSunLightOn = false;
                 if (isBloomOn)
                 {
                     behaviour.profile.bloom.enabled = false;
@@ -1174,10 +1174,10 @@ public class Init : MonoBehaviour
         }
         else
         {
-            if (!isEnabled)
+            if (!isSunLightOn)
             {
                 sky.Components.LightSource.enabled = true;
-                isEnabled = true;
+                isSunLightOn = true;
                 if (isBloomOn)
                 {
                     behaviour.profile.bloom.enabled = true;
