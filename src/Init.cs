@@ -509,10 +509,10 @@ public class Init : MonoBehaviour
 
             // A road or junction is added when one of its entries leads from the job's origin city
             // to its destination.
-            foreach (Transform o in nav.transform.Find("Roads"))
+            foreach (Transform road in nav.transform.Find("Roads"))
             {
-                global::NavigationPath s = o.GetComponent<global::NavigationPath>();
-                foreach (global::NavigationPath.Navigate i in s.NavigateTo)
+                global::NavigationPath roadPath = road.GetComponent<global::NavigationPath>();
+                foreach (global::NavigationPath.Navigate i in roadPath.NavigateTo)
                 {
                     if (i.From.ToString().Equals(Prefs.Job.From))
                     {
@@ -520,16 +520,16 @@ public class Init : MonoBehaviour
                         {
                             if (j.ToString().Equals(Prefs.Job.To))
                             {
-                                Instantiate(o, NavigationPath.transform);
+                                Instantiate(road, NavigationPath.transform);
                             }
                         }
                     }
                 }
             }
-            foreach (Transform o in nav.transform.Find("Junction"))
+            foreach (Transform junction in nav.transform.Find("Junction"))
             {
-                global::NavigationPath s = o.GetComponent<global::NavigationPath>();
-                foreach (global::NavigationPath.Navigate i in s.NavigateTo)
+                global::NavigationPath junctionPath = junction.GetComponent<global::NavigationPath>();
+                foreach (global::NavigationPath.Navigate i in junctionPath.NavigateTo)
                 {
                     if (i.From.ToString().Equals(Prefs.Job.From))
                     {
@@ -537,7 +537,7 @@ public class Init : MonoBehaviour
                         {
                             if (j.ToString().Equals(Prefs.Job.To))
                             {
-                                Instantiate(o, NavigationPath.transform);
+                                Instantiate(junction, NavigationPath.transform);
                             }
                         }
                     }
@@ -639,20 +639,20 @@ public class Init : MonoBehaviour
             {
                 if (!i.name.Contains("-"))
                 {
-                    bool _exist = false;
-                    NavPercentage exist = new NavPercentage();
+                    bool hasEntry = false;
+                    NavPercentage entry = new NavPercentage();
                     foreach (NavPercentage k in navperc)
                     {
                         if (k.Name == i.name)
                         {
-                            _exist = true;
-                            exist = k;
+                            hasEntry = true;
+                            entry = k;
                             break;
                         }
                     }
-                    if (_exist && exist.Completed)
+                    if (hasEntry && entry.Completed)
                     {
-                        _navPercFinishedLength += exist.Lenght;
+                        _navPercFinishedLength += entry.Lenght;
                         continue;
                     }
 
@@ -668,7 +668,7 @@ public class Init : MonoBehaviour
 
                     // A segment not yet tracked is only measured once the truck is within 120
                     // units of its arrow end, so nearby parallel roads do not add progress early.
-                    if (!_exist)
+                    if (!hasEntry)
                         if ((_toWhere - truck.transform.position).magnitude >= 120)
                             continue;
 
@@ -681,16 +681,16 @@ public class Init : MonoBehaviour
                         percent = 1 - percent;
                     if (percent > 0)
                     {
-                        if (!_exist)
+                        if (!hasEntry)
                         {
-                            exist = new NavPercentage { Name = i.name, Completed = false, Lenght = spline.Length };
-                            navperc.Add(exist);
-                            _exist = true;
+                            entry = new NavPercentage { Name = i.name, Completed = false, Lenght = spline.Length };
+                            navperc.Add(entry);
+                            hasEntry = true;
                         }
                         // A segment counts as completed at 99% and from then on adds its stored
                         // full length without recomputing.
-                        if (_exist && percent >= 0.99f)
-                            exist.Completed = true;
+                        if (hasEntry && percent >= 0.99f)
+                            entry.Completed = true;
                         _navPercFinishedLength += percent * spline.Length;
                     }
                 }
@@ -927,22 +927,22 @@ public class Init : MonoBehaviour
     IEnumerator ShakeMotor()
     {
         float duration = 1.0f;
-        float speed = 0.26f;
-        float magnitude = 0;
+        float amplitude = 0.26f;
+        float elapsed = 0;
 
-        Transform cameraTransform = truck.transform.Find("Chassis/Head");
+        Transform head = truck.transform.Find("Chassis/Head");
 
-        Quaternion first = cameraTransform.localRotation;
+        Quaternion first = head.localRotation;
 
-        while (magnitude < duration)
+        while (elapsed < duration)
         {
-            Quaternion pos = cameraTransform.localRotation;
+            Quaternion current = head.localRotation;
 
             // advance time
-            magnitude += Time.deltaTime;
+            elapsed += Time.deltaTime;
 
             // progress 0...1 of total duration
-            float progress = magnitude / duration;
+            float progress = elapsed / duration;
 
             // Full intensity for the first 75% of the shake, then falls linearly to 0: progress
             // 0.875 gives 1 - (3.5 - 3) = 0.5.
@@ -950,19 +950,19 @@ public class Init : MonoBehaviour
 
             float xRot = UnityEngine.Random.value * 2 - 1;
             float yRot = UnityEngine.Random.value * 2 - 1;
-            xRot *= speed * currentIntensity;
-            yRot *= speed * currentIntensity;
+            xRot *= amplitude * currentIntensity;
+            yRot *= amplitude * currentIntensity;
 
 
 
             // Offsets accumulate on the current rotation each frame; the original rotation is
             // restored at the end.
-            cameraTransform.localRotation = Quaternion.Euler(new Vector3(pos.eulerAngles.x + xRot, pos.eulerAngles.y + yRot, pos.eulerAngles.z));
+            head.localRotation = Quaternion.Euler(new Vector3(current.eulerAngles.x + xRot, current.eulerAngles.y + yRot, current.eulerAngles.z));
 
             yield return null;
         }
 
-        cameraTransform.localRotation = first;
+        head.localRotation = first;
         // Setting this lets Update move to the follow phase of the intro.
         isEngineStarted = true;
     }
