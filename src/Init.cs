@@ -374,8 +374,7 @@ public class Init : MonoBehaviour
         {
             // Trucks found within 7 units of the trailer spawn are moved to the current city's
             // truck spawn so the trailer is not placed on top of the player.
-            Collider[] tcols = Physics.OverlapSphere(GameObject.Find("Areas/SpawnPoints/" + Prefs.Job.From + "/TrailerSpawn").transform.position, 7);
-            foreach (Collider col in tcols)
+            foreach (Collider col in Physics.OverlapSphere(GameObject.Find("Areas/SpawnPoints/" + Prefs.Job.From + "/TrailerSpawn").transform.position, 7))
             {
                 if (col.name == "PlayerTraffic")
                 {
@@ -594,8 +593,7 @@ public class Init : MonoBehaviour
         foreach (Transform i in _navPath)
             if (!i.name.Contains("-"))
             {
-                CurvySpline j = i.GetComponent<CurvySpline>();
-                _navPercTotalLength += j.Length;
+                _navPercTotalLength += i.GetComponent<CurvySpline>().Length;
             }
         if (savedPercentage != "")
         {
@@ -673,8 +671,7 @@ public class Init : MonoBehaviour
                             continue;
 
                     CurvySpline spline = i.GetComponent<CurvySpline>();
-                    Vector3 p = spline.transform.InverseTransformPoint(truck.transform.position);
-                    var percent = spline.GetNearestPointTF(p);
+                    var percent = spline.GetNearestPointTF(spline.transform.InverseTransformPoint(truck.transform.position));
                     // Curved or "enter" segments are measured from the last child end, so the
                     // spline parameter is flipped to count progress in the driving direction.
                     if (!_straight)
