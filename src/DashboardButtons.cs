@@ -28,7 +28,7 @@ public class DashboardButtons : MonoBehaviour
     private GameObject trailerRightIndicator;
     private bool gearReverse;
     private AudioSource stick;
-    private WeatherTs wt;
+    private WeatherTs weather;
     private int wipers;
     private bool otherButtons;
 
@@ -49,7 +49,7 @@ public class DashboardButtons : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        wt = GameObject.Find("Assets/Weather").GetComponent<WeatherTs>();
+        weather = GameObject.Find("Assets/Weather").GetComponent<WeatherTs>();
         SetButtons();
     }
 
@@ -198,7 +198,7 @@ public class DashboardButtons : MonoBehaviour
                     wipers = 0;
                 }
 
-                wt.wiperSpeed = wipers;
+                weather.wiperSpeed = wipers;
                 break;
 
             case "OtherButtons":
@@ -223,10 +223,10 @@ public class DashboardButtons : MonoBehaviour
             case "StartStop":
                 // A stopped engine cannot be started while the truck is wrecked or out of fuel. A
                 // running engine can still be stopped.
-                bool can = true;
+                bool canToggleEngine = true;
                 if (!carController.engineRunning && isWreckOrFuelOut)
-                    can = false;
-                if (can)
+                    canToggleEngine = false;
+                if (canToggleEngine)
                     carController.KillOrStartEngine(false);
                 break;
 
@@ -372,13 +372,13 @@ public class DashboardButtons : MonoBehaviour
                 truck.transform.rotation = truckRotation;
 
                 Vector3 pos = truck.transform.Find("Static/ConnectPoint").transform.position;
-                Vector3 locanPos = trailer.transform.Find("Static/ConnectPoint").localPosition;
+                Vector3 localPos = trailer.transform.Find("Static/ConnectPoint").localPosition;
 
                 // Moves the trailer so its hitch point sits on the truck's hitch point. The offset
                 // is turned by the trailer's yaw minus 180 degrees, with its y value made
                 // positive.
                 trailer.transform.position = pos + Quaternion.Euler(0, trailer.transform.eulerAngles.y - 180, 0) *
-                                             new Vector3(0, Mathf.Abs(locanPos.y), locanPos.z);
+                                             new Vector3(0, Mathf.Abs(localPos.y), localPos.z);
 
                 trailer.GetComponent<Rigidbody>().isKinematic = false;
                 Camera.main.GetComponent<Init>().SetNavigation(false,true);
@@ -439,9 +439,9 @@ public class DashboardButtons : MonoBehaviour
                 GameObject.Find("UI/RepairGas/Bg/Watch").GetComponent<Button>().interactable = true;
                 // Repair cost is based on 1 - TruckDamage, so a value of 1 costs nothing. For
                 // example, 0.4 gives 300, plus a 500 fee for 800.
-                int cost2 = (int) ((1 - Prefs.TruckDamage) * 500d);
-                GameObject.Find("UI/RepairGas/Bg/Pay/Text").GetComponent<Text>().text = "Pay " + TsTools.MoneyStr(cost2 + 500);
-                GameObject.Find("UI/RepairGas/Bg/Pay").GetComponent<Button>().onClick.AddListener(() => RepairService(false, cost2));
+                int repairCost = (int) ((1 - Prefs.TruckDamage) * 500d);
+                GameObject.Find("UI/RepairGas/Bg/Pay/Text").GetComponent<Text>().text = "Pay " + TsTools.MoneyStr(repairCost + 500);
+                GameObject.Find("UI/RepairGas/Bg/Pay").GetComponent<Button>().onClick.AddListener(() => RepairService(false, repairCost));
                 GameObject.Find("UI/RepairGas/Bg/Watch").GetComponent<Button>().onClick.RemoveAllListeners();
                 GameObject.Find("UI/RepairGas/Bg/Watch").GetComponent<Button>().onClick.AddListener(() =>
                 {
@@ -451,7 +451,7 @@ public class DashboardButtons : MonoBehaviour
                 });
 
                 GameObject.Find("UI/RepairGas/Bg/Text").GetComponent<Text>().text =
-                    "Call assistance service?\n\n This will cost " + TsTools.MoneyStr(cost2) + " repair and " + TsTools.MoneyStr(500) +
+                    "Call assistance service?\n\n This will cost " + TsTools.MoneyStr(repairCost) + " repair and " + TsTools.MoneyStr(500) +
                     " service fee \r\n\r\n" + " Alternatively you can watch an ad video for <color=#008000ff>free</color> repair";
                 break;
 
@@ -490,7 +490,7 @@ public class DashboardButtons : MonoBehaviour
     /// <summary>
     /// Same flow as GasService, applied to truck damage and the wreck icon.
     /// </summary>
-    public void RepairService(bool isRewarded, int cost2)
+    public void RepairService(bool isRewarded, int cost)
     {
         if (!carController.engineRunning)
             carController.KillOrStartEngine(isRewarded);
@@ -500,8 +500,8 @@ public class DashboardButtons : MonoBehaviour
         Prefs.TruckDamage = 1f;
         if (!isRewarded)
         {
-            Prefs.Money = Prefs.Money - (cost2 + 500);
-            Prefs.MoneySpent = Prefs.MoneySpent + (cost2 + 500);
+            Prefs.Money = Prefs.Money - (cost + 500);
+            Prefs.MoneySpent = Prefs.MoneySpent + (cost + 500);
         }
 
         GameObject.Find("UI/DashBoard/TruckDamage/Wreck").gameObject.SetActive(false);
