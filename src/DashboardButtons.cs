@@ -215,9 +215,9 @@ public class DashboardButtons : MonoBehaviour
                 else
                 {
                     otherButtons = false;
-                    GameObject.Find("UI/OtherButtons/Wiper").gameObject.SetActive(false);
-                    GameObject.Find("UI/OtherButtons/Hazard").gameObject.SetActive(false);
-                    GameObject.Find("UI/OtherButtons/StartEngine").gameObject.SetActive(false);
+                    GameObject.Find("UI/OtherButtons/Wiper").SetActive(false);
+                    GameObject.Find("UI/OtherButtons/Hazard").SetActive(false);
+                    GameObject.Find("UI/OtherButtons/StartEngine").SetActive(false);
                 }
                 break;
             case "StartStop":
@@ -368,10 +368,10 @@ public class DashboardButtons : MonoBehaviour
                 Quaternion truckRotation = truck.transform.rotation;
                 truck.transform.rotation = trailer.transform.rotation;
                 trailer.GetComponent<ConfigurableJoint>().connectedBody = truck.GetComponent<Rigidbody>();
-                trailer.GetComponent<ConfigurableJoint>().connectedAnchor = new Vector3(0, truck.transform.Find("Static/ConnectPoint").transform.localPosition.y, truck.transform.Find("Static/ConnectPoint").transform.localPosition.z);
+                trailer.GetComponent<ConfigurableJoint>().connectedAnchor = new Vector3(0, truck.transform.Find("Static/ConnectPoint").localPosition.y, truck.transform.Find("Static/ConnectPoint").localPosition.z);
                 truck.transform.rotation = truckRotation;
 
-                Vector3 pos = truck.transform.Find("Static/ConnectPoint").transform.position;
+                Vector3 pos = truck.transform.Find("Static/ConnectPoint").position;
                 Vector3 localPos = trailer.transform.Find("Static/ConnectPoint").localPosition;
 
                 // Moves the trailer so its hitch point sits on the truck's hitch point. The offset
@@ -483,7 +483,7 @@ public class DashboardButtons : MonoBehaviour
             Prefs.MoneySpent = Prefs.MoneySpent + (cost + 500);
         }
 
-        GameObject.Find("UI/DashBoard/Fuel/FuelRunOut").gameObject.SetActive(false);
+        GameObject.Find("UI/DashBoard/Fuel/FuelRunOut").SetActive(false);
         isWreckOrFuelOut = false;
     }
 
@@ -504,7 +504,7 @@ public class DashboardButtons : MonoBehaviour
             Prefs.MoneySpent = Prefs.MoneySpent + (cost + 500);
         }
 
-        GameObject.Find("UI/DashBoard/TruckDamage/Wreck").gameObject.SetActive(false);
+        GameObject.Find("UI/DashBoard/TruckDamage/Wreck").SetActive(false);
         isWreckOrFuelOut = false;
     }
 
