@@ -21,11 +21,11 @@ public class WeatherTs : MonoBehaviour
     float duration;
     float intensity;
     float currentIntensity;
-    float orjCoverage, orjAttenuation, orjBrightness, orjFog, orjCloudBrightness;
+    float originalCoverage, originalAttenuation, originalBrightness, originalFog, originalCloudBrightness;
     Transform wipers;
     Material rainDrops;
-    WiperAnim anim, anim1;
-    Animator anmtr1, anmtr2;
+    WiperAnim wiperAnim1, wiperAnim2;
+    Animator wiperAnimator1, wiperAnimator2;
     [HideInInspector]
     public int wiperSpeed;
     WaitForSeconds shortWait = new WaitForSeconds(1f);
@@ -33,19 +33,19 @@ public class WeatherTs : MonoBehaviour
     float minutes;
     bool startRain;
     bool stopRain;
-    bool isWiperSet;
-    bool isWiperSet1;
+    bool isSlowWiperSet;
+    bool isFastWiperSet;
 
     void Awake()
     {
         sky = GameObject.Find("Assets/Sky Dome").GetComponent<TOD_Sky>();
         rainParticle = GameObject.Find("Assets").transform.Find("Rain").GetComponent<DigitalRuby.RainMaker.RainScript>();
         ligtning = rainParticle.transform.Find("Ligtning").GetComponent<Ligtning>();
-        orjCoverage = sky.Clouds.Coverage;
-        orjAttenuation = sky.Clouds.Attenuation;
-        orjBrightness = sky.Atmosphere.Brightness;
-        orjCloudBrightness = sky.Clouds.Brightness;
-        orjFog = RenderSettings.fogEndDistance;
+        originalCoverage = sky.Clouds.Coverage;
+        originalAttenuation = sky.Clouds.Attenuation;
+        originalBrightness = sky.Atmosphere.Brightness;
+        originalCloudBrightness = sky.Clouds.Brightness;
+        originalFog = RenderSettings.fogEndDistance;
         foreach (var m in RoadMaterials)
         {
             m.SetFloat("_GlossMapScale", .7f);
@@ -54,7 +54,7 @@ public class WeatherTs : MonoBehaviour
         rainMinute = Random.Range(rainMinuteMin, rainMinuteMax);
         duration = Random.Range(durationMin, durationMax);
         intensity = Random.Range(.6f, 1f);
-        StartCoroutine(Update1());
+        StartCoroutine(UpdateEverySecond());
     }
 
     void Start()
@@ -66,10 +66,10 @@ public class WeatherTs : MonoBehaviour
     {
         wipers = FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Head/Interior/Wiper");
         rainDrops = wipers.Find("Rain").GetComponent<MeshRenderer>().sharedMaterial;
-        anim = wipers.Find("Wiper1").GetComponent<WiperAnim>();
-        anim1 = wipers.Find("Wiper2").GetComponent<WiperAnim>();
-        anmtr1 = wipers.Find("Wiper1").GetComponent<Animator>();
-        anmtr2 = wipers.Find("Wiper2").GetComponent<Animator>();
+        wiperAnim1 = wipers.Find("Wiper1").GetComponent<WiperAnim>();
+        wiperAnim2 = wipers.Find("Wiper2").GetComponent<WiperAnim>();
+        wiperAnimator1 = wipers.Find("Wiper1").GetComponent<Animator>();
+        wiperAnimator2 = wipers.Find("Wiper2").GetComponent<Animator>();
     }
 
     // Update is called once per frame
@@ -97,7 +97,7 @@ public class WeatherTs : MonoBehaviour
         }
     }
 
-    IEnumerator Update1()
+    IEnumerator UpdateEverySecond()
     {
         while (true)
         {
@@ -131,40 +131,40 @@ public class WeatherTs : MonoBehaviour
             }
 
 
-            if (!isWiperSet && wiperSpeed == 1)
+            if (!isSlowWiperSet && wiperSpeed == 1)
             {
                 wipers.transform.Find("Wiper1").gameObject.SetActive(true);
                 wipers.transform.Find("Wiper2").gameObject.SetActive(true);
-                isWiperSet = true;
-                isWiperSet1 = false;
-                anmtr1.speed = 0.7f;
-                anmtr2.speed = 0.7f;
+                isSlowWiperSet = true;
+                isFastWiperSet = false;
+                wiperAnimator1.speed = 0.7f;
+                wiperAnimator2.speed = 0.7f;
                 GetComponent<AudioSource>().pitch = 0.7f;
                 if (!GetComponent<AudioSource>().isPlaying)
                 {
                     GetComponent<AudioSource>().Play();
                 }
             }
-            if (!isWiperSet1 && wiperSpeed == 2)
+            if (!isFastWiperSet && wiperSpeed == 2)
             {
                 wipers.transform.Find("Wiper1").gameObject.SetActive(true);
                 wipers.transform.Find("Wiper2").gameObject.SetActive(true);
-                isWiperSet1 = true;
-                isWiperSet = false;
-                anmtr1.speed = 1f;
-                anmtr2.speed = 1f;
+                isFastWiperSet = true;
+                isSlowWiperSet = false;
+                wiperAnimator1.speed = 1f;
+                wiperAnimator2.speed = 1f;
                 GetComponent<AudioSource>().pitch = 1f;
                 if (!GetComponent<AudioSource>().isPlaying)
                 {
                     GetComponent<AudioSource>().Play();
                 }
             }
-            if ((isWiperSet || isWiperSet1) && wiperSpeed == 0)
+            if ((isSlowWiperSet || isFastWiperSet) && wiperSpeed == 0)
             {
-                isWiperSet = false;
-                isWiperSet1 = false;
-                anim1.off();
-                anim.off();
+                isSlowWiperSet = false;
+                isFastWiperSet = false;
+                wiperAnim2.off();
+                wiperAnim1.off();
                 GetComponent<AudioSource>().Stop();
             }
             yield return shortWait;
@@ -176,12 +176,12 @@ public class WeatherTs : MonoBehaviour
         ligtning.rainIntensity = value;
         rainParticle.RainIntensity = value;
         sky.Atmosphere.Fogginess = value;
-        sky.Clouds.Coverage = orjCoverage + value * .5f;
-        sky.Clouds.Attenuation = orjAttenuation - value * .1f;
+        sky.Clouds.Coverage = originalCoverage + value * .5f;
+        sky.Clouds.Attenuation = originalAttenuation - value * .1f;
         sky.Clouds.Sharpness = value;
-        sky.Clouds.Brightness = orjCloudBrightness - value * .3f;
-        sky.Atmosphere.Brightness = orjBrightness - value * .5f;
-        RenderSettings.fogEndDistance = orjFog - value * 600;
+        sky.Clouds.Brightness = originalCloudBrightness - value * .3f;
+        sky.Atmosphere.Brightness = originalBrightness - value * .5f;
+        RenderSettings.fogEndDistance = originalFog - value * 600;
         rainDrops.color = new Color(1, 1, 1, value);
         foreach (var m in RoadMaterials)
         {
