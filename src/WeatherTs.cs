@@ -114,8 +114,8 @@ public class WeatherTs : MonoBehaviour
                 rainParticle.gameObject.SetActive(true);
                 ligtning.gameObject.SetActive(true);
                 sky.transform.Find("Lightning").gameObject.SetActive(true);
-                wipers.transform.Find("Rain").gameObject.SetActive(true);
-                wipers.transform.Find("Rain2").gameObject.SetActive(true);
+                wipers.Find("Rain").gameObject.SetActive(true);
+                wipers.Find("Rain2").gameObject.SetActive(true);
             }
 
             // rain stop //
@@ -133,8 +133,8 @@ public class WeatherTs : MonoBehaviour
 
             if (!isSlowWiperSet && wiperSpeed == 1)
             {
-                wipers.transform.Find("Wiper1").gameObject.SetActive(true);
-                wipers.transform.Find("Wiper2").gameObject.SetActive(true);
+                wipers.Find("Wiper1").gameObject.SetActive(true);
+                wipers.Find("Wiper2").gameObject.SetActive(true);
                 isSlowWiperSet = true;
                 isFastWiperSet = false;
                 wiperAnimator1.speed = 0.7f;
@@ -147,8 +147,8 @@ public class WeatherTs : MonoBehaviour
             }
             if (!isFastWiperSet && wiperSpeed == 2)
             {
-                wipers.transform.Find("Wiper1").gameObject.SetActive(true);
-                wipers.transform.Find("Wiper2").gameObject.SetActive(true);
+                wipers.Find("Wiper1").gameObject.SetActive(true);
+                wipers.Find("Wiper2").gameObject.SetActive(true);
                 isFastWiperSet = true;
                 isSlowWiperSet = false;
                 wiperAnimator1.speed = 1f;
@@ -194,8 +194,8 @@ public class WeatherTs : MonoBehaviour
             rainParticle.gameObject.SetActive(false);
             sky.transform.Find("Lightning").gameObject.SetActive(false);
             ligtning.gameObject.SetActive(false);
-            wipers.transform.Find("Rain").gameObject.SetActive(false);
-            wipers.transform.Find("Rain2").gameObject.SetActive(false);
+            wipers.Find("Rain").gameObject.SetActive(false);
+            wipers.Find("Rain2").gameObject.SetActive(false);
         }
     }
 }
