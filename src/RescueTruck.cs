@@ -79,7 +79,7 @@ public class RescueTruck: MonoBehaviour
         if(!Prefs.IsTrailerContacted)
         {
             string point = string.Empty;
-            Transform t = null;
+            Transform truckSpawn = null;
             float minDistance = 1500000f;
 
             foreach (Transform place in GameObject.Find("Areas/SpawnPoints").transform)
@@ -92,7 +92,7 @@ public class RescueTruck: MonoBehaviour
                     point = place.name;
                     // The truck is placed at TruckSpawn of the spawn point whose TrailerSpawn is
                     // nearest.
-                    t = place.Find("TruckSpawn").transform;
+                    truckSpawn = place.Find("TruckSpawn").transform;
                 }
             }
 
@@ -101,8 +101,8 @@ public class RescueTruck: MonoBehaviour
             player.GetComponent<Rigidbody>().velocity = new Vector3();
             player.transform.Find("Chassis/Head").GetComponent<Rigidbody>().velocity = new Vector3();
 
-            player.transform.position = t.position;
-            player.transform.rotation = t.rotation;
+            player.transform.position = truckSpawn.position;
+            player.transform.rotation = truckSpawn.rotation;
 
             player.transform.Find("Chassis/Head").transform.localPosition = new Vector3(0, 1.85f, 1.7f);
             // These five models need the head rotated -90 on X; all others use zero rotation.
@@ -117,14 +117,14 @@ public class RescueTruck: MonoBehaviour
             GameObject trailer = GameObject.FindWithTag("Trailer");
 
             float minDistance = 1500000f;
-            Transform t = null;
-            bool isArrowsStraight = false;
+            Transform nearestPoint = null;
+            bool turnAround = false;
 
             // Searches every point of every route under NavigationPath for the one nearest the
             // truck.
-            foreach (Transform scene in GameObject.Find("NavigationPath").transform)
+            foreach (Transform route in GameObject.Find("NavigationPath").transform)
             {
-                foreach (Transform place in scene.transform)
+                foreach (Transform place in route.transform)
                 {
                     float distance = Vector3.Distance(place.position, player.transform.position);
 
@@ -132,20 +132,20 @@ public class RescueTruck: MonoBehaviour
                     {
                         minDistance = distance;
 
-                        t = place;
+                        nearestPoint = place;
 
                         // The truck must face the opposite way on this point when its route's
                         // arrows are not straight or the route name contains "enter".
-                        if (scene.GetComponent<NavigationPath>() && !scene.GetComponent<NavigationPath>().IsArrowsStraight || scene.name.ToLower().Contains("enter")) 
-                            isArrowsStraight = true;
+                        if (route.GetComponent<NavigationPath>() && !route.GetComponent<NavigationPath>().IsArrowsStraight || route.name.ToLower().Contains("enter")) 
+                            turnAround = true;
                         else
-                            isArrowsStraight = false;
+                            turnAround = false;
                     }
                 }
             }
          
             // Bakes the nearest segment's orientation so its rotation can be used for the truck.
-            t.GetComponent<FluffyUnderware.Curvy.CurvySplineSegment>().BakeOrientation(true);
+            nearestPoint.GetComponent<FluffyUnderware.Curvy.CurvySplineSegment>().BakeOrientation(true);
 
             player.GetComponent<Rigidbody>().velocity = Vector3.zero;
             player.GetComponent<Rigidbody>().Sleep();
@@ -157,18 +157,18 @@ public class RescueTruck: MonoBehaviour
             trailer.GetComponent<Rigidbody>().Sleep();
 
             // Placed 3 units below the route point.
-            player.transform.position = new Vector3(t.position.x, t.position.y - 3, t.position.z);
+            player.transform.position = new Vector3(nearestPoint.position.x, nearestPoint.position.y - 3, nearestPoint.position.z);
             player.transform.Find("Chassis/Head").transform.localPosition = new Vector3(0, 1.85f, 1.7f);
             player.transform.Find("Chassis/Head").transform.localRotation = player.name != "Daf" && player.name != "Iveco" && player.name != "Ford"
                 && player.name != "Renault" && player.name != "Scania" ? Quaternion.Euler(0f, 0f, 0f) : Quaternion.Euler(-90f, 0f, 0f);
-            player.transform.rotation = t.rotation;
+            player.transform.rotation = nearestPoint.rotation;
 
             player.GetComponent<Rigidbody>().WakeUp();
             player.transform.Find("Chassis/Head").GetComponent<Rigidbody>().WakeUp();
             trailer.GetComponent<Rigidbody>().WakeUp();
 
             // Applied after the route rotation so the truck faces the right way on these routes.
-            if (isArrowsStraight) player.transform.Rotate(0f, 180f, 0f);
+            if (turnAround) player.transform.Rotate(0f, 180f, 0f);
 
             // The trailer takes the truck's final rotation so both stand in line.
             trailer.transform.rotation = player.transform.rotation;
@@ -186,7 +186,7 @@ public class RescueTruck: MonoBehaviour
             trailer.GetComponent<ConfigurableJoint>().connectedAnchor = new Vector3(0, player.transform.Find("Static/ConnectPoint").transform.localPosition.y, player.transform.Find("Static/ConnectPoint").transform.localPosition.z);
 
             // Hides any Player Sensor object within 15 units of the new position.
-            foreach (Collider col in Physics.OverlapSphere(t.position, 15f))
+            foreach (Collider col in Physics.OverlapSphere(nearestPoint.position, 15f))
             {
                 if (col.name == "Player Sensor")
                 {
