@@ -35,7 +35,7 @@ public class RescueTruck: MonoBehaviour
             {
                 // Distance is measured to each point's TrailerSpawn child, so every spawn point
                 // needs one.
-                float distance = Vector3.Distance(place.Find("TrailerSpawn").transform.position, player.position);
+                float distance = Vector3.Distance(place.Find("TrailerSpawn").position, player.position);
 
                 if (distance < minDistance)
                 {
@@ -84,7 +84,7 @@ public class RescueTruck: MonoBehaviour
 
             foreach (Transform place in GameObject.Find("Areas/SpawnPoints").transform)
             {
-                float distance = Vector3.Distance(place.Find("TrailerSpawn").transform.position, player.transform.position);
+                float distance = Vector3.Distance(place.Find("TrailerSpawn").position, player.transform.position);
 
                 if (distance < minDistance)
                 {
@@ -92,7 +92,7 @@ public class RescueTruck: MonoBehaviour
                     point = place.name;
                     // The truck is placed at TruckSpawn of the spawn point whose TrailerSpawn is
                     // nearest.
-                    truckSpawn = place.Find("TruckSpawn").transform;
+                    truckSpawn = place.Find("TruckSpawn");
                 }
             }
 
@@ -104,9 +104,9 @@ public class RescueTruck: MonoBehaviour
             player.transform.position = truckSpawn.position;
             player.transform.rotation = truckSpawn.rotation;
 
-            player.transform.Find("Chassis/Head").transform.localPosition = new Vector3(0, 1.85f, 1.7f);
+            player.transform.Find("Chassis/Head").localPosition = new Vector3(0, 1.85f, 1.7f);
             // These five models need the head rotated -90 on X; all others use zero rotation.
-            player.transform.Find("Chassis/Head").transform.localRotation = player.name != "Daf" && player.name != "Iveco" && player.name != "Ford"
+            player.transform.Find("Chassis/Head").localRotation = player.name != "Daf" && player.name != "Iveco" && player.name != "Ford"
                 && player.name != "Renault" && player.name != "Scania" ? Quaternion.Euler(0f, 0f, 0f) : Quaternion.Euler(-90f, 0f, 0f);
 
             player.GetComponent<Rigidbody>().WakeUp();
@@ -124,7 +124,7 @@ public class RescueTruck: MonoBehaviour
             // truck.
             foreach (Transform route in GameObject.Find("NavigationPath").transform)
             {
-                foreach (Transform place in route.transform)
+                foreach (Transform place in route)
                 {
                     float distance = Vector3.Distance(place.position, player.transform.position);
 
@@ -158,8 +158,8 @@ public class RescueTruck: MonoBehaviour
 
             // Placed 3 units below the route point.
             player.transform.position = new Vector3(nearestPoint.position.x, nearestPoint.position.y - 3, nearestPoint.position.z);
-            player.transform.Find("Chassis/Head").transform.localPosition = new Vector3(0, 1.85f, 1.7f);
-            player.transform.Find("Chassis/Head").transform.localRotation = player.name != "Daf" && player.name != "Iveco" && player.name != "Ford"
+            player.transform.Find("Chassis/Head").localPosition = new Vector3(0, 1.85f, 1.7f);
+            player.transform.Find("Chassis/Head").localRotation = player.name != "Daf" && player.name != "Iveco" && player.name != "Ford"
                 && player.name != "Renault" && player.name != "Scania" ? Quaternion.Euler(0f, 0f, 0f) : Quaternion.Euler(-90f, 0f, 0f);
             player.transform.rotation = nearestPoint.rotation;
 
@@ -173,7 +173,7 @@ public class RescueTruck: MonoBehaviour
             // The trailer takes the truck's final rotation so both stand in line.
             trailer.transform.rotation = player.transform.rotation;
 
-            Vector3 trailerConnectPointPlayer = player.transform.Find("Static/ConnectPoint").transform.position;
+            Vector3 trailerConnectPointPlayer = player.transform.Find("Static/ConnectPoint").position;
             Vector3 trailerConnectPointTrailer = trailer.transform.Find("Static/ConnectPoint").localPosition;
 
             // Places the trailer so its connect point meets the truck's, offset backwards by the
@@ -183,7 +183,7 @@ public class RescueTruck: MonoBehaviour
             trailer.GetComponent<Rigidbody>().isKinematic = false;
             // The joint anchor uses the truck's connect point at x = 0, so the hitch stays on the
             // centre line.
-            trailer.GetComponent<ConfigurableJoint>().connectedAnchor = new Vector3(0, player.transform.Find("Static/ConnectPoint").transform.localPosition.y, player.transform.Find("Static/ConnectPoint").transform.localPosition.z);
+            trailer.GetComponent<ConfigurableJoint>().connectedAnchor = new Vector3(0, player.transform.Find("Static/ConnectPoint").localPosition.y, player.transform.Find("Static/ConnectPoint").localPosition.z);
 
             // Hides any Player Sensor object within 15 units of the new position.
             foreach (Collider col in Physics.OverlapSphere(nearestPoint.position, 15f))
@@ -197,7 +197,7 @@ public class RescueTruck: MonoBehaviour
 
         if (!isRewarded)
         {
-            Prefs.Money -= (float)500;
+            Prefs.Money -= 500f;
             Prefs.MoneySpent += 500f;
         }
 
