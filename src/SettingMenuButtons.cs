@@ -105,9 +105,9 @@ public class SettingMenuButtons : MonoBehaviour
 					Prefs.Grass = "On";
 					// Every child of "Map" except "Cities" and "LoadMap" is a map section; one without a
 					// child named "Grass" is passed over.
-					foreach (Transform grasses in GameObject.Find("Map").transform)
-						if (grasses.name != "Cities" && grasses.name != "LoadMap" && grasses.Find("Grass"))
-							grasses.Find("Grass").gameObject.SetActive(true);
+					foreach (Transform section in GameObject.Find("Map").transform)
+						if (section.name != "Cities" && section.name != "LoadMap" && section.Find("Grass"))
+							section.Find("Grass").gameObject.SetActive(true);
 				}
 
 				break;
@@ -115,9 +115,9 @@ public class SettingMenuButtons : MonoBehaviour
 				if (GetComponent<Toggle>().isOn)
 				{
 					Prefs.Grass = "Off";
-					foreach (Transform grasses in GameObject.Find("Map").transform)
-						if (grasses.name != "Cities" && grasses.name != "LoadMap" && grasses.Find("Grass"))
-							grasses.Find("Grass").gameObject.SetActive(false);
+					foreach (Transform section in GameObject.Find("Map").transform)
+						if (section.name != "Cities" && section.name != "LoadMap" && section.Find("Grass"))
+							section.Find("Grass").gameObject.SetActive(false);
 				}
 
 				break;
@@ -202,17 +202,17 @@ public class SettingMenuButtons : MonoBehaviour
 
 				// On Low, vehicles not marked IsTruck use the legacy diffuse shader, while trucks
 				// keep Standard. Their trailers always get legacy diffuse.
-				foreach (var Truck in FindObjectsOfType<TSSimpleCar2>())
+				foreach (var car in FindObjectsOfType<TSSimpleCar2>())
 				{
-					if (!Truck.IsTruck)
-						Truck.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Legacy Shaders/Diffuse");
+					if (!car.IsTruck)
+						car.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Legacy Shaders/Diffuse");
 					else
-						Truck.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
-					if (Truck.hasTrailer)
+						car.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
+					if (car.hasTrailer)
 					{
-						Truck.trailer.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Legacy Shaders/Diffuse");
-						if (Truck.trailer.transform.Find("Chassis").childCount > 0)
-							foreach (Transform item in Truck.trailer.transform.Find("Chassis").transform)
+						car.trailer.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Legacy Shaders/Diffuse");
+						if (car.trailer.transform.Find("Chassis").childCount > 0)
+							foreach (Transform item in car.trailer.transform.Find("Chassis").transform)
 								item.GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Legacy Shaders/Diffuse");
 					}
 				}
@@ -243,14 +243,14 @@ public class SettingMenuButtons : MonoBehaviour
 				FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Head").GetComponent<MeshRenderer>().sharedMaterial.DisableKeyword("_SPECULARHIGHLIGHTS_OFF");
 				FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Body").GetComponent<MeshRenderer>().sharedMaterial.SetFloat("_SpecularHighlights", 1);
 				FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Head").GetComponent<MeshRenderer>().sharedMaterial.SetFloat("_SpecularHighlights", 1);
-				foreach (var Truck in FindObjectsOfType<TSSimpleCar2>())
+				foreach (var car in FindObjectsOfType<TSSimpleCar2>())
 				{
-					Truck.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
-					if (Truck.hasTrailer)
+					car.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
+					if (car.hasTrailer)
 					{
-						Truck.trailer.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
-						if (Truck.trailer.transform.Find("Chassis").childCount > 0)
-							foreach (Transform item in Truck.trailer.transform.Find("Chassis").transform)
+						car.trailer.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
+						if (car.trailer.transform.Find("Chassis").childCount > 0)
+							foreach (Transform item in car.trailer.transform.Find("Chassis").transform)
 								item.GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
 					}
 				}
@@ -286,14 +286,14 @@ public class SettingMenuButtons : MonoBehaviour
 								item.GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
 				}
 
-				foreach (var Truck in FindObjectsOfType<TSSimpleCar2>())
+				foreach (var car in FindObjectsOfType<TSSimpleCar2>())
 				{
-					Truck.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
-					if (Truck.hasTrailer)
+					car.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
+					if (car.hasTrailer)
 					{
-						Truck.trailer.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
-						if (Truck.trailer.transform.Find("Chassis").childCount > 0)
-							foreach (Transform item in Truck.trailer.transform.Find("Chassis").transform)
+						car.trailer.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
+						if (car.trailer.transform.Find("Chassis").childCount > 0)
+							foreach (Transform item in car.trailer.transform.Find("Chassis").transform)
 								item.GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
 					}
 				}
