@@ -212,7 +212,7 @@ public class SettingMenuButtons : MonoBehaviour
 					{
 						car.trailer.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Legacy Shaders/Diffuse");
 						if (car.trailer.transform.Find("Chassis").childCount > 0)
-							foreach (Transform item in car.trailer.transform.Find("Chassis").transform)
+							foreach (Transform item in car.trailer.transform.Find("Chassis"))
 								item.GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Legacy Shaders/Diffuse");
 					}
 				}
@@ -223,7 +223,7 @@ public class SettingMenuButtons : MonoBehaviour
 				{
 					GameObject.FindGameObjectWithTag("Trailer").transform.Find("Chassis/Body").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Mobile/Diffuse");
 					if (GameObject.FindWithTag("Trailer").transform.Find("Chassis/Body").childCount > 0)
-						foreach (Transform item in GameObject.FindWithTag("Trailer").transform.Find("Chassis/Body").transform)
+						foreach (Transform item in GameObject.FindWithTag("Trailer").transform.Find("Chassis/Body"))
 							if (item.GetComponent<MeshRenderer>())
 								item.GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Mobile/Diffuse");
 				}
@@ -250,7 +250,7 @@ public class SettingMenuButtons : MonoBehaviour
 					{
 						car.trailer.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
 						if (car.trailer.transform.Find("Chassis").childCount > 0)
-							foreach (Transform item in car.trailer.transform.Find("Chassis").transform)
+							foreach (Transform item in car.trailer.transform.Find("Chassis"))
 								item.GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
 					}
 				}
@@ -259,7 +259,7 @@ public class SettingMenuButtons : MonoBehaviour
 				{
 					GameObject.FindGameObjectWithTag("Trailer").transform.Find("Chassis/Body").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
 					if (GameObject.FindWithTag("Trailer").transform.Find("Chassis/Body").childCount > 0)
-						foreach (Transform item in GameObject.FindWithTag("Trailer").transform.Find("Chassis/Body").transform)
+						foreach (Transform item in GameObject.FindWithTag("Trailer").transform.Find("Chassis/Body"))
 							if (item.GetComponent<MeshRenderer>())
 								item.GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
 				}
@@ -281,7 +281,7 @@ public class SettingMenuButtons : MonoBehaviour
 				{
 					GameObject.FindGameObjectWithTag("Trailer").transform.Find("Chassis/Body").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
 					if (GameObject.FindWithTag("Trailer").transform.Find("Chassis/Body").childCount > 0)
-						foreach (Transform item in GameObject.FindWithTag("Trailer").transform.Find("Chassis/Body").transform)
+						foreach (Transform item in GameObject.FindWithTag("Trailer").transform.Find("Chassis/Body"))
 							if (item.GetComponent<MeshRenderer>())
 								item.GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
 				}
@@ -293,7 +293,7 @@ public class SettingMenuButtons : MonoBehaviour
 					{
 						car.trailer.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
 						if (car.trailer.transform.Find("Chassis").childCount > 0)
-							foreach (Transform item in car.trailer.transform.Find("Chassis").transform)
+							foreach (Transform item in car.trailer.transform.Find("Chassis"))
 								item.GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
 					}
 				}
