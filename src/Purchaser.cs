@@ -205,7 +205,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
 
     private void ChangeUI()
     {
-        RectTransform[] childTrans = this.gameObject.transform.GetComponentsInChildren<RectTransform>();
+        RectTransform[] childTrans = transform.GetComponentsInChildren<RectTransform>();
         for (int i = 0; i < childTrans.Length; i++)
         {
             if (childTrans[i].GetComponent<Text>() != null)
