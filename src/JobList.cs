@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public class JobList : MonoBehaviour {  
 	
 	[HideInInspector] public int refreshedTime=0;
-	int wfs=3;
+	int blockSecondsLeft=3;
 	public GameObject sampleJob;
 	List<Job> jobs = new List<Job>();
 	TruckList.Truck[] trailers = new TruckList.Truck[0];
@@ -29,18 +29,18 @@ public class JobList : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Counts down one real-time second per call from wfs, 3 by default, then hides the block and
-	/// resets the label and counter to 3 for the next refresh.
+	/// Counts down one real-time second per call from blockSecondsLeft, 3 by default, then hides the
+	/// block and resets the label and counter to 3 for the next refresh.
 	/// </summary>
 	IEnumerator SetBlock()
 	{ yield return StartCoroutine(WaitForRealTime(1));
-		wfs--;
-		transform.Find("Jobs/Header/Block/Text").GetComponent<Text>().text=wfs.ToString();
-		if (wfs==0)
+		blockSecondsLeft--;
+		transform.Find("Jobs/Header/Block/Text").GetComponent<Text>().text=blockSecondsLeft.ToString();
+		if (blockSecondsLeft==0)
 		{
 			transform.Find("Jobs/Header/Block").gameObject.SetActive(false);
 			transform.Find("Jobs/Header/Block/Text").GetComponent<Text>().text="3";
-			wfs=3;
+			blockSecondsLeft=3;
 		}
 		else
 		{
@@ -58,15 +58,15 @@ public class JobList : MonoBehaviour {
 		}
 		if (Prefs.CurrentCity == string.Empty) return;
 		int i = 1;
-		int h = -175;
+		int cardY = -175;
 		int lvl = Prefs.Level;
 		jobs.Clear();
-		string to = Prefs.CurrentCity;
-		var sj = GameObject.Find("Areas/Cities/" + Prefs.CurrentCity).GetComponent<SetCity>().jobs;
-		int k = 0;
+		string from = Prefs.CurrentCity;
+		var cityJobs = GameObject.Find("Areas/Cities/" + Prefs.CurrentCity).GetComponent<SetCity>().jobs;
+		int jobID = 0;
 
 		TruckList.Truck[] f = this.trailers;
-		List<int> ii = new List<int>();
+		List<int> trailerIndices = new List<int>();
 		int count = 0;
 		foreach (TruckList.Truck t in f)
 		{
@@ -75,21 +75,21 @@ public class JobList : MonoBehaviour {
 				count += 1;
 			}
 		}
-		// Runs sj.Length + 1 times, so ii holds one more trailer index than there are jobs; the
-		// job loop reads from ii[1] onward, skipping ii[0].
-		for (int j = 0; j <= sj.Length; j++)
+		// Runs cityJobs.Length + 1 times, so trailerIndices holds one more trailer index than there are
+		// jobs; the job loop reads from trailerIndices[1] onward, skipping trailerIndices[0].
+		for (int j = 0; j <= cityJobs.Length; j++)
 		{
 			// Picks only from the first count trailers, where count is how many trailers the
 			// player's level allows; this assumes the trailer array is sorted so those are the
 			// first count entries.
-			int ra = UnityEngine.Random.Range(0, count); //taşıtları düzgün getirmek için
+			int trailerIndex = UnityEngine.Random.Range(0, count); //taşıtları düzgün getirmek için
 			int attemptIndex = 0;
 			// Retries up to eleven draws to avoid a repeated trailer, then keeps the duplicate, so
 			// with fewer eligible trailers than jobs some trailers repeat. When count is 0,
 			// Range(0, 0) returns 0 every time.
-			while (ii.Contains(ra))
+			while (trailerIndices.Contains(trailerIndex))
 			{
-				ra = UnityEngine.Random.Range(0, count);
+				trailerIndex = UnityEngine.Random.Range(0, count);
 				attemptIndex += 1;
 				if (attemptIndex > 10)
 				{
@@ -98,9 +98,9 @@ public class JobList : MonoBehaviour {
 				}
 			}
 
-			ii.Add(ra);
+			trailerIndices.Add(trailerIndex);
 		}
-		int n = sj.Length;
+		int n = cityJobs.Length;
 		System.Random rng = new System.Random();
 		while (n > 1)
 		{
@@ -108,75 +108,75 @@ public class JobList : MonoBehaviour {
 			// component's array, so each refresh reorders that city's stored jobs too.
 			n--;
 			int i1 = rng.Next(n + 1);
-			SetCity.Job value = sj[i1];
-			sj[i1] = sj[n];
-			sj[n] = value;
+			SetCity.Job value = cityJobs[i1];
+			cityJobs[i1] = cityJobs[n];
+			cityJobs[n] = value;
 		}
 		// JobID starts at 1 because a Prefs.Job.JobID of 0 means there is no active job.
-		k = 1;
-		foreach (SetCity.Job d in sj)
+		jobID = 1;
+		foreach (SetCity.Job cityJob in cityJobs)
 		{
 
-			var tra = trailers[ii[k]];
+			var trailer = trailers[trailerIndices[jobID]];
 			// Pay per km is drawn from 8 to 12.1, then raised by trailer level / 50. For example,
 			// 200 km at 10 per km gives 2000, and a level 10 trailer adds 20% for 4000 / 10 = 2000
 			// × 1.2 = 2400.
-			var reward = d.Km * UnityEngine.Random.Range(8f, 12.1f);
-			reward += reward * (tra.Level / 50f);
+			var reward = cityJob.Km * UnityEngine.Random.Range(8f, 12.1f);
+			reward += reward * (trailer.Level / 50f);
 
 			jobs.Add(new Job
 			{
-				To = d.City.ToString(),
-				From = to,
-				JobID = k,
-				Km =d.Km,
-				RequiredLevel = tra.Level,
+				To = cityJob.City.ToString(),
+				From = from,
+				JobID = jobID,
+				Km =cityJob.Km,
+				RequiredLevel = trailer.Level,
 				Reward = reward,
-				Name = tra.Name,
-				TrailerSprite = tra.Image
+				Name = trailer.Name,
+				TrailerSprite = trailer.Image
 			});
-			k++;
+			jobID++;
 
 		}
-		foreach (var t in jobs)
+		foreach (var job in jobs)
 		{
 			var go = Instantiate(sampleJob, transform.Find("Jobs/ScrollView/Viewport/Content").transform);
 			go.SetActive(true);
-			go.name = "Job" + t.JobID;
+			go.name = "Job" + job.JobID;
 			// Cards are stacked 168 units apart starting at -175, while the content height below
 			// uses 170 per card, giving a little slack at the bottom.
-			go.GetComponent<RectTransform>().anchoredPosition = new Vector2(25f, h);
-			go.transform.Find("Header/Text").GetComponent<Text>().text = "To " + t.To;
-			go.transform.Find("Reward/Value").GetComponent<Text>().text = TsTools.MoneyStr(t.Reward);
-			go.transform.Find("Distance/Value").GetComponent<Text>().text = t.Km + " KM";
-			go.transform.Find("Load/Value").GetComponent<Text>().text = t.Load;
-			go.transform.Find("Rating").GetComponent<Text>().text = TsTools.MoneyStr(t.Reward / t.Km,true) + " / KM";
-			if (lvl >= t.RequiredLevel )
+			go.GetComponent<RectTransform>().anchoredPosition = new Vector2(25f, cardY);
+			go.transform.Find("Header/Text").GetComponent<Text>().text = "To " + job.To;
+			go.transform.Find("Reward/Value").GetComponent<Text>().text = TsTools.MoneyStr(job.Reward);
+			go.transform.Find("Distance/Value").GetComponent<Text>().text = job.Km + " KM";
+			go.transform.Find("Load/Value").GetComponent<Text>().text = job.Load;
+			go.transform.Find("Rating").GetComponent<Text>().text = TsTools.MoneyStr(job.Reward / job.Km,true) + " / KM";
+			if (lvl >= job.RequiredLevel )
 			{
 				go.transform.Find("Lvl").gameObject.SetActive(false);
 			}
 			else
 			{
-				go.transform.Find("Lvl/Text").GetComponent<Text>().text = "Lvl " + t.RequiredLevel;
+				go.transform.Find("Lvl/Text").GetComponent<Text>().text = "Lvl " + job.RequiredLevel;
 			}
 			
 			// The Ok mark only shows when both level and ownership hold. Otherwise the prefab's
 			// default NotOk state is left as it is.
-			if(lvl >= t.RequiredLevel&&Prefs.GetTruckBought(t.Name) ){
+			if(lvl >= job.RequiredLevel&&Prefs.GetTruckBought(job.Name) ){
 				go.transform.Find("IsOk/Ok").gameObject.SetActive(true);
 				go.transform.Find("IsOk/NotOk").gameObject.SetActive(false);
 			}
-			go.transform.Find("Trailer").GetComponent<Image>().sprite = t.TrailerSprite;
+			go.transform.Find("Trailer").GetComponent<Image>().sprite = job.TrailerSprite;
 			go.GetComponent<Button>().onClick.RemoveAllListeners();
-			// The lambda captures the foreach variable t. C# 5 and later give each iteration its
-			// own t, so each card opens its own job.
+			// The lambda captures the foreach variable job. C# 5 and later give each iteration its
+			// own job, so each card opens its own job.
 			go.GetComponent<Button>().onClick.AddListener(() =>
 			{
-				ShowJob(t.JobID, false);
+				ShowJob(job.JobID, false);
 			});
 
 			i++;
-			h += -168;
+			cardY += -168;
 		}
 		transform.Find("Jobs/ScrollView/Viewport/Content").GetComponent<RectTransform>().sizeDelta =
 			new Vector2(1, (i - 1) * 170);
@@ -218,35 +218,35 @@ public class JobList : MonoBehaviour {
 
 	void ShowJob(int JobID, bool sure)
 	{
-		var t = GetJobByID(JobID);
-		string To = t.To;
-		string From = t.From;
-		foreach (Transform a in transform.Find("Jobs/ScrollView/Viewport/Content").transform)
+		var job = GetJobByID(JobID);
+		string To = job.To;
+		string From = job.From;
+		foreach (Transform card in transform.Find("Jobs/ScrollView/Viewport/Content").transform)
 		{
 			
-		a.GetComponent<Image>().enabled = false;
+		card.GetComponent<Image>().enabled = false;
 
 		}
 		transform.Find("Jobs/ScrollView/Viewport/Content/Job" + JobID).GetComponent<Image>().enabled = true;
-		foreach (Transform a in GameObject.Find("Assets/MenuNavigation/Navs").transform)
+		foreach (Transform route in GameObject.Find("Assets/MenuNavigation/Navs").transform)
 		{
 			// Route objects are matched by name containing both city names. A city whose name is
 			// part of another city's name can match extra routes.
-			if (a.name.Contains(To) && a.name.Contains(From))
+			if (route.name.Contains(To) && route.name.Contains(From))
 			{
-				a.gameObject.SetActive(true);
+				route.gameObject.SetActive(true);
 			}
 			else
 			{
-				a.gameObject.SetActive(false);
+				route.gameObject.SetActive(false);
 			}
 		}
 
-		foreach (Transform ab in GameObject.Find("Assets/MenuNavigation/Canvas/Pins").transform)
+		foreach (Transform pin in GameObject.Find("Assets/MenuNavigation/Canvas/Pins").transform)
 		{
 			
-			ab.Find("To").gameObject.SetActive(false);
-			ab.Find("Image").gameObject.SetActive(true);
+			pin.Find("To").gameObject.SetActive(false);
+			pin.Find("Image").gameObject.SetActive(true);
 		}
 
 		GameObject.Find("Assets/MenuNavigation/Canvas/Pins/" + To + "/To").gameObject.SetActive(true);
@@ -257,22 +257,22 @@ public class JobList : MonoBehaviour {
 
 		transform.Find("Jobs/GetJob/Button").GetComponent<Button>().interactable = true;
 		transform.Find("Jobs/GetJob/Button").GetComponent<Button>().onClick.RemoveAllListeners();
-		transform.Find("Jobs/GetJob/Button").GetComponent<Button>().onClick.AddListener(() => { GetJob(t.JobID, false,false); });
+		transform.Find("Jobs/GetJob/Button").GetComponent<Button>().onClick.AddListener(() => { GetJob(job.JobID, false,false); });
 	}
 	public void CancelSelection()
 	{
 		transform.Find("Jobs/GetJob/Button").GetComponent<Button>().interactable = false;
 		transform.Find("Jobs/GetJob/Button").GetComponent<Button>().onClick.RemoveAllListeners();
-		foreach (Transform a in GameObject.Find("Assets/MenuNavigation/Navs").transform)
+		foreach (Transform route in GameObject.Find("Assets/MenuNavigation/Navs").transform)
 		{
-			a.gameObject.SetActive(false);
+			route.gameObject.SetActive(false);
 		}
 
-		foreach (Transform ab in GameObject.Find("Assets/MenuNavigation/Canvas/Pins").transform)
+		foreach (Transform pin in GameObject.Find("Assets/MenuNavigation/Canvas/Pins").transform)
 		{
 			
-			ab.Find("To").gameObject.SetActive(false);
-			ab.Find("Image").gameObject.SetActive(true);
+			pin.Find("To").gameObject.SetActive(false);
+			pin.Find("Image").gameObject.SetActive(true);
 		}
 
 		foreach (Transform t in transform.Find("Jobs/ScrollView/Viewport/Content").transform)
@@ -284,11 +284,11 @@ public class JobList : MonoBehaviour {
 
 	void GetJob(int JobID, bool sure,bool isRewarded)
 	{
-		var t = GetJobByID(JobID);
+		var job = GetJobByID(JobID);
 		// Stored so that GetJobFromAd can take the same job once the ad has finished.
 		lastJobID = JobID;
-		bool levelOk = Prefs.Level >= t.RequiredLevel;
-		bool trailerOk = Prefs.GetTruckBought(t.Name);
+		bool levelOk = Prefs.Level >= job.RequiredLevel;
+		bool trailerOk = Prefs.GetTruckBought(job.Name);
 		// An ad reward skips both the level check and the ownership check.
 		if (levelOk && trailerOk || isRewarded)
 		{
@@ -301,7 +301,7 @@ public class JobList : MonoBehaviour {
 				transform.Find("Jobs/Warn/NotOk").gameObject.SetActive(false);
 				
 				transform.Find("Jobs/Warn/Sure/Yes").GetComponent<Button>().onClick.RemoveAllListeners();
-				transform.Find("Jobs/Warn/Sure/Yes").GetComponent<Button>().onClick.AddListener(()=> { GetJob(t.JobID,true,false);});
+				transform.Find("Jobs/Warn/Sure/Yes").GetComponent<Button>().onClick.AddListener(()=> { GetJob(job.JobID,true,false);});
 			}else{
 				
 				
@@ -311,11 +311,11 @@ public class JobList : MonoBehaviour {
 				transform.Find("Jobs/Warn").gameObject.SetActive(false);
 				transform.Find("Jobs").gameObject.SetActive(false);
 				transform.Find("Panel").gameObject.SetActive(true);
-				Prefs.Job.Name = t.Name;
-				Prefs.Job.From=t.From;
-				Prefs.Job.To = t.To;
-				Prefs.Job.Km = t.Km;
-				Prefs.Job.Reward = t.Reward;
+				Prefs.Job.Name = job.Name;
+				Prefs.Job.From=job.From;
+				Prefs.Job.To = job.To;
+				Prefs.Job.Km = job.Km;
+				Prefs.Job.Reward = job.Reward;
 				
 				// The job start is recorded as the sky cycle's ticks, in game time rather than
 				// real time.
@@ -335,10 +335,10 @@ public class JobList : MonoBehaviour {
 			string text = "";
 			if (!levelOk && !trailerOk)
 			{
-				 text = "You need to be Level " + t.RequiredLevel + " and a trailer suitable for this job \r\n\r\n <color=green>You can watch an ad to unlock trailer once for free</color>";
+				 text = "You need to be Level " + job.RequiredLevel + " and a trailer suitable for this job \r\n\r\n <color=green>You can watch an ad to unlock trailer once for free</color>";
 			}else if (!levelOk){
 				
-				 text = "You need to be Level " + t.RequiredLevel + " to get this job \r\n\r\n <color=green>You can watch an ad to unlock trailer once for free</color>";
+				 text = "You need to be Level " + job.RequiredLevel + " to get this job \r\n\r\n <color=green>You can watch an ad to unlock trailer once for free</color>";
 			}else if (!trailerOk)
 			{
 				text =
@@ -389,9 +389,9 @@ public class JobList : MonoBehaviour {
 
 	public void WatchAd()
 	{
-		var n = GameObject.Find("Assets/Ads/RewardedVideo").GetComponent<RewardedAdsManager>();
-		n.type = "GetJob";
-		n.ShowAd();
+		var rewarded = GameObject.Find("Assets/Ads/RewardedVideo").GetComponent<RewardedAdsManager>();
+		rewarded.type = "GetJob";
+		rewarded.ShowAd();
 	}
 	public void GetJobFromAd(bool getJobNow)
 	{
@@ -408,11 +408,11 @@ public class JobList : MonoBehaviour {
 	}
 	private void Awake()
 	{
-		sc = GameObject.Find("Assets").transform.Find("MenuNavigation/Tractor").GetComponent<SplineController>();
+		tractorController = GameObject.Find("Assets").transform.Find("MenuNavigation/Tractor").GetComponent<SplineController>();
 		tractor = GameObject.Find("Assets").transform.Find("MenuNavigation/Tractor").transform;
 	}
 
-	private SplineController sc;
+	private SplineController tractorController;
 	private float pos;
 	private OrbitMap orbitNav;
 	private Transform tractor;
@@ -424,7 +424,7 @@ public class JobList : MonoBehaviour {
 		if (tractor == null)
 		{
 			tractor = GameObject.Find("Assets").transform.Find("MenuNavigation/Tractor").transform;
-			sc = tractor.GetComponent<SplineController>();
+			tractorController = tractor.GetComponent<SplineController>();
 		}
 
 		tractor.gameObject.SetActive(false);
@@ -433,11 +433,11 @@ public class JobList : MonoBehaviour {
 		orbitNav.distance = 70;
 		orbitNav.m_orbitX = 1039;
 		orbitNav.m_orbitY = -1065;
-		foreach (Transform ab in GameObject.Find("Assets/MenuNavigation/Canvas/Pins").transform)
+		foreach (Transform pin in GameObject.Find("Assets/MenuNavigation/Canvas/Pins").transform)
 		{
-			ab.Find("To").gameObject.SetActive(false);
-			ab.Find("Image").gameObject.SetActive(true);
-			ab.Find("Image").GetComponent<Image>().color = new Color32(255, 255, 255, 255);
+			pin.Find("To").gameObject.SetActive(false);
+			pin.Find("Image").gameObject.SetActive(true);
+			pin.Find("Image").GetComponent<Image>().color = new Color32(255, 255, 255, 255);
 		}
 		if (Prefs.CurrentCity != string.Empty)
 		{
@@ -452,9 +452,9 @@ public class JobList : MonoBehaviour {
 			transform.Find("Panel/CurrentJob/Perc").GetComponent<Slider>().value =0;
 			transform.Find("Panel/CurrentJob/Perc/Fill Area/Fill/Km").gameObject.SetActive(false);
 			GameObject.Find("Assets/MenuNavigation").transform.Find("Tractor").gameObject.SetActive(false);
-			foreach (Transform a in GameObject.Find("Assets/MenuNavigation/Navs").transform)
+			foreach (Transform route in GameObject.Find("Assets/MenuNavigation/Navs").transform)
 			{
-				a.gameObject.SetActive(false);
+				route.gameObject.SetActive(false);
 			}
 			GameObject.Find("UI/DashBoard/BottomBg/CurrentJob").GetComponent<Text>().text=string.Empty;
 			
@@ -476,24 +476,24 @@ public class JobList : MonoBehaviour {
 			
 			var to = Prefs.Job.To;
 			var from = Prefs.Job.From;
-			CurvySpline cpr = null;
+			CurvySpline routeSpline = null;
 			isDirectionCorrect = false;
-			foreach (Transform a in GameObject.Find("Assets/MenuNavigation/Navs").transform)
+			foreach (Transform route in GameObject.Find("Assets/MenuNavigation/Navs").transform)
 			{
-				if (a.name.Contains(to) && a.name.Contains(from))
+				if (route.name.Contains(to) && route.name.Contains(from))
 				{
-					a.gameObject.SetActive(true);
-					cpr = a.GetComponent<CurvySpline>();
+					route.gameObject.SetActive(true);
+					routeSpline = route.GetComponent<CurvySpline>();
 					// A route named starting with the origin city is travelled forward. Otherwise
 					// the tractor runs it backward from the other end.
-					if (a.name.StartsWith(from))
+					if (route.name.StartsWith(from))
 					{
 						isDirectionCorrect = true;
 					}
 				}
 				else
 				{
-					a.gameObject.SetActive(false);
+					route.gameObject.SetActive(false);
 				}
 			}
 			
@@ -501,32 +501,32 @@ public class JobList : MonoBehaviour {
 			GameObject.Find("Assets/MenuNavigation/Canvas/Pins/" + to+"/Image").gameObject.SetActive(false);
 			
 			
-			sc.Spline = cpr;
-			var toN =GameObject.Find("Assets/MenuNavigation/Canvas/Pins/" + to).transform;
-			var fromN =GameObject.Find("Assets/MenuNavigation/Canvas/Pins/" + from).transform;
-			orbitNav.m_orbitX =(toN.position.x+fromN.position.x)/2f - 17000;
-			orbitNav.m_orbitY =(toN.position.z+fromN.position.z)/2f+-332;
+			tractorController.Spline = routeSpline;
+			var toPin =GameObject.Find("Assets/MenuNavigation/Canvas/Pins/" + to).transform;
+			var fromPin =GameObject.Find("Assets/MenuNavigation/Canvas/Pins/" + from).transform;
+			orbitNav.m_orbitX =(toPin.position.x+fromPin.position.x)/2f - 17000;
+			orbitNav.m_orbitY =(toPin.position.z+fromPin.position.z)/2f+-332;
 			orbitNav.distance = 50;
 			
 			
 			if (!isDirectionCorrect)
 			{
-				sc.OrientationAxis = OrientationAxisEnum.Backward;
+				tractorController.OrientationAxis = OrientationAxisEnum.Backward;
 			}
 			else
 			{
-				sc.OrientationAxis = OrientationAxisEnum.Forward;
+				tractorController.OrientationAxis = OrientationAxisEnum.Forward;
 			}
-			Init ii = Camera.main.GetComponent<Init>();
+			Init init = Camera.main.GetComponent<Init>();
 			float totalKm = Prefs.Job.Km;
-			float yuzde =  ii._navYuzde;
+			float percentDone =  init._navYuzde;
 			// Shows the distance left: for example, 300 km at 40% done gives floor(300 - 120) =
 			// 180 KM.
-			var km = (float)(Math.Floor(totalKm - ((totalKm/100)* yuzde)));
-			transform.Find("Panel/CurrentJob/Perc").GetComponent<Slider>().value = yuzde;
+			var km = (float)(Math.Floor(totalKm - ((totalKm/100)* percentDone)));
+			transform.Find("Panel/CurrentJob/Perc").GetComponent<Slider>().value = percentDone;
 			transform.Find("Panel/CurrentJob/Perc/Fill Area/Fill/Km").GetComponent<Text>().text=km+" KM";
 			// Below 15% the fill bar is too short to hold the km label, so the label is hidden.
-			if (yuzde< 15)
+			if (percentDone< 15)
 			{
 				transform.Find("Panel/CurrentJob/Perc/Fill Area/Fill/Km").gameObject.SetActive(false);
 				
@@ -539,7 +539,7 @@ public class JobList : MonoBehaviour {
 			
 			// Turns percent done into a spline position from 0 to 1. In the backward case this is
 			// 1 - p, and in the forward case it is |0 - p| = p.
-			pos =  (isDirectionCorrect ? 0 : 1) - ((float)(yuzde)/100f);
+			pos =  (isDirectionCorrect ? 0 : 1) - ((float)(percentDone)/100f);
 			
 			if (pos < 0)
 			{
@@ -582,7 +582,7 @@ public class JobList : MonoBehaviour {
 		{
 		// Nudges the spline position each frame until the tractor moves, which shows the
 		// controller has placed it. Only then is it made visible and updating stops.
-		sc.InitialPosition = pos;
+		tractorController.InitialPosition = pos;
 		if(isDirectionCorrect){pos+=0.00001f;}else {pos -= 0.00001f;}
 		
 		newTracPos = tractor.transform.position;
