@@ -65,10 +65,9 @@ public class JobList : MonoBehaviour {
 		var cityJobs = GameObject.Find("Areas/Cities/" + Prefs.CurrentCity).GetComponent<SetCity>().jobs;
 		int jobID = 0;
 
-		TruckList.Truck[] f = this.trailers;
 		List<int> trailerIndices = new List<int>();
 		int count = 0;
-		foreach (TruckList.Truck t in f)
+		foreach (TruckList.Truck t in trailers)
 		{
 			if (lvl >= t.Level)
 			{
@@ -140,7 +139,7 @@ public class JobList : MonoBehaviour {
 		}
 		foreach (var job in jobs)
 		{
-			var go = Instantiate(sampleJob, transform.Find("Jobs/ScrollView/Viewport/Content").transform);
+			var go = Instantiate(sampleJob, transform.Find("Jobs/ScrollView/Viewport/Content"));
 			go.SetActive(true);
 			go.name = "Job" + job.JobID;
 			// Cards are stacked 168 units apart starting at -175, while the content height below
@@ -206,11 +205,11 @@ public class JobList : MonoBehaviour {
 		city = Prefs.CurrentCity;
 		if (Prefs.CurrentCity != string.Empty)
 		{
-			transform.Find("Jobs").transform.Find("GoToCity").gameObject.SetActive(false);
+			transform.Find("Jobs").Find("GoToCity").gameObject.SetActive(false);
 		}
 		else
 		{
-			transform.Find("Jobs").transform.Find("GoToCity").gameObject.SetActive(true);
+			transform.Find("Jobs").Find("GoToCity").gameObject.SetActive(true);
 		}
 		RefreshList();
 
@@ -221,7 +220,7 @@ public class JobList : MonoBehaviour {
 		var job = GetJobByID(JobID);
 		string To = job.To;
 		string From = job.From;
-		foreach (Transform card in transform.Find("Jobs/ScrollView/Viewport/Content").transform)
+		foreach (Transform card in transform.Find("Jobs/ScrollView/Viewport/Content"))
 		{
 			
 		card.GetComponent<Image>().enabled = false;
@@ -275,7 +274,7 @@ public class JobList : MonoBehaviour {
 			pin.Find("Image").gameObject.SetActive(true);
 		}
 
-		foreach (Transform t in transform.Find("Jobs/ScrollView/Viewport/Content").transform)
+		foreach (Transform t in transform.Find("Jobs/ScrollView/Viewport/Content"))
 		{
 			
 			t.GetComponent<Image>().enabled = false;
@@ -373,7 +372,7 @@ public class JobList : MonoBehaviour {
 		GameObject.Find("UI/DashBoard").GetComponent<RCC_DashboardInputs>().SetLabels();
 		if (GameObject.Find("Truck/Arrow"))
 		{
-			GameObject.Find("Truck/Arrow").gameObject.SetActive(false);
+			GameObject.Find("Truck/Arrow").SetActive(false);
 		}
 		Camera.main.GetComponent<VehicleCameraController>().mouseOrbit.SetTrailer();
 		SetCurrentJobMenu();
@@ -409,7 +408,7 @@ public class JobList : MonoBehaviour {
 	private void Awake()
 	{
 		tractorController = GameObject.Find("Assets").transform.Find("MenuNavigation/Tractor").GetComponent<SplineController>();
-		tractor = GameObject.Find("Assets").transform.Find("MenuNavigation/Tractor").transform;
+		tractor = GameObject.Find("Assets").transform.Find("MenuNavigation/Tractor");
 	}
 
 	private SplineController tractorController;
@@ -423,12 +422,12 @@ public class JobList : MonoBehaviour {
 	{
 		if (tractor == null)
 		{
-			tractor = GameObject.Find("Assets").transform.Find("MenuNavigation/Tractor").transform;
+			tractor = GameObject.Find("Assets").transform.Find("MenuNavigation/Tractor");
 			tractorController = tractor.GetComponent<SplineController>();
 		}
 
 		tractor.gameObject.SetActive(false);
-		tracPos = tractor.transform.position;
+		tracPos = tractor.position;
 		orbitNav = transform.Find("Nav/RawImage").GetComponent<OrbitMap>();
 		orbitNav.distance = 70;
 		orbitNav.m_orbitX = 1039;
@@ -539,7 +538,7 @@ public class JobList : MonoBehaviour {
 			
 			// Turns percent done into a spline position from 0 to 1. In the backward case this is
 			// 1 - p, and in the forward case it is |0 - p| = p.
-			pos =  (isDirectionCorrect ? 0 : 1) - ((float)(percentDone)/100f);
+			pos =  (isDirectionCorrect ? 0 : 1) - (percentDone/100f);
 			
 			if (pos < 0)
 			{
@@ -551,8 +550,7 @@ public class JobList : MonoBehaviour {
 			
 			transform.Find("Panel/NoJob").gameObject.SetActive(false);
 			transform.Find("Panel/CurrentJob").gameObject.SetActive(true);
-			var trailers = transform.parent.Find("Garage/Garage").GetComponent<TruckList>().Trailers;
-			foreach (var truck in trailers)
+			foreach (var truck in transform.parent.Find("Garage/Garage").GetComponent<TruckList>().Trailers)
 			{
 				if (truck.Name == Prefs.Job.Name)
 				{
@@ -585,7 +583,7 @@ public class JobList : MonoBehaviour {
 		tractorController.InitialPosition = pos;
 		if(isDirectionCorrect){pos+=0.00001f;}else {pos -= 0.00001f;}
 		
-		newTracPos = tractor.transform.position;
+		newTracPos = tractor.position;
 		if (newTracPos!=tracPos)
 		{
 			tractor.gameObject.SetActive(true);
