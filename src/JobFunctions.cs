@@ -14,7 +14,7 @@ public class JobFunctions : MonoBehaviour {
 	float xp2lvl;
 
 	float lastRealTime = 0;
-	float time;
+	float realDeltaTime;
 
 	[HideInInspector]
 	public bool startAnimate;
@@ -36,7 +36,7 @@ public class JobFunctions : MonoBehaviour {
 		ring = transform.Find("Panel/Top/Logo/Ring").GetComponent<Image>();
 		ring.fillAmount = (float) Prefs.Xp/ (float) Prefs.XpToLevelUp;
 		Camera.main.GetComponent<Init>().FinishJob();
-		Destroy(GameObject.Find("Areas/DeliverAreas/" + Prefs.Job.To + "/ParkSpot(Clone)").gameObject);
+		Destroy(GameObject.Find("Areas/DeliverAreas/" + Prefs.Job.To + "/ParkSpot(Clone)"));
 		Prefs.IsTrailerContacted = false;
 		Prefs.Job.JobID = 0;
 		xpText = transform.Find("Panel/Top/XP").GetComponent<Text>();
@@ -78,9 +78,8 @@ public class JobFunctions : MonoBehaviour {
 		jobDone.transform.Find("Panel/Top/Dist/Text").GetComponent<Text>().text = dist + " KM";
 		// Elapsed time is in TimeSpan ticks taken from the sky cycle clock, measured against the
 		// start time stored with the job.
-		long ticksDif = FindObjectOfType<TOD_Sky>().Cycle.Ticks - Prefs.Job.Time;
-		System.TimeSpan ts = new System.TimeSpan(ticksDif);
-		jobDone.transform.Find("Panel/Top/Time/Text").GetComponent<Text>().text = ts.Days + "d " + ts.Hours + "h " +  ts.Minutes + "m";
+		System.TimeSpan elapsed = new System.TimeSpan(FindObjectOfType<TOD_Sky>().Cycle.Ticks - Prefs.Job.Time);
+		jobDone.transform.Find("Panel/Top/Time/Text").GetComponent<Text>().text = elapsed.Days + "d " + elapsed.Hours + "h " +  elapsed.Minutes + "m";
 		GameObject.Find("UI/DashBoard/BottomBg/CurrentJob").GetComponent<Text>().text = string.Empty;
 		Prefs.Money += reward + park + damage;
 		// Kept so DoubleReward can add the same total a second time.
@@ -229,19 +228,19 @@ public class JobFunctions : MonoBehaviour {
 	/// Uses real time because TimeStop slows Time.timeScale down to 0.02.
 	/// </summary>
 	void Update() {
-		time = Time.realtimeSinceStartup - lastRealTime;
+		realDeltaTime = Time.realtimeSinceStartup - lastRealTime;
 		lastRealTime = Time.realtimeSinceStartup;
 		if(startAnimate) {
 			// One full ring sweep per level gained; each sweep resets the ring and reads the next
 			// level's threshold from TsTools.
 			if(lvlRaised != 0) {
-				ring.fillAmount = Mathf.Lerp(ring.fillAmount, 1, time * 3f);
+				ring.fillAmount = Mathf.Lerp(ring.fillAmount, 1, realDeltaTime * 3f);
 				// Lerp only nears its target, so the count snaps to full at 0.93 and the level
 				// turns over at 0.99.
 				if(ring.fillAmount >= 0.93f) {
 					xpBefore = xpToLevelUp;
 				} else {
-				xpBefore = (int) Mathf.Lerp(xpBefore, xpToLevelUp, time * 4);
+				xpBefore = (int) Mathf.Lerp(xpBefore, xpToLevelUp, realDeltaTime * 4);
 				}
 				xpText.text = xpBefore + " / " + xpToLevelUp;
 				if(ring.fillAmount >= 0.99f) {
@@ -252,8 +251,8 @@ public class JobFunctions : MonoBehaviour {
 					lvlRaised--;
 				}
 			} else {
-				ring.fillAmount = Mathf.Lerp(ring.fillAmount, xp / xp2lvl, time);
-				xpBefore = (int) Mathf.Lerp(xpBefore, xp, time / 1.5f);
+				ring.fillAmount = Mathf.Lerp(ring.fillAmount, xp / xp2lvl, realDeltaTime);
+				xpBefore = (int) Mathf.Lerp(xpBefore, xp, realDeltaTime / 1.5f);
 				xpText.text = xpBefore + " / " + xp2lvl;
 				// Stops within 0.01 of the target fill, because the lerp never reaches it exactly.
 				if (ring.fillAmount >= xp / xp2lvl - 0.01f) {
@@ -270,7 +269,7 @@ public class JobFunctions : MonoBehaviour {
 	/// </summary>
 	public IEnumerator TimeStop() {
 		yield return new WaitForSeconds(0.35f);
-    foreach(AudioSource a in FindObjectsOfType(typeof(AudioSource)) as AudioSource[]){ a.mute = true; }
+    foreach(AudioSource a in FindObjectsOfType<AudioSource>()){ a.mute = true; }
        if(gameObject.GetComponent<AudioSource>()) {
 	       	 Destroy(gameObject.GetComponent<AudioSource>());
 	       }
