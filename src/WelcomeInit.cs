@@ -76,7 +76,7 @@ public class WelcomeInit : MonoBehaviour
     Destroy(trailer.GetComponent<ConfigurableJoint>());
     Destroy(trailer.GetComponent<Rigidbody>());
 
-    Vector3 truckConnectPoint = truck.transform.Find("Static/ConnectPoint").transform.position;
+    Vector3 truckConnectPoint = truck.transform.Find("Static/ConnectPoint").position;
     Vector3 trailerConnectPoint = trailer.transform.Find("Static/ConnectPoint").localPosition;
 
     // The trailer's connect point offset is turned by the trailer's yaw minus 180 degrees and
@@ -230,12 +230,12 @@ public class WelcomeInit : MonoBehaviour
     {
       int itemName = Prefs.TruckMiddleItem;
 
-      foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Middle").transform)
+      foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Middle"))
       {
         Destroy(child.gameObject);
       }
 
-      GameObject middle = Instantiate(Resources.Load("Truck/Upgrade/Middle/" + itemName), truck.transform.Find("Chassis/Upgrade/Middle").transform) as GameObject;
+      GameObject middle = Instantiate(Resources.Load("Truck/Upgrade/Middle/" + itemName), truck.transform.Find("Chassis/Upgrade/Middle")) as GameObject;
 
       // If no entry matches both the truck and the item, the part keeps its prefab transform.
       foreach (Custom.UpgradePos t in Custom.MiddleItemsPos)
@@ -251,7 +251,7 @@ public class WelcomeInit : MonoBehaviour
     }
     else
     {
-      foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Middle").transform)
+      foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Middle"))
       {
         Destroy(child.gameObject);
       }
@@ -261,12 +261,12 @@ public class WelcomeInit : MonoBehaviour
     {
       int itemName = Prefs.TruckBottomItem;
 
-      foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Bottom").transform)
+      foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Bottom"))
       {
         Destroy(child.gameObject);
       }
 
-      GameObject bottom = Instantiate(Resources.Load("Truck/Upgrade/Bottom/" + itemName), truck.transform.Find("Chassis/Upgrade/Bottom").transform) as GameObject;
+      GameObject bottom = Instantiate(Resources.Load("Truck/Upgrade/Bottom/" + itemName), truck.transform.Find("Chassis/Upgrade/Bottom")) as GameObject;
 
       foreach (Custom.UpgradePos t in Custom.BottomItemsPos)
       {
@@ -281,7 +281,7 @@ public class WelcomeInit : MonoBehaviour
     }
     else
     {
-      foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Bottom").transform)
+      foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Bottom"))
       {
         Destroy(child.gameObject);
       }
@@ -291,12 +291,12 @@ public class WelcomeInit : MonoBehaviour
     {
       int itemName = Prefs.TruckTopItem;
 
-      foreach (Transform child in truck.transform.Find("Chassis/Head/Upgrade/Top").transform)
+      foreach (Transform child in truck.transform.Find("Chassis/Head/Upgrade/Top"))
       {
         Destroy(child.gameObject);
       }
 
-      GameObject top = Instantiate(Resources.Load("Truck/Upgrade/Top/" + itemName), truck.transform.Find("Chassis/Head/Upgrade/Top").transform) as GameObject;
+      GameObject top = Instantiate(Resources.Load("Truck/Upgrade/Top/" + itemName), truck.transform.Find("Chassis/Head/Upgrade/Top")) as GameObject;
 
       foreach (Custom.UpgradePos t in Custom.TopItemsPos)
       {
@@ -311,7 +311,7 @@ public class WelcomeInit : MonoBehaviour
     }
     else
     {
-      foreach (Transform child in truck.transform.Find("Chassis/Head/Upgrade/Top").transform)
+      foreach (Transform child in truck.transform.Find("Chassis/Head/Upgrade/Top"))
       {
         Destroy(child.gameObject);
       }
@@ -436,7 +436,7 @@ public class WelcomeInit : MonoBehaviour
   {
     Debug.Log("开始了！");
 
-    GameObject.Find("UI/LeaderBoard").gameObject.SetActive(false);
+    GameObject.Find("UI/LeaderBoard").SetActive(false);
     // When IsTrue is false the Play Games platform is set up and activated before Social.localUser
     // is read.
     if (!IsTrue)
