@@ -228,19 +228,19 @@ public class WelcomeInit : MonoBehaviour
     // number.
     if (Prefs.TruckMiddleItem != 0)
     {
-      int itemName = Prefs.TruckMiddleItem;
+      int item = Prefs.TruckMiddleItem;
 
       foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Middle"))
       {
         Destroy(child.gameObject);
       }
 
-      GameObject middle = Instantiate(Resources.Load("Truck/Upgrade/Middle/" + itemName), truck.transform.Find("Chassis/Upgrade/Middle")) as GameObject;
+      GameObject middle = Instantiate(Resources.Load("Truck/Upgrade/Middle/" + item), truck.transform.Find("Chassis/Upgrade/Middle")) as GameObject;
 
       // If no entry matches both the truck and the item, the part keeps its prefab transform.
       foreach (Custom.UpgradePos t in Custom.MiddleItemsPos)
       {
-        if (currentTruck == t.truck && itemName == t.item)
+        if (currentTruck == t.truck && item == t.item)
         {
           middle.transform.localPosition = t.pos;
           middle.transform.localRotation = Quaternion.Euler(t.rot);
@@ -259,18 +259,18 @@ public class WelcomeInit : MonoBehaviour
 
     if (Prefs.TruckBottomItem != 0)
     {
-      int itemName = Prefs.TruckBottomItem;
+      int item = Prefs.TruckBottomItem;
 
       foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Bottom"))
       {
         Destroy(child.gameObject);
       }
 
-      GameObject bottom = Instantiate(Resources.Load("Truck/Upgrade/Bottom/" + itemName), truck.transform.Find("Chassis/Upgrade/Bottom")) as GameObject;
+      GameObject bottom = Instantiate(Resources.Load("Truck/Upgrade/Bottom/" + item), truck.transform.Find("Chassis/Upgrade/Bottom")) as GameObject;
 
       foreach (Custom.UpgradePos t in Custom.BottomItemsPos)
       {
-        if (currentTruck == t.truck && itemName == t.item)
+        if (currentTruck == t.truck && item == t.item)
         {
           bottom.transform.localPosition = t.pos;
           bottom.transform.localRotation = Quaternion.Euler(t.rot);
@@ -289,18 +289,18 @@ public class WelcomeInit : MonoBehaviour
 
     if (Prefs.TruckTopItem != 0)
     {
-      int itemName = Prefs.TruckTopItem;
+      int item = Prefs.TruckTopItem;
 
       foreach (Transform child in truck.transform.Find("Chassis/Head/Upgrade/Top"))
       {
         Destroy(child.gameObject);
       }
 
-      GameObject top = Instantiate(Resources.Load("Truck/Upgrade/Top/" + itemName), truck.transform.Find("Chassis/Head/Upgrade/Top")) as GameObject;
+      GameObject top = Instantiate(Resources.Load("Truck/Upgrade/Top/" + item), truck.transform.Find("Chassis/Head/Upgrade/Top")) as GameObject;
 
       foreach (Custom.UpgradePos t in Custom.TopItemsPos)
       {
-        if (currentTruck == t.truck && itemName == t.item)
+        if (currentTruck == t.truck && item == t.item)
         {
           top.transform.localPosition = t.pos;
           top.transform.localRotation = Quaternion.Euler(t.rot);
@@ -447,12 +447,12 @@ public class WelcomeInit : MonoBehaviour
       PlayGamesPlatform.Activate();
       if (!IsTrue)
       {
-        string name = string.Empty;
+        string userName = string.Empty;
 
 
         if (!IsTrue)
         {
-          name = Social.localUser.userName;
+          userName = Social.localUser.userName;
 
           if (Application.platform == RuntimePlatform.Android)
             StartCoroutine(LoadImage());
@@ -467,15 +467,15 @@ public class WelcomeInit : MonoBehaviour
         {
           GameObject.Find("UI").transform.Find("EnterName").gameObject.SetActive(true);
 
-          if (name != string.Empty)
-            GameObject.Find("UI/EnterName/Bg/InputField").GetComponent<InputField>().text = name;
+          if (userName != string.Empty)
+            GameObject.Find("UI/EnterName/Bg/InputField").GetComponent<InputField>().text = userName;
 
           GameObject.Find("UI/EnterName/Bg/InputField").GetComponent<InputField>().Select();
           GameObject.Find("UI/EnterName/Bg/InputField").GetComponent<InputField>().ActivateInputField();
         }
         else
         {
-          name = Prefs.Player;
+          userName = Prefs.Player;
         }
 
         GameObject.Find("UI").transform.Find("Signing").gameObject.SetActive(false);
@@ -536,7 +536,7 @@ public class WelcomeInit : MonoBehaviour
   /// <summary>
   /// Uses the same 2-second, 10-try polling for another user's picture.
   /// </summary>
-  IEnumerator LoadImageLeaderBoard(IUserProfile u, RawImage i)
+  IEnumerator LoadImageLeaderBoard(IUserProfile profile, RawImage image)
   {
     bool isDone = false;
 
@@ -547,9 +547,9 @@ public class WelcomeInit : MonoBehaviour
       yield return new WaitForSeconds(2);
       j++;
 
-      if (u.image != null)
+      if (profile.image != null)
       {
-        i.texture = u.image;
+        image.texture = profile.image;
         isDone = true;
       }
 
