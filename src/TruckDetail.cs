@@ -234,7 +234,7 @@ public class TruckDetail : MonoBehaviour {
         // Called after Prefs holds the new choices so the game truck can pick them up.
         Camera.main.GetComponent<Init>().SetUpgrade();
 
-        GameObject.Find("Assets/TruckDetail").gameObject.SetActive(false);
+        GameObject.Find("Assets/TruckDetail").SetActive(false);
 
         Prefs.Money -= this.total;
         Prefs.MoneySpent += this.total;
@@ -339,11 +339,11 @@ public class TruckDetail : MonoBehaviour {
     /// </summary>
     public void InstiateItem(int item, string type)
     {
-        foreach (Transform child in truck.transform.Find("Chassis/" + (type == "Top" ? "Head/" : string.Empty) + "Upgrade/" + type).transform)
+        foreach (Transform child in truck.transform.Find("Chassis/" + (type == "Top" ? "Head/" : string.Empty) + "Upgrade/" + type))
             Destroy(child.gameObject);
 
         GameObject upgradeItem = Instantiate(Resources.Load("Truck/Upgrade/" + type + "/" + item),
-            truck.transform.Find("Chassis/" + (type == "Top" ? "Head/" : string.Empty) + "Upgrade/" + type).transform) as GameObject;
+            truck.transform.Find("Chassis/" + (type == "Top" ? "Head/" : string.Empty) + "Upgrade/" + type)) as GameObject;
 
         int upgradeLayer = LayerMask.NameToLayer("Upgrade");
 
@@ -513,7 +513,7 @@ public class TruckDetail : MonoBehaviour {
 
         if(selectedItem != 0)
         {
-            foreach (Transform child in truck.transform.Find("Chassis/" + (type == "Top" ? "Head/" : string.Empty) + "Upgrade/" + type).transform)
+            foreach (Transform child in truck.transform.Find("Chassis/" + (type == "Top" ? "Head/" : string.Empty) + "Upgrade/" + type))
                 Destroy(child.gameObject);
 
             if(type == "Bottom")
