@@ -49,7 +49,7 @@ public class TruckList : MonoBehaviour {
 
 		// Destroy is deferred to the end of the frame, so old items still exist while new ones are
 		// added; they are found by name only after that.
-		foreach (Transform c in transform.Find("ScrollView/Viewport/Content").transform) {
+		foreach (Transform c in transform.Find("ScrollView/Viewport/Content")) {
 			GameObject.Destroy (c.gameObject);
 		}
 
@@ -103,7 +103,7 @@ public class TruckList : MonoBehaviour {
 
 		GameObject TrGO = transform.parent.Find ("Trailers").gameObject;
 
-		foreach (Transform c in TrGO.transform.Find("ScrollView/Viewport/Content").transform) {
+		foreach (Transform c in TrGO.transform.Find("ScrollView/Viewport/Content")) {
 			GameObject.Destroy (c.gameObject);
 		}
 
@@ -166,7 +166,7 @@ public class TruckList : MonoBehaviour {
 			gameObject.transform.Find ("Detail/Panel/Price/Value").gameObject.SetActive (false);
 			gameObject.transform.Find ("Detail/Panel/Price/Owned").gameObject.SetActive (true);
 		}
-		gameObject.transform.Find ("Detail/Panel").transform.Find ("Lvl").gameObject.SetActive (false);
+		gameObject.transform.Find ("Detail/Panel").Find ("Lvl").gameObject.SetActive (false);
 		gameObject.transform.Find ("Detail/Panel/Hp/Value").GetComponent<Text> ().text = t.Hp.ToString ();
 		// Listeners are cleared on every open, since the Detail panel is shared by all trucks and
 		// would otherwise stack handlers.
