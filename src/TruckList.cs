@@ -58,34 +58,34 @@ public class TruckList : MonoBehaviour {
 		int xPos = 1;
 
 		foreach (Truck t in Trucks) {
-			GameObject Temp = GameObject.Instantiate (sampleTruck, transform.Find("ScrollView/Viewport/Content"));
-			Temp.SetActive (true);
+			GameObject card = GameObject.Instantiate (sampleTruck, transform.Find("ScrollView/Viewport/Content"));
+			card.SetActive (true);
 			if (Prefs.CurrentTruck == t.Name) {
-				Temp.transform.Find ("Header/Driving").gameObject.SetActive (true);
+				card.transform.Find ("Header/Driving").gameObject.SetActive (true);
 			}
 			// Odd xPos places a card in the left column at x 50, even in the right at x 520; after
 			// two cards xPos wraps back to 1 and the row moves down.
-			Temp.GetComponent<RectTransform> ().anchoredPosition = new Vector2 ((xPos % 2 != 0) ? 50 : 520, yPos);
-			Temp.transform.Find ("Truck").GetComponent<Image> ().sprite = t.Image;
+			card.GetComponent<RectTransform> ().anchoredPosition = new Vector2 ((xPos % 2 != 0) ? 50 : 520, yPos);
+			card.transform.Find ("Truck").GetComponent<Image> ().sprite = t.Image;
 			// Price and level lock show only for unowned trucks; an owned truck shows Owned
 			// whatever its level.
 			if (!Prefs.GetTruckBought (t.Name)) {
 				if (t.Level > Level) {
-					Temp.transform.Find ("Lvl").gameObject.SetActive (true);
-					Temp.transform.Find ("Lvl/Text").GetComponent<Text> ().text = "Lvl " + t.Level.ToString ();
+					card.transform.Find ("Lvl").gameObject.SetActive (true);
+					card.transform.Find ("Lvl/Text").GetComponent<Text> ().text = "Lvl " + t.Level.ToString ();
 					// A locked truck stays clickable so its detail can be opened; ShowDetail hides
 					// the Buy button.
-					Temp.transform.Find ("Truck").GetComponent<Image>().color = new Color32 (255, 255, 255, 150);
+					card.transform.Find ("Truck").GetComponent<Image>().color = new Color32 (255, 255, 255, 150);
 				}
-				Temp.transform.Find ("Price/Value").GetComponent<Text> ().text = t.Price.MoneyStr ();
+				card.transform.Find ("Price/Value").GetComponent<Text> ().text = t.Price.MoneyStr ();
 			} else {
-				Temp.transform.Find ("Price/Owned").gameObject.SetActive (true);
-				Temp.transform.Find ("Price/Value").gameObject.SetActive (false);
+				card.transform.Find ("Price/Owned").gameObject.SetActive (true);
+				card.transform.Find ("Price/Value").gameObject.SetActive (false);
 			}
-			Temp.transform.Find ("HP/Value").GetComponent<Text> ().text = t.Hp + " HP";
-			Temp.name = t.Name;
-			Temp.GetComponent<Button> ().onClick.RemoveAllListeners ();
-			Temp.GetComponent<Button> ().onClick.AddListener (
+			card.transform.Find ("HP/Value").GetComponent<Text> ().text = t.Hp + " HP";
+			card.name = t.Name;
+			card.GetComponent<Button> ().onClick.RemoveAllListeners ();
+			card.GetComponent<Button> ().onClick.AddListener (
 				() => {
 					ShowDetail (t.Name);
 				}
@@ -101,9 +101,9 @@ public class TruckList : MonoBehaviour {
 		// rows, 3*210+40=670.
 		transform.Find("ScrollView/Viewport/Content").GetComponent<RectTransform>().sizeDelta = new Vector2(0,(int)Math.Ceiling(Trucks.Length/2.00)*210+40);
 
-		GameObject TrGO = transform.parent.Find ("Trailers").gameObject;
+		GameObject trailerPanel = transform.parent.Find ("Trailers").gameObject;
 
-		foreach (Transform c in TrGO.transform.Find("ScrollView/Viewport/Content")) {
+		foreach (Transform c in trailerPanel.transform.Find("ScrollView/Viewport/Content")) {
 			GameObject.Destroy (c.gameObject);
 		}
 
@@ -111,36 +111,36 @@ public class TruckList : MonoBehaviour {
 		yPos = -140;
 
 		foreach (Truck t in Trailers) {
-			GameObject Temp = GameObject.Instantiate (sampleTrailer, TrGO.transform.Find("ScrollView/Viewport/Content"));
-			Temp.SetActive (true);
-			Temp.name = t.Name;
-			Temp.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (25, yPos);
-			Temp.transform.Find ("Header/Text").GetComponent<Text> ().text = t.Name;
-			Temp.transform.Find ("Truck").GetComponent<Image> ().sprite = t.Image;
-			Temp.GetComponent<Button> ().onClick.RemoveAllListeners ();
+			GameObject card = GameObject.Instantiate (sampleTrailer, trailerPanel.transform.Find("ScrollView/Viewport/Content"));
+			card.SetActive (true);
+			card.name = t.Name;
+			card.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (25, yPos);
+			card.transform.Find ("Header/Text").GetComponent<Text> ().text = t.Name;
+			card.transform.Find ("Truck").GetComponent<Image> ().sprite = t.Image;
+			card.GetComponent<Button> ().onClick.RemoveAllListeners ();
 			if (!Prefs.GetTruckBought (t.Name)) {
 				if (t.Level > Level) {
-					Temp.transform.Find ("Lvl").gameObject.SetActive (true);
-					Temp.transform.Find ("Lvl/Text").GetComponent<Text> ().text = "Lvl " + t.Level.ToString ();
-					Temp.transform.Find ("Truck").GetComponent<Image>().color = new Color32 (255, 255, 255, 120);
+					card.transform.Find ("Lvl").gameObject.SetActive (true);
+					card.transform.Find ("Lvl/Text").GetComponent<Text> ().text = "Lvl " + t.Level.ToString ();
+					card.transform.Find ("Truck").GetComponent<Image>().color = new Color32 (255, 255, 255, 120);
 				} else {
-					Temp.GetComponent<Button> ().onClick.AddListener (
+					card.GetComponent<Button> ().onClick.AddListener (
 						() => {
 							BuyTrailer (t.Name, false);
 						}
 					);
 				}
-				Temp.transform.Find ("Price/Value").GetComponent<Text> ().text = t.Price.MoneyStr ();
+				card.transform.Find ("Price/Value").GetComponent<Text> ().text = t.Price.MoneyStr ();
 			} else {
-				Temp.transform.Find ("Price/Owned").gameObject.SetActive (true);
-				Temp.transform.Find ("Price/Value").gameObject.SetActive (false);
+				card.transform.Find ("Price/Owned").gameObject.SetActive (true);
+				card.transform.Find ("Price/Value").gameObject.SetActive (false);
 			}
 			xPos++;
 			yPos = yPos + -150;
 
 		}
 		// One row per trailer: for 4 trailers, 4*150+20=620.
-		TrGO.transform.Find("ScrollView/Viewport/Content").GetComponent<RectTransform>().sizeDelta = new Vector2(0,(int)Math.Ceiling((double)Trailers.Length)*150+20);
+		trailerPanel.transform.Find("ScrollView/Viewport/Content").GetComponent<RectTransform>().sizeDelta = new Vector2(0,(int)Math.Ceiling((double)Trailers.Length)*150+20);
 		isListSet = true;
 	}
 
@@ -237,16 +237,16 @@ public class TruckList : MonoBehaviour {
 				// platform confirms success, so a failed or offline report is retried on the next
 				// purchase while the player is signed in.
 				if (PlayerPrefs.GetInt ("trnasdbaoogn2sd", 0) == 0 && Social.localUser.authenticated) {
-					bool got = true;
+					bool allBought = true;
 					foreach (Truck it in Trucks) {
 						if (!Prefs.GetTruckBought(it.Name)) {
-							got = false;
+							allBought = false;
 							break;
 						}
 					}
 					bool isAndroid = (Application.platform == RuntimePlatform.Android);
 
-					if (got) {
+					if (allBought) {
 						Social.ReportProgress (isAndroid ? "PLAY_GAMES_ACHIEVEMENT_ID_TRUCKS" : "truckstacker", 100.0, (bool success) => {
 							if(success){
 								// Set only inside the success callback, so a rejected report
@@ -290,16 +290,16 @@ public class TruckList : MonoBehaviour {
 				// Same once-only pattern as trucks, with its own flag key, so the trailer and
 				// truck achievements are tracked independently.
 				if (PlayerPrefs.GetInt ("tra3xnasdbaoogn2sd", 0) == 0 && Social.localUser.authenticated) {
-					bool got = true;
+					bool allBought = true;
 					foreach (Truck it in Trailers) {
 						if (!Prefs.GetTruckBought(it.Name)) {
-							got = false;
+							allBought = false;
 							break;
 						}
 					}
 					bool isAndroid = (Application.platform == RuntimePlatform.Android);
 
-					if (got) {
+					if (allBought) {
 						Social.ReportProgress (isAndroid ? "PLAY_GAMES_ACHIEVEMENT_ID_TRAILERS" : "trailerstacker", 100.0, (bool success) => {
 							if(success){
 								PlayerPrefs.SetInt ("tra3xnasdbaoogn2sd", 1);
@@ -413,11 +413,11 @@ public class TruckList : MonoBehaviour {
 	/// tractor and moves it to the UI layer for the preview camera. It does nothing after the first
 	/// build until isNavTruckSet is cleared.
 	/// </summary>
-	public void SetNavTruck(string Truck){
+	public void SetNavTruck(string truckName){
 		if (isNavTruckSet) {
 			return;
 		}
-		GameObject original = Resources.Load ("Truck/" + Truck) as GameObject;
+		GameObject original = Resources.Load ("Truck/" + truckName) as GameObject;
 		GameObject newTruck = original.transform.Find ("Chassis").gameObject;
 		foreach (Transform c in GameObject.Find("Assets/MenuNavigation/Tractor").transform) {
 			// The Shadow child belongs to the tractor node and is kept across rebuilds.
@@ -426,7 +426,7 @@ public class TruckList : MonoBehaviour {
 			}
 		}
 		GameObject container = new GameObject ();
-		container.name = Truck;
+		container.name = truckName;
 		container.transform.parent = GameObject.Find ("Assets/MenuNavigation/Tractor").transform;
 		container.transform.localScale = new Vector3 (7, 7, 7);
 		container.transform.localPosition = new Vector3 (0, 0, 3.94f);
