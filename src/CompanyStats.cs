@@ -26,7 +26,7 @@ public class CompanyStats : MonoBehaviour {
         this.transform.Find("Content/Name").GetComponent<Text>().text = Prefs.Player;
         this.transform.Find("Content/Vals/TrucksVal").GetComponent<Text>().text = boughtTrucks + "/" + rigs.Length;
         this.transform.Find("Content/Vals/TrailersVal").GetComponent<Text>().text = boughtTrailers + "/" + trailers.Length;
-        this.transform.Find("Content/Vals/JobsVal").GetComponent<Text>().text = Prefs.CompetedJobs.ToString();
+        this.transform.Find("Content/Vals/JobsVal").GetComponent<Text>().text = Prefs.CompletedJobs.ToString();
         this.transform.Find("Content/Vals/MoneyEarnedVal").GetComponent<Text>().text = TsTools.MoneyStr(Prefs.MoneyEarnt);
         this.transform.Find("Content/Vals/MoneySpentVal").GetComponent<Text>().text = TsTools.MoneyStr(Prefs.MoneySpent);
         this.transform.Find("Content/Vals/DistanceDrivenVal").GetComponent<Text>().text = TsTools.NumberStr(Prefs.DistanceDriven) + " KM";

@@ -571,7 +571,7 @@ public class Init : MonoBehaviour
 
         Prefs.NavPercentage = ""; savedPercentage = "";
         KMLeft.text = ""; KMLeftInside.text = "";
-        _percTotatlKm = 0; _navPercTotalLength = 0; _navPercFinishedLength = 0; _navYuzde = 0;
+        _percTotalKm = 0; _navPercTotalLength = 0; _navPercFinishedLength = 0; _navYuzde = 0;
         StopCoroutine(CalculateLeftLength());
         NavPercImage.gameObject.SetActive(false);
         Destroy(_navPath.gameObject);
@@ -615,7 +615,7 @@ public class Init : MonoBehaviour
         }
 
         _calculatePerc = true;
-        _percTotatlKm = Prefs.Job.Km;
+        _percTotalKm = Prefs.Job.Km;
         NavPercImage.fillAmount = 0;
         NavPercImage.gameObject.SetActive(true);
         StartCoroutine(CalculateLeftLength());
@@ -698,8 +698,8 @@ public class Init : MonoBehaviour
             _navYuzde = 100f - ((_navPercTotalLength - _navPercFinishedLength) / _navPercTotalLength * 100f);
             // Remaining km is the job distance scaled by the uncovered share: 300 km at 25% shows
             // Floor(300 - 3 * 25) = 225 KM.
-            if (isInside) KMLeftInside.text = Mathf.Floor(_percTotatlKm - (_percTotatlKm / 100) * _navYuzde) + " KM";
-            else KMLeft.text = Mathf.Floor(_percTotatlKm - (_percTotatlKm / 100) * _navYuzde) + " KM";
+            if (isInside) KMLeftInside.text = Mathf.Floor(_percTotalKm - (_percTotalKm / 100) * _navYuzde) + " KM";
+            else KMLeft.text = Mathf.Floor(_percTotalKm - (_percTotalKm / 100) * _navYuzde) + " KM";
             NavPercImage.fillAmount = _navYuzde / 100;
         }
     }
@@ -710,7 +710,7 @@ public class Init : MonoBehaviour
         public float Lenght;
     }
     bool _calculatePerc;
-    float _percTotatlKm;
+    float _percTotalKm;
     /// <summary>
     /// Lenght of the way
     /// </summary>

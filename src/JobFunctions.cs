@@ -103,7 +103,7 @@ public class JobFunctions : MonoBehaviour {
 		}
 		xp = Prefs.Xp;
 		xp2lvl = Prefs.XpToLevelUp;
-		Prefs.CompetedJobs++;
+		Prefs.CompletedJobs++;
 		Prefs.DistanceDriven += dist;
 		Prefs.MoneyEarnt += reward + park + damage;
 		// Resets damage to "none" for the next job.
@@ -135,25 +135,25 @@ public class JobFunctions : MonoBehaviour {
 	/// </summary>
 	void SocialTs() {
 		if(Social.localUser.authenticated) {
-			Social.ReportScore(Prefs.CompetedJobs, "LEADERBOARD_COMPLETED_JOBS_ID", (bool success) => { });
+			Social.ReportScore(Prefs.CompletedJobs, "LEADERBOARD_COMPLETED_JOBS_ID", (bool success) => { });
 			Social.ReportScore(Prefs.DistanceDriven, "LEADERBOARD_DISTANCE_DRIVEN_ID", (bool success) => { });
 			// Android uses the platform ID constants; other platforms use plain achievement names.
 			bool isAndroid = (Application.platform == RuntimePlatform.Android);
-			if(Prefs.CompetedJobs >= 1 && PlayerPrefs.GetInt("ondsad3k3kk3xylcn") == 0){
+			if(Prefs.CompletedJobs >= 1 && PlayerPrefs.GetInt("ondsad3k3kk3xylcn") == 0){
 				Social.ReportProgress(!isAndroid ? "ontheroad" : "ACHIEVEMENT_ON_THE_ROAD_ID", 100, (bool success) => {
 					if(success){
 						PlayerPrefs.SetInt("ondsad3k3kk3xylcn", 1);
 					}
 				});
 			}
-			if(Prefs.CompetedJobs >= 20 && PlayerPrefs.GetInt("ask3xx45abdkl") == 0){
+			if(Prefs.CompletedJobs >= 20 && PlayerPrefs.GetInt("ask3xx45abdkl") == 0){
 				Social.ReportProgress(!isAndroid ? "enthusiastic" : "ACHIEVEMENT_ENTHUSIASTIC_ID", 100, (bool success) => {
 					if(success){
 						PlayerPrefs.SetInt("ask3xx45abdkl", 1);
 					}
 				});
 			}
-			if(Prefs.CompetedJobs >= 50 && PlayerPrefs.GetInt("asds323fftgyaner") == 0){
+			if(Prefs.CompletedJobs >= 50 && PlayerPrefs.GetInt("asds323fftgyaner") == 0){
 				Social.ReportProgress(!isAndroid ? "workaholic" : "ACHIEVEMENT_WORKAHOLIC_ID", 100, (bool success) => {
 					if(success){
 						PlayerPrefs.SetInt("asds323fftgyaner", 1);

@@ -183,7 +183,7 @@ public class Prefs : MonoBehaviour
             PlayerPrefs.SetString("ncperd3asdk2", value);
         }
     }
-    public static int CompetedJobs
+    public static int CompletedJobs
     {
         get
         {

@@ -439,7 +439,7 @@ public class GarageTests : GameTest
         Prefs.Player = "Ann";
         foreach (string n in new[] { "Renault", "Scania", "CurtainSide", "Refrigerated" })
             Prefs.SetTruckBought(n);
-        Prefs.CompetedJobs = 7;
+        Prefs.CompletedJobs = 7;
         Prefs.MoneyEarnt = 12500f;
         Prefs.MoneySpent = 8000f;
         Prefs.DistanceDriven = 1234;

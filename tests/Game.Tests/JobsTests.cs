@@ -604,7 +604,7 @@ public class JobsTests : GameTest
         Assert.Equal(5400f, Prefs.MoneyEarnt);
         Assert.Equal(2, Prefs.Level);
         Assert.Equal(300, Prefs.Xp);
-        Assert.Equal(1, Prefs.CompetedJobs);
+        Assert.Equal(1, Prefs.CompletedJobs);
         Assert.InRange(Prefs.DistanceDriven, 290, 309);
         Assert.Equal(0, Prefs.Job.JobID);
         Assert.False(Shown("UI/Autopark"));
